@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Both methods are empty, so attaching it changes nothing.
+/// </summary>
+public class RR : MonoBehaviour
+{
+    
+
+    void Start ()
+    {
+	
+    }
+	
+    void Update ()
+    {
+	
+    }
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// Start and Update are empty; this component adds no behaviour.
+/// </summary>
+public class ShadowHelper : MonoBehaviour
+{
+	void Start ()
+	{
+
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+	
+	}
+}

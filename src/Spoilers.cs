@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour; Start and Update are empty.
+/// </summary>
+public class Spoilers : MonoBehaviour {
+
+    
+
+    // Use this for initialization
+    void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

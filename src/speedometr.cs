@@ -1,0 +1,26 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Shows the car's speed truncated to a whole number in the Text tagged Speed.
+/// </summary>
+public class speedometr : MonoBehaviour
+{
+
+    Text speedText;
+    RCC_CarControllerV3 car;
+
+	// Use this for initialization
+	void Start ()
+    {
+        speedText = GameObject.FindGameObjectWithTag("Speed").GetComponent<Text>();
+        car = GetComponent<RCC_CarControllerV3>();
+    }
+	
+	// Update is called once per frame
+	void Update ()
+    {
+        // Writes every frame, even when the value is unchanged.
+        speedText.text = ((int)car.speed) + "";
+	}
+}
