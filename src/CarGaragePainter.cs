@@ -6,5 +6,5 @@ using UnityEngine;
 /// </summary>
 public class CarGaragePainter : MonoBehaviour
 {
-    public List<AwalibleColors> allColors = new List<AwalibleColors>();
+    public List<Painter.AwalibleColors> allColors = new List<Painter.AwalibleColors>();
 }

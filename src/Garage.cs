@@ -818,7 +818,7 @@ public class Garage : MonoBehaviour
         catch (NullReferenceException)
         {
             // This retries by name after 0.1 seconds.
-            Invoke("CheckIn", 0.1f);
+            Invoke("CkeckIn", 0.1f);
         }
     }
 

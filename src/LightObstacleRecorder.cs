@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using RCC_Recorder;
+using static RCC_Recorder;
 
 /// <summary>
 /// Stores a body's starting pose and velocity and can restore them; Revel replays recorded

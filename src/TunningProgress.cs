@@ -1,7 +1,7 @@
 using SmartLocalization;
 using UnityEngine;
 using UnityEngine.UI;
-using VehicleUtility;
+using static VehicleUtility;
 
 public class TunningProgress : MonoBehaviour
 {

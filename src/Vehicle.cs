@@ -1,5 +1,5 @@
 using UnityEngine;
-using VehicleUtility;
+using static VehicleUtility;
 
 public class Vehicle : MonoBehaviour
 {

@@ -1,0 +1,193 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+namespace Example
+{
+    /// <summary>
+    /// The player's verbs: tap, trigger, untrigger, key, touch, tilt, wait and look, each as the
+    /// engine would deliver it to the scene.
+    /// </summary>
+    public class Host
+    {
+        readonly TextWriter output;
+
+        public Host(TextWriter output)
+        {
+            this.output = output;
+        }
+
+        public void Start()
+        {
+            SceneManager.LoadScene("Logo");
+            Guard(Engine.Flush);
+        }
+
+        public void Execute(string line)
+        {
+            string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#"))
+                return;
+            switch (words[0])
+            {
+                case "tap":
+                    if (words.Length < 3)
+                        output.WriteLine("usage: tap OBJECT METHOD [ARG]");
+                    else
+                        Tap(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null);
+                    break;
+                case "trigger":
+                case "untrigger":
+                    if (words.Length < 3)
+                        output.WriteLine("usage: " + words[0] + " OBJECT OTHER");
+                    else
+                        Trigger(words[1], words[2], words[0] == "trigger");
+                    break;
+                case "key":
+                    KeyCode key;
+                    if (words.Length > 1 && Enum.TryParse(words[1], true, out key))
+                        Input.PressKey(key);
+                    else
+                        output.WriteLine("usage: key KEY");
+                    break;
+                case "touch":
+                    Vector2[] points = new Vector2[(words.Length - 1) / 2];
+                    for (int i = 0; i < points.Length; i++)
+                        points[i] = new Vector2(Number(words[1 + 2 * i]), Number(words[2 + 2 * i]));
+                    Input.SetTouches(points);
+                    break;
+                case "tilt":
+                    Input.acceleration = new Vector3(words.Length > 1 ? Number(words[1]) : 0f, -1f, 0f);
+                    break;
+                case "wait":
+                    float seconds = words.Length > 1 ? Number(words[1]) : Engine.FrameTime;
+                    int frames = Mathf.Max(1, Mathf.RoundToInt(seconds / Engine.FrameTime));
+                    for (int i = 0; i < frames; i++)
+                        Guard(Engine.Frame);
+                    break;
+                case "look":
+                    Look();
+                    break;
+                default:
+                    output.WriteLine("unknown action: " + words[0]);
+                    break;
+            }
+        }
+
+        static float Number(string s)
+        {
+            return float.Parse(s, CultureInfo.InvariantCulture);
+        }
+
+        void Guard(Action step)
+        {
+            try
+            {
+                step();
+            }
+            catch (InvalidOperationException e)
+            {
+                output.WriteLine(e.Message);
+            }
+        }
+
+        /// <summary>Finds an active object by name, or by its path from a root.</summary>
+        public static GameObject FindActive(string name)
+        {
+            GameObject go = GameObject.Find(name);
+            if (go != null)
+                return go;
+            return Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
+                .FirstOrDefault(g => PathOf(g.transform) == name || PathOf(g.transform).EndsWith("/" + name));
+        }
+
+        public static string PathOf(Transform t)
+        {
+            return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+        }
+
+        void Tap(string objectName, string methodName, string arg)
+        {
+            GameObject go = FindActive(objectName);
+            if (go == null)
+            {
+                output.WriteLine("no active object " + objectName);
+                return;
+            }
+            foreach (Component c in go.GetComponents<Component>())
+            {
+                MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                    .FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length == (arg == null ? 0 : 1));
+                if (m == null)
+                    continue;
+                object[] args = arg == null ? null : new[] { Convert(arg, m.GetParameters()[0].ParameterType) };
+                try
+                {
+                    m.Invoke(c, args);
+                }
+                catch (TargetInvocationException e)
+                {
+                    Debug.LogException(e.InnerException);
+                    output.WriteLine("error: " + e.InnerException.Message);
+                }
+                Guard(Engine.Flush);
+                return;
+            }
+            output.WriteLine("no method " + methodName + " on " + objectName);
+        }
+
+        static object Convert(string arg, Type type)
+        {
+            if (type == typeof(int))
+                return int.Parse(arg, CultureInfo.InvariantCulture);
+            if (type == typeof(float))
+                return Number(arg);
+            if (type == typeof(bool))
+                return bool.Parse(arg);
+            if (type.IsEnum)
+                return Enum.Parse(type, arg, true);
+            return arg;
+        }
+
+        void Trigger(string objectName, string otherName, bool enter)
+        {
+            GameObject a = FindActive(objectName);
+            GameObject b = FindActive(otherName);
+            if (a == null || b == null)
+            {
+                output.WriteLine("no active object " + (a == null ? objectName : otherName));
+                return;
+            }
+            Deliver(a, b, enter);
+            Deliver(b, a, enter);
+            Guard(Engine.Flush);
+        }
+
+        /// <summary>Sends the trigger message to the collider's object and to its rigidbody's.</summary>
+        static void Deliver(GameObject to, GameObject other, bool enter)
+        {
+            Collider collider = other.GetComponent<Collider>() ?? other.GetComponentInChildren<Collider>();
+            if (collider == null)
+                return;
+            string message = enter ? "OnTriggerEnter" : "OnTriggerExit";
+            to.SendMessage(message, collider);
+            Rigidbody body = to.GetComponentInParent<Rigidbody>();
+            if (body != null && body.gameObject != to)
+                body.gameObject.SendMessage(message, collider);
+        }
+
+        void Look()
+        {
+            output.WriteLine("scene: " + SceneManager.GetActiveScene().name);
+            foreach (Text t in Object.FindObjectsOfType<Text>())
+                if (!string.IsNullOrEmpty(t.text))
+                    output.WriteLine(PathOf(t.transform) + ": " + t.text.Replace("\n", " | "));
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The garage's car carousel.
+/// </summary>
+public class CarouselToggler : MonoBehaviour
+{
+}

@@ -1,0 +1,962 @@
+// Stand-in for the engine's rendering (Camera, materials, textures, Screen buffer, ...): values kept, nothing drawn.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    /// <summary>Named values kept as a scene file keeps them (two lists, so Instantiate copies them).</summary>
+    [Serializable]
+    internal class ValueTable
+    {
+        public List<string> names = new List<string>();
+        public List<object> values = new List<object>();
+
+        public void Set(string name, object value)
+        {
+            int i = names.IndexOf(name);
+            if (i >= 0)
+            {
+                values[i] = value;
+            }
+            else
+            {
+                names.Add(name);
+                values.Add(value);
+            }
+        }
+
+        public T Get<T>(string name, T fallback)
+        {
+            int i = names.IndexOf(name);
+            return i >= 0 && values[i] is T v ? v : fallback;
+        }
+
+        public bool Has(string name)
+        {
+            return names.Contains(name);
+        }
+
+        public void Remove(string name)
+        {
+            int i = names.IndexOf(name);
+            if (i >= 0)
+            {
+                names.RemoveAt(i);
+                values.RemoveAt(i);
+            }
+        }
+
+        public void CopyFrom(ValueTable other)
+        {
+            names = new List<string>(other.names);
+            values = new List<object>(other.values);
+        }
+    }
+
+    [Flags]
+    public enum DepthTextureMode
+    {
+        None = 0,
+        Depth = 1,
+        DepthNormals = 2,
+        MotionVectors = 4
+    }
+
+    public sealed class Camera : Behaviour
+    {
+        public float fieldOfView = 60f;
+        public bool orthographic;
+        public float orthographicSize = 5f;
+        public float nearClipPlane = 0.3f;
+        public float farClipPlane = 1000f;
+        public float depth;
+        public int cullingMask = -1;
+        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
+        public RenderTexture targetTexture;
+        public DepthTextureMode depthTextureMode;
+
+        /// <summary>The first enabled camera on an active object tagged MainCamera.</summary>
+        public static Camera main
+        {
+            get { return allCameras.FirstOrDefault(c => c.CompareTag("MainCamera")); }
+        }
+
+        public static Camera[] allCameras
+        {
+            get { return FindObjectsOfType<Camera>(); }
+        }
+
+        public static int allCamerasCount
+        {
+            get { return allCameras.Length; }
+        }
+
+        public int pixelWidth
+        {
+            get { return targetTexture != null ? targetTexture.width : Screen.width; }
+        }
+
+        public int pixelHeight
+        {
+            get { return targetTexture != null ? targetTexture.height : Screen.height; }
+        }
+
+        public float aspect
+        {
+            get { return pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight; }
+        }
+
+        /// <summary>Nothing is drawn: the target keeps its pixels.</summary>
+        public void Render()
+        {
+        }
+
+        public void RemoveAllCommandBuffers()
+        {
+        }
+    }
+
+    public enum LightShadows
+    {
+        None,
+        Hard,
+        Soft
+    }
+
+    public enum LightType
+    {
+        Spot,
+        Directional,
+        Point,
+        Area
+    }
+
+    public sealed class Light : Behaviour
+    {
+        public LightType type = LightType.Point;
+        public LightShadows shadows;
+        public float intensity = 1f;
+        public Color color = Color.white;
+        public float range = 10f;
+    }
+
+    public class Renderer : Component
+    {
+        [SerializeField] Material[] m_Materials = new Material[0];
+        // The copies this renderer made for itself; a clone makes its own again.
+        [Engine.NotCopied] bool ownsMaterials;
+        bool enabledField = true;
+
+        public bool enabled
+        {
+            get { return enabledField; }
+            set { enabledField = value; }
+        }
+
+        public bool isVisible
+        {
+            get { return enabledField && gameObject.activeInHierarchy; }
+        }
+
+        public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
+        public bool receiveShadows { get; set; } = true;
+
+        public Material sharedMaterial
+        {
+            get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
+            set
+            {
+                if (m_Materials.Length == 0)
+                    m_Materials = new Material[1];
+                m_Materials[0] = value;
+            }
+        }
+
+        public Material[] sharedMaterials
+        {
+            get { return (Material[])m_Materials.Clone(); }
+            set { m_Materials = value == null ? new Material[0] : (Material[])value.Clone(); }
+        }
+
+        /// <summary>The renderer's own copies of its materials, made on first use so the shared
+        /// ones stay as they are.</summary>
+        public Material[] materials
+        {
+            get
+            {
+                if (!ownsMaterials)
+                {
+                    m_Materials = m_Materials.Select(m => m == null ? null : new Material(m) { name = m.name + " (Instance)" }).ToArray();
+                    ownsMaterials = true;
+                }
+                return (Material[])m_Materials.Clone();
+            }
+            set
+            {
+                sharedMaterials = value;
+                ownsMaterials = true;
+            }
+        }
+
+        public Material material
+        {
+            get
+            {
+                Material[] all = materials;
+                return all.Length > 0 ? all[0] : null;
+            }
+            set
+            {
+                sharedMaterial = value;
+                ownsMaterials = true;
+            }
+        }
+    }
+
+    public class MeshRenderer : Renderer
+    {
+    }
+
+    public class SkinnedMeshRenderer : Renderer
+    {
+        public Mesh sharedMesh;
+    }
+
+    public sealed class MeshFilter : Component
+    {
+        public Mesh sharedMesh;
+
+        public Mesh mesh
+        {
+            get { return sharedMesh; }
+            set { sharedMesh = value; }
+        }
+    }
+
+    public sealed class Mesh : Object
+    {
+        public Vector3[] vertices = new Vector3[0];
+        public int[] triangles = new int[0];
+    }
+
+    public sealed class Shader : Object
+    {
+        static readonly Dictionary<string, Shader> known = new Dictionary<string, Shader>();
+
+        /// <summary>Every name is found: the stand-in has no shader files to miss.</summary>
+        public static Shader Find(string name)
+        {
+            Shader s;
+            if (!known.TryGetValue(name, out s))
+            {
+                s = new Shader { name = name };
+                known[name] = s;
+            }
+            return s;
+        }
+    }
+
+    public class Material : Object
+    {
+        public Shader shader;
+        ValueTable properties = new ValueTable();
+        List<string> keywords = new List<string>();
+
+        // For Instantiate, which fills the fields itself.
+        Material()
+        {
+        }
+
+        public Material(Shader shader)
+        {
+            this.shader = shader;
+            name = "";
+        }
+
+        public Material(Material source)
+        {
+            shader = source.shader;
+            name = source.name;
+            properties.CopyFrom(source.properties);
+            keywords = new List<string>(source.keywords);
+        }
+
+        public Color color
+        {
+            get { return GetColor("_Color"); }
+            set { SetColor("_Color", value); }
+        }
+
+        public Texture mainTexture
+        {
+            get { return GetTexture("_MainTex"); }
+            set { SetTexture("_MainTex", value); }
+        }
+
+        public bool HasProperty(string name)
+        {
+            return properties.Has(name);
+        }
+
+        // Colours a material has never been given read as white, the usual default of a shader.
+        public Color GetColor(string name)
+        {
+            return properties.Get(name, Color.white);
+        }
+
+        public void SetColor(string name, Color value)
+        {
+            properties.Set(name, value);
+        }
+
+        public float GetFloat(string name)
+        {
+            return properties.Get(name, 0f);
+        }
+
+        public void SetFloat(string name, float value)
+        {
+            properties.Set(name, value);
+        }
+
+        public int GetInt(string name)
+        {
+            return (int)GetFloat(name);
+        }
+
+        public void SetInt(string name, int value)
+        {
+            SetFloat(name, value);
+        }
+
+        public Texture GetTexture(string name)
+        {
+            return properties.Get<Texture>(name, null);
+        }
+
+        public void SetTexture(string name, Texture value)
+        {
+            properties.Set(name, value);
+        }
+
+        public void EnableKeyword(string keyword)
+        {
+            if (!keywords.Contains(keyword))
+                keywords.Add(keyword);
+        }
+
+        public void DisableKeyword(string keyword)
+        {
+            keywords.Remove(keyword);
+        }
+
+        public bool IsKeywordEnabled(string keyword)
+        {
+            return keywords.Contains(keyword);
+        }
+
+        public void CopyPropertiesFromMaterial(Material source)
+        {
+            properties.CopyFrom(source.properties);
+            keywords = new List<string>(source.keywords);
+        }
+    }
+
+    public enum FilterMode
+    {
+        Point,
+        Bilinear,
+        Trilinear
+    }
+
+    public enum TextureWrapMode
+    {
+        Repeat,
+        Clamp,
+        Mirror,
+        MirrorOnce
+    }
+
+    public enum TextureFormat
+    {
+        Alpha8 = 1,
+        ARGB4444 = 2,
+        RGB24 = 3,
+        RGBA32 = 4,
+        ARGB32 = 5,
+        RGB565 = 7,
+        RGBAHalf = 17,
+        RGBAFloat = 20
+    }
+
+    public enum RenderTextureFormat
+    {
+        ARGB32 = 0,
+        Depth = 1,
+        ARGBHalf = 2,
+        RGB565 = 4,
+        Default = 7,
+        ARGBFloat = 11,
+        DefaultHDR = 9
+    }
+
+    /// <summary>A picture kept as plain pixels (row 0 at the bottom), made only on first write.</summary>
+    public class Texture : Object
+    {
+        int widthField;
+        int heightField;
+        Color[] pixels;
+        // The colour of every pixel while none has been written.
+        Color fill = Color.white;
+
+        public FilterMode filterMode = FilterMode.Bilinear;
+        public TextureWrapMode wrapMode;
+        public int anisoLevel = 1;
+
+        // For Instantiate, which fills the fields itself.
+        internal Texture()
+        {
+        }
+
+        internal Texture(int width, int height, Color fill)
+        {
+            widthField = Math.Max(0, width);
+            heightField = Math.Max(0, height);
+            this.fill = fill;
+        }
+
+        public int width
+        {
+            get { return widthField; }
+        }
+
+        public int height
+        {
+            get { return heightField; }
+        }
+
+        internal Color Pixel(int x, int y)
+        {
+            if (x < 0 || y < 0 || x >= widthField || y >= heightField)
+                return Color.clear;
+            return pixels == null ? fill : pixels[y * widthField + x];
+        }
+
+        internal void Put(int x, int y, Color c)
+        {
+            if (x < 0 || y < 0 || x >= widthField || y >= heightField)
+                return;
+            if (pixels == null)
+            {
+                pixels = new Color[widthField * heightField];
+                for (int i = 0; i < pixels.Length; i++)
+                    pixels[i] = fill;
+            }
+            pixels[y * widthField + x] = c;
+        }
+
+        internal void FillAll(Color c)
+        {
+            fill = c;
+            pixels = null;
+        }
+
+        internal bool Uniform
+        {
+            get { return pixels == null; }
+        }
+
+        internal Color FillColor
+        {
+            get { return fill; }
+        }
+
+        /// <summary>Copies a block of another picture (or the screen, when from is null).</summary>
+        internal void CopyFrom(Texture from, int srcX, int srcY, int w, int h, int destX, int destY)
+        {
+            bool whole = destX <= 0 && destY <= 0 && destX + w >= widthField && destY + h >= heightField;
+            Func<int, int, Color> read = from == null ? (Func<int, int, Color>)Screen.GetPixel : from.Pixel;
+            bool uniformSource = from == null ? Screen.Uniform : from.Uniform;
+            bool inside = srcX >= 0 && srcY >= 0 && srcX + w <= (from == null ? Screen.width : from.width) && srcY + h <= (from == null ? Screen.height : from.height);
+            if (whole && uniformSource && inside)
+            {
+                FillAll(read(srcX, srcY));
+                return;
+            }
+            for (int j = 0; j < h; j++)
+                for (int i = 0; i < w; i++)
+                {
+                    int dx = destX + i;
+                    int dy = destY + j;
+                    if (dx >= 0 && dy >= 0 && dx < widthField && dy < heightField)
+                        Put(dx, dy, read(srcX + i, srcY + j));
+                }
+        }
+    }
+
+    public sealed class Texture2D : Texture
+    {
+        public TextureFormat format { get; private set; }
+
+        Texture2D()
+        {
+        }
+
+        // A new texture reads white until something is written.
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
+        {
+        }
+
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : base(width, height, Color.white)
+        {
+            format = textureFormat;
+        }
+
+        public Color GetPixel(int x, int y)
+        {
+            // Reads outside wrap round, as a repeating texture does.
+            if (width == 0 || height == 0)
+                return Color.clear;
+            return Pixel(((x % width) + width) % width, ((y % height) + height) % height);
+        }
+
+        public Color[] GetPixels()
+        {
+            Color[] all = new Color[width * height];
+            for (int y = 0; y < height; y++)
+                for (int x = 0; x < width; x++)
+                    all[y * width + x] = Pixel(x, y);
+            return all;
+        }
+
+        public void SetPixel(int x, int y, Color color)
+        {
+            Put(x, y, color);
+        }
+
+        public void SetPixels(Color[] colors)
+        {
+            for (int y = 0; y < height; y++)
+                for (int x = 0; x < width; x++)
+                    Put(x, y, colors[y * width + x]);
+        }
+
+        /// <summary>Uploading to a graphics card is not needed: the pixels are already in place.</summary>
+        public void Apply()
+        {
+        }
+
+        public void Apply(bool updateMipmaps)
+        {
+        }
+
+        /// <summary>Copies the block source of the active render texture, or of the screen when
+        /// none is active, to (destX, destY) of this texture.</summary>
+        public void ReadPixels(Rect source, int destX, int destY)
+        {
+            ReadPixels(source, destX, destY, true);
+        }
+
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
+        {
+            CopyFrom(RenderTexture.active, (int)source.x, (int)source.y, (int)source.width, (int)source.height, destX, destY);
+        }
+    }
+
+    public class RenderTexture : Texture
+    {
+        bool created;
+
+        public RenderTextureFormat format;
+        public int depth;
+        public int antiAliasing = 1;
+
+        RenderTexture()
+        {
+        }
+
+        /// <summary>The texture ReadPixels reads from; null means the screen.</summary>
+        public static RenderTexture active { get; set; }
+
+        public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default)
+        {
+        }
+
+        // A render texture starts cleared to black.
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : base(width, height, Color.black)
+        {
+            this.depth = depth;
+            this.format = format;
+        }
+
+        public bool Create()
+        {
+            created = true;
+            return true;
+        }
+
+        public void Release()
+        {
+            created = false;
+        }
+
+        public bool IsCreated()
+        {
+            return created;
+        }
+    }
+
+    public static class Graphics
+    {
+        /// <summary>Copies source's pixels to dest, scaled to its size by nearest pixel; a null
+        /// dest means the screen.</summary>
+        public static void Blit(Texture source, RenderTexture dest)
+        {
+            if (source == null)
+                return;
+            int w = dest != null ? dest.width : Screen.width;
+            int h = dest != null ? dest.height : Screen.height;
+            if (source.Uniform)
+            {
+                if (dest != null)
+                    dest.FillAll(source.FillColor);
+                else
+                    Screen.Fill(source.FillColor);
+                return;
+            }
+            for (int y = 0; y < h; y++)
+                for (int x = 0; x < w; x++)
+                {
+                    Color c = source.Pixel(x * source.width / Math.Max(1, w), y * source.height / Math.Max(1, h));
+                    if (dest != null)
+                        dest.Put(x, y, c);
+                    else
+                        Screen.SetPixel(x, y, c);
+                }
+        }
+    }
+
+    public sealed class Sprite : Object
+    {
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+        public Vector2 pivot { get; private set; }
+        public float pixelsPerUnit { get; private set; }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            return Create(texture, rect, pivot, 100f);
+        }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+        {
+            return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
+        }
+    }
+
+    public sealed class Font : Object
+    {
+        public Font()
+        {
+        }
+
+        public Font(string name)
+        {
+            this.name = name;
+        }
+    }
+
+    /// <summary>The screen: its size and a plain buffer of what it shows, which the host may fill
+    /// (a screenshot reads it). It shows mid grey until the host says otherwise.</summary>
+    public static class Screen
+    {
+        static int widthField = 1280;
+        static int heightField = 720;
+        static Color[] pixels;
+        static Color fill = new Color(0.5f, 0.5f, 0.5f, 1f);
+
+        public static int width
+        {
+            get { return widthField; }
+        }
+
+        public static int height
+        {
+            get { return heightField; }
+        }
+
+        public static float dpi
+        {
+            get { return 160f; }
+        }
+
+        public static int sleepTimeout { get; set; }
+        public static bool fullScreen { get; set; } = true;
+
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+            widthField = Math.Max(1, width);
+            heightField = Math.Max(1, height);
+            fullScreen = fullscreen;
+            pixels = null;
+        }
+
+        /// <summary>Host hook: the whole screen shows one colour.</summary>
+        public static void Fill(Color color)
+        {
+            fill = color;
+            pixels = null;
+        }
+
+        /// <summary>Host hook: one pixel of the screen, (0, 0) at the bottom left.</summary>
+        public static void SetPixel(int x, int y, Color color)
+        {
+            if (x < 0 || y < 0 || x >= widthField || y >= heightField)
+                return;
+            if (pixels == null)
+            {
+                pixels = new Color[widthField * heightField];
+                for (int i = 0; i < pixels.Length; i++)
+                    pixels[i] = fill;
+            }
+            pixels[y * widthField + x] = color;
+        }
+
+        /// <summary>What the screen shows at a pixel; outside it reads black.</summary>
+        public static Color GetPixel(int x, int y)
+        {
+            if (x < 0 || y < 0 || x >= widthField || y >= heightField)
+                return Color.black;
+            return pixels == null ? fill : pixels[y * widthField + x];
+        }
+
+        internal static bool Uniform
+        {
+            get { return pixels == null; }
+        }
+    }
+
+    public static class RenderSettings
+    {
+        // A scene has a sky material, so callers may set its values at once.
+        public static Material skybox = new Material(Shader.Find("Skybox/Procedural")) { name = "Default-Skybox" };
+        public static bool fog;
+        public static Color fogColor = Color.gray;
+        public static float fogDensity = 0.01f;
+        public static Color ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
+        public static float ambientIntensity = 1f;
+    }
+
+    public static class QualitySettings
+    {
+        public static int antiAliasing { get; set; }
+        public static float shadowDistance { get; set; } = 150f;
+    }
+
+    /// <summary>A capable device: every effect the game asks about is supported.</summary>
+    public static class SystemInfo
+    {
+        public static int graphicsShaderLevel
+        {
+            get { return 50; }
+        }
+
+        public static bool supportsMotionVectors
+        {
+            get { return true; }
+        }
+
+        public static bool SupportsRenderTextureFormat(RenderTextureFormat format)
+        {
+            return true;
+        }
+
+        public static bool SupportsTextureFormat(TextureFormat format)
+        {
+            return true;
+        }
+    }
+
+    public class GUIStyleState
+    {
+        public Color textColor = Color.black;
+    }
+
+    public class GUIStyle
+    {
+        public int fontSize;
+        public FontStyle fontStyle;
+        public TextAnchor alignment;
+        public GUIStyleState normal = new GUIStyleState();
+    }
+
+    /// <summary>Immediate-mode drawing: nothing is drawn.</summary>
+    public static class GUI
+    {
+        public static void Label(Rect position, string text)
+        {
+        }
+
+        public static void Label(Rect position, string text, GUIStyle style)
+        {
+        }
+    }
+
+    /// <summary>Editor drawing aids: values kept, nothing drawn.</summary>
+    public static class Gizmos
+    {
+        public static Color color { get; set; } = Color.white;
+        public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
+
+        public static void DrawCube(Vector3 center, Vector3 size)
+        {
+        }
+    }
+
+    public sealed class Animator : Behaviour
+    {
+        ValueTable parameters = new ValueTable();
+
+        public float speed = 1f;
+        public bool applyRootMotion;
+
+        /// <summary>The state last asked for by Play.</summary>
+        public string currentState { get; private set; }
+
+        public void SetBool(string name, bool value) { parameters.Set(name, value); }
+        public bool GetBool(string name) { return parameters.Get(name, false); }
+        public void SetFloat(string name, float value) { parameters.Set(name, value); }
+        public float GetFloat(string name) { return parameters.Get(name, 0f); }
+        public void SetInteger(string name, int value) { parameters.Set(name, value); }
+        public int GetInteger(string name) { return parameters.Get(name, 0); }
+
+        /// <summary>A trigger stays set until reset (no state machine consumes it).</summary>
+        public void SetTrigger(string name) { parameters.Set(name, true); }
+        public void ResetTrigger(string name) { parameters.Remove(name); }
+
+        public void Play(string stateName)
+        {
+            currentState = stateName;
+        }
+    }
+
+    [Serializable]
+    public struct Keyframe
+    {
+        public float time;
+        public float value;
+        public float inTangent;
+        public float outTangent;
+
+        public Keyframe(float time, float value)
+        {
+            this.time = time;
+            this.value = value;
+            inTangent = 0f;
+            outTangent = 0f;
+        }
+
+        public Keyframe(float time, float value, float inTangent, float outTangent)
+        {
+            this.time = time;
+            this.value = value;
+            this.inTangent = inTangent;
+            this.outTangent = outTangent;
+        }
+    }
+
+    /// <summary>A curve through keys; between two keys it runs straight (tangents are kept only).</summary>
+    [Serializable]
+    public class AnimationCurve
+    {
+        [SerializeField] List<Keyframe> m_Keys = new List<Keyframe>();
+
+        public AnimationCurve(params Keyframe[] keys)
+        {
+            foreach (Keyframe k in keys)
+                AddKey(k);
+        }
+
+        public Keyframe[] keys
+        {
+            get { return m_Keys.ToArray(); }
+            set
+            {
+                m_Keys.Clear();
+                foreach (Keyframe k in value)
+                    AddKey(k);
+            }
+        }
+
+        public int length
+        {
+            get { return m_Keys.Count; }
+        }
+
+        public Keyframe this[int index]
+        {
+            get { return m_Keys[index]; }
+        }
+
+        public int AddKey(float time, float value)
+        {
+            return AddKey(new Keyframe(time, value));
+        }
+
+        public int AddKey(Keyframe key)
+        {
+            int i = m_Keys.FindIndex(k => k.time >= key.time);
+            if (i >= 0 && m_Keys[i].time == key.time)
+                return -1;
+            if (i < 0)
+                i = m_Keys.Count;
+            m_Keys.Insert(i, key);
+            return i;
+        }
+
+        /// <summary>The value at time: before the first key the first value, after the last the
+        /// last value, in between the straight line between the neighbouring keys.</summary>
+        public float Evaluate(float time)
+        {
+            if (m_Keys.Count == 0)
+                return 0f;
+            if (time <= m_Keys[0].time)
+                return m_Keys[0].value;
+            Keyframe last = m_Keys[m_Keys.Count - 1];
+            if (time >= last.time)
+                return last.value;
+            for (int i = 1; i < m_Keys.Count; i++)
+            {
+                Keyframe b = m_Keys[i];
+                if (time <= b.time)
+                {
+                    Keyframe a = m_Keys[i - 1];
+                    return Mathf.LerpUnclamped(a.value, b.value, (time - a.time) / (b.time - a.time));
+                }
+            }
+            return last.value;
+        }
+
+        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
+        }
+
+        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
+        }
+    }
+}
+
+namespace UnityEngine.Rendering
+{
+    public enum ShadowCastingMode
+    {
+        Off,
+        On,
+        TwoSided,
+        ShadowsOnly
+    }
+}

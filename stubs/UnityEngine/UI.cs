@@ -1,0 +1,583 @@
+// Stand-in for Unity's UI (UnityEngine.UI, EventSystems, Canvas): widgets keep values, raise events, draw nothing.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+    public enum RenderMode
+    {
+        ScreenSpaceOverlay,
+        ScreenSpaceCamera,
+        WorldSpace
+    }
+
+    public enum TextAnchor
+    {
+        UpperLeft,
+        UpperCenter,
+        UpperRight,
+        MiddleLeft,
+        MiddleCenter,
+        MiddleRight,
+        LowerLeft,
+        LowerCenter,
+        LowerRight
+    }
+
+    public enum FontStyle
+    {
+        Normal,
+        Bold,
+        Italic,
+        BoldAndItalic
+    }
+
+    public sealed class Canvas : Behaviour
+    {
+        public RenderMode renderMode { get; set; }
+        public Camera worldCamera { get; set; }
+        public int sortingOrder { get; set; }
+        public float scaleFactor { get; set; } = 1f;
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        public virtual bool IsActive()
+        {
+            return isActiveAndEnabled;
+        }
+    }
+
+    public interface IEventSystemHandler
+    {
+    }
+
+    public interface IPointerDownHandler : IEventSystemHandler
+    {
+        void OnPointerDown(PointerEventData eventData);
+    }
+
+    public interface IPointerUpHandler : IEventSystemHandler
+    {
+        void OnPointerUp(PointerEventData eventData);
+    }
+
+    public interface IPointerClickHandler : IEventSystemHandler
+    {
+        void OnPointerClick(PointerEventData eventData);
+    }
+
+    public class BaseEventData
+    {
+        public bool used { get; private set; }
+
+        public void Use()
+        {
+            used = true;
+        }
+    }
+
+    /// <summary>What the host says about a press: where and with which finger.</summary>
+    public class PointerEventData : BaseEventData
+    {
+        public Vector2 position { get; set; }
+        public int pointerId { get; set; }
+        public GameObject pointerPress { get; set; }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public abstract class Graphic : UIBehaviour
+    {
+        [SerializeField] Color m_Color = Color.white;
+        [SerializeField] bool m_RaycastTarget = true;
+        [SerializeField] Material m_Material;
+
+        public virtual Color color
+        {
+            get { return m_Color; }
+            set { m_Color = value; }
+        }
+
+        public virtual bool raycastTarget
+        {
+            get { return m_RaycastTarget; }
+            set { m_RaycastTarget = value; }
+        }
+
+        public virtual Material material
+        {
+            get { return m_Material; }
+            set { m_Material = value; }
+        }
+
+        public virtual Texture mainTexture
+        {
+            get { return null; }
+        }
+
+        public RectTransform rectTransform
+        {
+            get { return transform as RectTransform; }
+        }
+
+        public Canvas canvas
+        {
+            get { return GetComponentInParent<Canvas>(); }
+        }
+
+        /// <summary>No layout is computed; a sized graphic takes the size of its picture.</summary>
+        public virtual void SetNativeSize()
+        {
+        }
+    }
+
+    public abstract class MaskableGraphic : Graphic
+    {
+    }
+
+    public class Text : MaskableGraphic
+    {
+        [SerializeField] string m_Text = "";
+
+        public Font font;
+        public int fontSize = 14;
+        public FontStyle fontStyle;
+        public TextAnchor alignment;
+
+        public virtual string text
+        {
+            get { return m_Text; }
+            set { m_Text = value ?? ""; }
+        }
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type
+        {
+            Simple,
+            Sliced,
+            Tiled,
+            Filled
+        }
+
+        public enum FillMethod
+        {
+            Horizontal,
+            Vertical,
+            Radial90,
+            Radial180,
+            Radial360
+        }
+
+        [SerializeField] Sprite m_Sprite;
+        [SerializeField] float m_FillAmount = 1f;
+
+        public Type type;
+        public FillMethod fillMethod = FillMethod.Radial360;
+        public bool preserveAspect;
+
+        public Sprite sprite
+        {
+            get { return m_Sprite; }
+            set { m_Sprite = value; }
+        }
+
+        public float fillAmount
+        {
+            get { return m_FillAmount; }
+            set { m_FillAmount = Mathf.Clamp01(value); }
+        }
+
+        public override Texture mainTexture
+        {
+            get { return m_Sprite != null ? m_Sprite.texture : null; }
+        }
+
+        public override void SetNativeSize()
+        {
+            if (m_Sprite != null && rectTransform != null)
+                rectTransform.sizeDelta = m_Sprite.rect.size;
+        }
+    }
+
+    public class RawImage : MaskableGraphic
+    {
+        [SerializeField] Texture m_Texture;
+
+        public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
+
+        public Texture texture
+        {
+            get { return m_Texture; }
+            set { m_Texture = value; }
+        }
+
+        public override Texture mainTexture
+        {
+            get { return m_Texture; }
+        }
+
+        public override void SetNativeSize()
+        {
+            if (m_Texture != null && rectTransform != null)
+                rectTransform.sizeDelta = new Vector2(m_Texture.width, m_Texture.height);
+        }
+    }
+
+    [Serializable]
+    public struct ColorBlock
+    {
+        public Color normalColor;
+        public Color highlightedColor;
+        public Color pressedColor;
+        public Color selectedColor;
+        public Color disabledColor;
+        public float colorMultiplier;
+        public float fadeDuration;
+
+        public static ColorBlock defaultColorBlock
+        {
+            get
+            {
+                return new ColorBlock
+                {
+                    normalColor = Color.white,
+                    highlightedColor = new Color(0.96f, 0.96f, 0.96f, 1f),
+                    pressedColor = new Color(0.78f, 0.78f, 0.78f, 1f),
+                    selectedColor = new Color(0.96f, 0.96f, 0.96f, 1f),
+                    disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f),
+                    colorMultiplier = 1f,
+                    fadeDuration = 0.1f
+                };
+            }
+        }
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        [SerializeField] bool m_Interactable = true;
+        [SerializeField] ColorBlock m_Colors = ColorBlock.defaultColorBlock;
+        [SerializeField] Graphic m_TargetGraphic;
+
+        public bool interactable
+        {
+            get { return m_Interactable; }
+            set { m_Interactable = value; }
+        }
+
+        public ColorBlock colors
+        {
+            get { return m_Colors; }
+            set { m_Colors = value; }
+        }
+
+        public Graphic targetGraphic
+        {
+            get { return m_TargetGraphic; }
+            set { m_TargetGraphic = value; }
+        }
+
+        public virtual bool IsInteractable()
+        {
+            return m_Interactable;
+        }
+
+        // A press only counts on a widget that is shown, enabled and interactable.
+        internal bool Pressable
+        {
+            get { return IsActive() && IsInteractable(); }
+        }
+    }
+
+    public class Button : Selectable, IPointerClickHandler
+    {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent
+        {
+        }
+
+        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+
+        public ButtonClickedEvent onClick
+        {
+            get { return m_OnClick; }
+            set { m_OnClick = value; }
+        }
+
+        /// <summary>A tap on the button: raises onClick when it can be pressed.</summary>
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (Pressable)
+                m_OnClick.Invoke();
+        }
+    }
+
+    public class Toggle : Selectable, IPointerClickHandler
+    {
+        [Serializable]
+        public class ToggleEvent : UnityEvent<bool>
+        {
+        }
+
+        [SerializeField] bool m_IsOn;
+        [SerializeField] ToggleGroup m_Group;
+
+        public Graphic graphic;
+        public ToggleEvent onValueChanged = new ToggleEvent();
+
+        public ToggleGroup group
+        {
+            get { return m_Group; }
+            set
+            {
+                m_Group = value;
+                if (m_Group != null && m_IsOn && IsActive())
+                    m_Group.NotifyToggleOn(this);
+            }
+        }
+
+        public bool isOn
+        {
+            get { return m_IsOn; }
+            set { Set(value, true); }
+        }
+
+        public void SetIsOnWithoutNotify(bool value)
+        {
+            Set(value, false);
+        }
+
+        /// <summary>A tap on the toggle flips it when it can be pressed.</summary>
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (Pressable)
+                isOn = !isOn;
+        }
+
+        void Set(bool value, bool notify)
+        {
+            if (m_IsOn == value)
+                return;
+            m_IsOn = value;
+            if (m_Group != null && IsActive())
+            {
+                // A group that may not be left empty keeps its last toggle on.
+                if (!m_IsOn && !m_Group.allowSwitchOff && !m_Group.AnyTogglesOn())
+                    m_IsOn = true;
+                if (m_IsOn)
+                    m_Group.NotifyToggleOn(this, notify);
+                if (m_IsOn == !value)
+                    return;
+            }
+            if (notify)
+                onValueChanged.Invoke(m_IsOn);
+        }
+    }
+
+    public class ToggleGroup : UIBehaviour
+    {
+        [SerializeField] bool m_AllowSwitchOff;
+
+        public bool allowSwitchOff
+        {
+            get { return m_AllowSwitchOff; }
+            set { m_AllowSwitchOff = value; }
+        }
+
+        // The toggles of the group are the shown and enabled ones that name it, as the engine
+        // counts only registered (enabled) toggles.
+        IEnumerable<Toggle> Members()
+        {
+            return FindObjectsOfType<Toggle>().Where(t => t.group == this);
+        }
+
+        public void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
+        {
+            foreach (Toggle other in Members().ToArray())
+            {
+                if (other == toggle)
+                    continue;
+                if (sendCallback)
+                    other.isOn = false;
+                else
+                    other.SetIsOnWithoutNotify(false);
+            }
+        }
+
+        public bool AnyTogglesOn()
+        {
+            return Members().Any(t => t.isOn);
+        }
+
+        public IEnumerable<Toggle> ActiveToggles()
+        {
+            return Members().Where(t => t.isOn).ToArray();
+        }
+
+        public void SetAllTogglesOff(bool sendCallback = true)
+        {
+            bool old = m_AllowSwitchOff;
+            m_AllowSwitchOff = true;
+            foreach (Toggle t in Members().ToArray())
+            {
+                if (sendCallback)
+                    t.isOn = false;
+                else
+                    t.SetIsOnWithoutNotify(false);
+            }
+            m_AllowSwitchOff = old;
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        [Serializable]
+        public class SliderEvent : UnityEvent<float>
+        {
+        }
+
+        [SerializeField] float m_MinValue;
+        [SerializeField] float m_MaxValue = 1f;
+        [SerializeField] bool m_WholeNumbers;
+        [SerializeField] float m_Value;
+
+        public SliderEvent onValueChanged = new SliderEvent();
+
+        public float minValue
+        {
+            get { return m_MinValue; }
+            set { m_MinValue = value; Set(m_Value, true); }
+        }
+
+        public float maxValue
+        {
+            get { return m_MaxValue; }
+            set { m_MaxValue = value; Set(m_Value, true); }
+        }
+
+        public bool wholeNumbers
+        {
+            get { return m_WholeNumbers; }
+            set { m_WholeNumbers = value; Set(m_Value, true); }
+        }
+
+        public virtual float value
+        {
+            get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; }
+            set { Set(value, true); }
+        }
+
+        public float normalizedValue
+        {
+            get { return Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, value); }
+            set { this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value); }
+        }
+
+        public void SetValueWithoutNotify(float input)
+        {
+            Set(input, false);
+        }
+
+        void Set(float input, bool notify)
+        {
+            float v = Mathf.Clamp(input, Mathf.Min(m_MinValue, m_MaxValue), Mathf.Max(m_MinValue, m_MaxValue));
+            if (m_WholeNumbers)
+                v = Mathf.Round(v);
+            if (m_Value == v)
+                return;
+            m_Value = v;
+            if (notify)
+                onValueChanged.Invoke(v);
+        }
+    }
+
+    public class ScrollRect : UIBehaviour
+    {
+        [Serializable]
+        public class ScrollRectEvent : UnityEvent<Vector2>
+        {
+        }
+
+        public RectTransform content;
+        public bool horizontal = true;
+        public bool vertical = true;
+        public ScrollRectEvent onValueChanged = new ScrollRectEvent();
+
+        [SerializeField] Vector2 m_NormalizedPosition;
+
+        public Vector2 velocity { get; set; }
+
+        public Vector2 normalizedPosition
+        {
+            get { return m_NormalizedPosition; }
+            set
+            {
+                Vector2 v = new Vector2(Mathf.Clamp01(value.x), Mathf.Clamp01(value.y));
+                if (v == m_NormalizedPosition)
+                    return;
+                m_NormalizedPosition = v;
+                onValueChanged.Invoke(v);
+            }
+        }
+
+        public float horizontalNormalizedPosition
+        {
+            get { return m_NormalizedPosition.x; }
+            set { normalizedPosition = new Vector2(value, m_NormalizedPosition.y); }
+        }
+
+        public float verticalNormalizedPosition
+        {
+            get { return m_NormalizedPosition.y; }
+            set { normalizedPosition = new Vector2(m_NormalizedPosition.x, value); }
+        }
+
+        public void StopMovement()
+        {
+            velocity = Vector2.zero;
+        }
+    }
+
+    public class AspectRatioFitter : UIBehaviour
+    {
+        public enum AspectMode
+        {
+            None,
+            WidthControlsHeight,
+            HeightControlsWidth,
+            FitInParent,
+            EnvelopeParent
+        }
+
+        public AspectMode aspectMode;
+        public float aspectRatio = 1f;
+    }
+
+    public abstract class LayoutGroup : UIBehaviour
+    {
+    }
+
+    public class GridLayoutGroup : LayoutGroup
+    {
+        public enum Constraint
+        {
+            Flexible,
+            FixedColumnCount,
+            FixedRowCount
+        }
+
+        public Vector2 cellSize = new Vector2(100f, 100f);
+        public Vector2 spacing;
+        public Constraint constraint;
+        public int constraintCount = 2;
+    }
+}
