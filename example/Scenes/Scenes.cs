@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 namespace Example
@@ -9,6 +10,9 @@ namespace Example
         {
             Engine.RegisterScene("Logo", LogoScene.Build);
             Engine.RegisterScene("Garage", GarageScene.Build);
+            // One generic track stands for every track of LevelSelect.Levels.
+            foreach (LevelSelect.Levels level in Enum.GetValues(typeof(LevelSelect.Levels)))
+                Engine.RegisterScene(level.ToString(), TrackScene.Build);
         }
     }
 }

@@ -17,24 +17,6 @@ namespace UnityEngine
 
         public static Vector2 zero { get { return new Vector2(0f, 0f); } }
         public static Vector2 one { get { return new Vector2(1f, 1f); } }
-        public static Vector2 up { get { return new Vector2(0f, 1f); } }
-        public static Vector2 down { get { return new Vector2(0f, -1f); } }
-        public static Vector2 left { get { return new Vector2(-1f, 0f); } }
-        public static Vector2 right { get { return new Vector2(1f, 0f); } }
-
-        public float this[int index]
-        {
-            get { return index == 0 ? x : index == 1 ? y : throw new IndexOutOfRangeException("Invalid Vector2 index!"); }
-            set
-            {
-                if (index == 0)
-                    x = value;
-                else if (index == 1)
-                    y = value;
-                else
-                    throw new IndexOutOfRangeException("Invalid Vector2 index!");
-            }
-        }
 
         public float sqrMagnitude
         {
@@ -55,40 +37,10 @@ namespace UnityEngine
             }
         }
 
-        public void Normalize()
-        {
-            this = normalized;
-        }
-
-        public void Set(float newX, float newY)
-        {
-            x = newX;
-            y = newY;
-        }
-
-        public static float Dot(Vector2 a, Vector2 b)
-        {
-            return a.x * b.x + a.y * b.y;
-        }
-
-        public static float Distance(Vector2 a, Vector2 b)
-        {
-            return (a - b).magnitude;
-        }
-
         public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
         {
             t = Mathf.Clamp01(t);
             return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-        }
-
-        public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta)
-        {
-            Vector2 d = target - current;
-            float m = d.magnitude;
-            if (m <= maxDistanceDelta || m == 0f)
-                return target;
-            return current + d / m * maxDistanceDelta;
         }
 
         public static Vector2 Scale(Vector2 a, Vector2 b)
@@ -101,9 +53,9 @@ namespace UnityEngine
         public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
         public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
-        public static Vector2 operator *(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
         public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
 
+        // Equal when closer than the engine's tolerance, as its == is.
         public static bool operator ==(Vector2 a, Vector2 b)
         {
             return (a - b).sqrMagnitude < 1e-10f;
@@ -175,30 +127,6 @@ namespace UnityEngine
         public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
         public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
 
-        public float this[int index]
-        {
-            get
-            {
-                switch (index)
-                {
-                    case 0: return x;
-                    case 1: return y;
-                    case 2: return z;
-                    default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
-                }
-            }
-            set
-            {
-                switch (index)
-                {
-                    case 0: x = value; break;
-                    case 1: y = value; break;
-                    case 2: z = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
-                }
-            }
-        }
-
         public float sqrMagnitude
         {
             get { return x * x + y * y + z * z; }
@@ -211,25 +139,11 @@ namespace UnityEngine
 
         public Vector3 normalized
         {
-            get { return Normalize(this); }
-        }
-
-        public void Normalize()
-        {
-            this = Normalize(this);
-        }
-
-        public static Vector3 Normalize(Vector3 v)
-        {
-            float m = v.magnitude;
-            return m > 1e-5f ? v / m : zero;
-        }
-
-        public void Set(float newX, float newY, float newZ)
-        {
-            x = newX;
-            y = newY;
-            z = newZ;
+            get
+            {
+                float m = magnitude;
+                return m > 1e-5f ? this / m : zero;
+            }
         }
 
         public static float Dot(Vector3 a, Vector3 b)
@@ -247,27 +161,9 @@ namespace UnityEngine
             return (a - b).magnitude;
         }
 
-        public static float Magnitude(Vector3 v)
-        {
-            return v.magnitude;
-        }
-
-        /// <summary>The unsigned angle in degrees between two directions.</summary>
-        public static float Angle(Vector3 from, Vector3 to)
-        {
-            float d = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-            if (d < 1e-15f)
-                return 0f;
-            return (float)Math.Acos(Mathf.Clamp(Dot(from, to) / d, -1f, 1f)) * Mathf.Rad2Deg;
-        }
-
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
         {
-            return LerpUnclamped(a, b, Mathf.Clamp01(t));
-        }
-
-        public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t)
-        {
+            t = Mathf.Clamp01(t);
             return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
         }
 
@@ -286,9 +182,9 @@ namespace UnityEngine
         {
             float fromLength = current.magnitude;
             float toLength = target.magnitude;
-            float length = Mathf.MoveTowards(fromLength, toLength, maxMagnitudeDelta);
             if (fromLength < 1e-5f || toLength < 1e-5f)
                 return MoveTowards(current, target, maxMagnitudeDelta);
+            float length = Mathf.MoveTowards(fromLength, toLength, maxMagnitudeDelta);
             Vector3 from = current / fromLength;
             Vector3 to = target / toLength;
             float angle = (float)Math.Acos(Mathf.Clamp(Dot(from, to), -1f, 1f));
@@ -297,46 +193,12 @@ namespace UnityEngine
             Vector3 axis = Cross(from, to);
             if (axis.sqrMagnitude < 1e-12f)
                 axis = Cross(from, Math.Abs(from.x) < 0.9f ? right : up);
-            Vector3 turned = Quaternion.AngleAxis(maxRadiansDelta * Mathf.Rad2Deg, axis) * from;
-            return turned * length;
+            return Quaternion.AngleAxis(maxRadiansDelta * Mathf.Rad2Deg, axis) * from * length;
         }
 
         public static Vector3 Scale(Vector3 a, Vector3 b)
         {
             return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-        }
-
-        public void Scale(Vector3 scale)
-        {
-            x *= scale.x;
-            y *= scale.y;
-            z *= scale.z;
-        }
-
-        public static Vector3 Project(Vector3 v, Vector3 onNormal)
-        {
-            float sq = onNormal.sqrMagnitude;
-            return sq < 1e-15f ? zero : onNormal * (Dot(v, onNormal) / sq);
-        }
-
-        public static Vector3 ProjectOnPlane(Vector3 v, Vector3 planeNormal)
-        {
-            return v - Project(v, planeNormal);
-        }
-
-        public static Vector3 ClampMagnitude(Vector3 v, float maxLength)
-        {
-            return v.sqrMagnitude > maxLength * maxLength ? v.normalized * maxLength : v;
-        }
-
-        public static Vector3 Min(Vector3 a, Vector3 b)
-        {
-            return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z));
-        }
-
-        public static Vector3 Max(Vector3 a, Vector3 b)
-        {
-            return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z));
         }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
@@ -346,6 +208,7 @@ namespace UnityEngine
         public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
         public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
 
+        // Equal when closer than the engine's tolerance, as its == is.
         public static bool operator ==(Vector3 a, Vector3 b)
         {
             return (a - b).sqrMagnitude < 1e-10f;
@@ -398,7 +261,7 @@ namespace UnityEngine
             get { return new Quaternion(0f, 0f, 0f, 1f); }
         }
 
-        /// <summary>Rotates about z, then x, then y (degrees), as the engine composes Euler angles.</summary>
+        /// <summary>Turns about z, then x, then y (degrees), as the engine composes Euler angles.</summary>
         public static Quaternion Euler(float x, float y, float z)
         {
             return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
@@ -414,14 +277,15 @@ namespace UnityEngine
         {
             get
             {
+                // Rows of the rotation matrix; with R = Ry Rx Rz, m12 = -sin x.
                 Quaternion q = Normalize(this);
+                float m00 = 1f - 2f * (q.y * q.y + q.z * q.z);
                 float m02 = 2f * (q.x * q.z + q.w * q.y);
-                float m22 = 1f - 2f * (q.x * q.x + q.y * q.y);
                 float m10 = 2f * (q.x * q.y + q.w * q.z);
                 float m11 = 1f - 2f * (q.x * q.x + q.z * q.z);
                 float m12 = 2f * (q.y * q.z - q.w * q.x);
-                float m00 = 1f - 2f * (q.y * q.y + q.z * q.z);
                 float m20 = 2f * (q.x * q.z - q.w * q.y);
+                float m22 = 1f - 2f * (q.x * q.x + q.y * q.y);
                 float sx = Mathf.Clamp(-m12, -1f, 1f);
                 double ex = Math.Asin(sx);
                 double ey;
@@ -433,7 +297,7 @@ namespace UnityEngine
                 }
                 else
                 {
-                    // Gimbal lock: all the remaining turn is put on y.
+                    // Looking straight up or down: the whole turn is put on y.
                     ey = Math.Atan2(-m20, m00);
                     ez = 0.0;
                 }
@@ -444,21 +308,13 @@ namespace UnityEngine
 
         static float Wrap360(double radians)
         {
-            float deg = (float)(radians * 180.0 / Math.PI);
-            deg %= 360f;
+            float deg = (float)(radians * 180.0 / Math.PI) % 360f;
             if (deg < 0f)
                 deg += 360f;
-            if (deg >= 359.9999f)
-                deg = 0f;
-            return deg;
+            return deg >= 359.9999f ? 0f : deg;
         }
 
-        public Quaternion normalized
-        {
-            get { return Normalize(this); }
-        }
-
-        public static Quaternion Normalize(Quaternion q)
+        static Quaternion Normalize(Quaternion q)
         {
             float m = (float)Math.Sqrt(Dot(q, q));
             return m < 1e-8f ? identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
@@ -477,16 +333,6 @@ namespace UnityEngine
             double half = angle * Math.PI / 360.0;
             float s = (float)Math.Sin(half);
             return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(half));
-        }
-
-        public void ToAngleAxis(out float angle, out Vector3 axis)
-        {
-            Quaternion q = Normalize(this);
-            if (q.w < 0f)
-                q = new Quaternion(-q.x, -q.y, -q.z, -q.w);
-            angle = 2f * (float)Math.Acos(Mathf.Clamp(q.w, -1f, 1f)) * Mathf.Rad2Deg;
-            Vector3 v = new Vector3(q.x, q.y, q.z);
-            axis = v.sqrMagnitude < 1e-12f ? Vector3.right : v.normalized;
         }
 
         public static Quaternion Inverse(Quaternion q)
@@ -512,37 +358,33 @@ namespace UnityEngine
             if (r.sqrMagnitude < 1e-10f)
                 r = Vector3.Cross(Math.Abs(f.y) < 0.9f ? Vector3.up : Vector3.forward, f);
             r = r.normalized;
-            Vector3 u = Vector3.Cross(f, r);
-            return FromBasis(r, u, f);
+            return FromBasis(r, Vector3.Cross(f, r), f);
         }
 
         // The rotation whose matrix has the columns r, u, f.
         static Quaternion FromBasis(Vector3 r, Vector3 u, Vector3 f)
         {
-            float m00 = r.x, m01 = u.x, m02 = f.x;
-            float m10 = r.y, m11 = u.y, m12 = f.y;
-            float m20 = r.z, m21 = u.z, m22 = f.z;
-            float trace = m00 + m11 + m22;
+            float trace = r.x + u.y + f.z;
             Quaternion q;
             if (trace > 0f)
             {
                 float s = (float)Math.Sqrt(trace + 1f) * 2f;
-                q = new Quaternion((m21 - m12) / s, (m02 - m20) / s, (m10 - m01) / s, 0.25f * s);
+                q = new Quaternion((u.z - f.y) / s, (f.x - r.z) / s, (r.y - u.x) / s, 0.25f * s);
             }
-            else if (m00 > m11 && m00 > m22)
+            else if (r.x > u.y && r.x > f.z)
             {
-                float s = (float)Math.Sqrt(1f + m00 - m11 - m22) * 2f;
-                q = new Quaternion(0.25f * s, (m01 + m10) / s, (m02 + m20) / s, (m21 - m12) / s);
+                float s = (float)Math.Sqrt(1f + r.x - u.y - f.z) * 2f;
+                q = new Quaternion(0.25f * s, (u.x + r.y) / s, (f.x + r.z) / s, (u.z - f.y) / s);
             }
-            else if (m11 > m22)
+            else if (u.y > f.z)
             {
-                float s = (float)Math.Sqrt(1f + m11 - m00 - m22) * 2f;
-                q = new Quaternion((m01 + m10) / s, 0.25f * s, (m12 + m21) / s, (m02 - m20) / s);
+                float s = (float)Math.Sqrt(1f + u.y - r.x - f.z) * 2f;
+                q = new Quaternion((u.x + r.y) / s, 0.25f * s, (f.y + u.z) / s, (f.x - r.z) / s);
             }
             else
             {
-                float s = (float)Math.Sqrt(1f + m22 - m00 - m11) * 2f;
-                q = new Quaternion((m02 + m20) / s, (m12 + m21) / s, 0.25f * s, (m10 - m01) / s);
+                float s = (float)Math.Sqrt(1f + f.z - r.x - u.y) * 2f;
+                q = new Quaternion((f.x + r.z) / s, (f.y + u.z) / s, 0.25f * s, (r.y - u.x) / s);
             }
             return Normalize(q);
         }
@@ -564,32 +406,27 @@ namespace UnityEngine
             return AngleAxis((float)Math.Acos(d) * Mathf.Rad2Deg, axis);
         }
 
+        /// <summary>The angle in degrees of the turn from a to b.</summary>
         public static float Angle(Quaternion a, Quaternion b)
         {
             float d = Math.Min(Math.Abs(Dot(Normalize(a), Normalize(b))), 1f);
             return d > 0.999999f ? 0f : (float)Math.Acos(d) * 2f * Mathf.Rad2Deg;
         }
 
+        /// <summary>Straight blend of the two (along the shorter way), normalized.</summary>
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
         {
-            return LerpUnclamped(a, b, Mathf.Clamp01(t));
-        }
-
-        public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
-        {
+            t = Mathf.Clamp01(t);
             if (Dot(a, b) < 0f)
                 b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
             return Normalize(new Quaternion(
                 a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
         }
 
+        /// <summary>Turns from a to b at an even angular speed (along the shorter way).</summary>
         public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
         {
-            return SlerpUnclamped(a, b, Mathf.Clamp01(t));
-        }
-
-        public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
-        {
+            t = Mathf.Clamp01(t);
             a = Normalize(a);
             b = Normalize(b);
             float d = Dot(a, b);
@@ -599,20 +436,12 @@ namespace UnityEngine
                 d = -d;
             }
             if (d > 0.9995f)
-                return LerpUnclamped(a, b, t);
+                return Lerp(a, b, t);
             double theta = Math.Acos(d);
             double sin = Math.Sin(theta);
             float wa = (float)(Math.Sin((1 - t) * theta) / sin);
             float wb = (float)(Math.Sin(t * theta) / sin);
             return Normalize(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
-        }
-
-        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-        {
-            float angle = Angle(from, to);
-            if (angle == 0f)
-                return to;
-            return SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / angle));
         }
 
         public static Quaternion operator *(Quaternion a, Quaternion b)
@@ -632,6 +461,7 @@ namespace UnityEngine
             return v + t * q.w + Vector3.Cross(u, t);
         }
 
+        // Equal when they turn alike, as the engine's == is.
         public static bool operator ==(Quaternion a, Quaternion b)
         {
             return Dot(a, b) > 0.999999f;
@@ -667,10 +497,8 @@ namespace UnityEngine
     {
         public const float PI = (float)Math.PI;
         public const float Infinity = float.PositiveInfinity;
-        public const float NegativeInfinity = float.NegativeInfinity;
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
-        public static readonly float Epsilon = float.Epsilon;
 
         internal static string Format(float f)
         {
@@ -680,61 +508,20 @@ namespace UnityEngine
         public static float Abs(float f) { return Math.Abs(f); }
         public static int Abs(int value) { return Math.Abs(value); }
         public static float Sin(float f) { return (float)Math.Sin(f); }
-        public static float Cos(float f) { return (float)Math.Cos(f); }
-        public static float Tan(float f) { return (float)Math.Tan(f); }
         public static float Asin(float f) { return (float)Math.Asin(f); }
-        public static float Acos(float f) { return (float)Math.Acos(f); }
-        public static float Atan(float f) { return (float)Math.Atan(f); }
-        public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
-        public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
-        public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
-        public static float Exp(float power) { return (float)Math.Exp(power); }
-        public static float Log(float f) { return (float)Math.Log(f); }
-        public static float Log10(float f) { return (float)Math.Log10(f); }
         public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 
-        // Round and RoundToInt round halves to the even number, as the engine's do.
+        // Round and RoundToInt take a half to the even number, as the engine's do.
         public static float Round(float f) { return (float)Math.Round(f); }
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
         public static float Floor(float f) { return (float)Math.Floor(f); }
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-        public static float Ceil(float f) { return (float)Math.Ceiling(f); }
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 
         public static float Min(float a, float b) { return a < b ? a : b; }
         public static int Min(int a, int b) { return a < b ? a : b; }
         public static float Max(float a, float b) { return a > b ? a : b; }
         public static int Max(int a, int b) { return a > b ? a : b; }
-
-        public static float Min(params float[] values)
-        {
-            if (values.Length == 0)
-                return 0f;
-            float m = values[0];
-            foreach (float v in values)
-                m = Math.Min(m, v);
-            return m;
-        }
-
-        public static float Max(params float[] values)
-        {
-            if (values.Length == 0)
-                return 0f;
-            float m = values[0];
-            foreach (float v in values)
-                m = Math.Max(m, v);
-            return m;
-        }
-
-        public static int Min(params int[] values)
-        {
-            return values.Length == 0 ? 0 : System.Linq.Enumerable.Min(values);
-        }
-
-        public static int Max(params int[] values)
-        {
-            return values.Length == 0 ? 0 : System.Linq.Enumerable.Max(values);
-        }
 
         public static float Clamp(float value, float min, float max)
         {
@@ -766,34 +553,16 @@ namespace UnityEngine
             return a + (b - a) * t;
         }
 
-        public static float InverseLerp(float a, float b, float value)
-        {
-            return a != b ? Clamp01((value - a) / (b - a)) : 0f;
-        }
-
         public static float Repeat(float t, float length)
         {
             return Clamp(t - Floor(t / length) * length, 0f, length);
-        }
-
-        public static float PingPong(float t, float length)
-        {
-            t = Repeat(t, length * 2f);
-            return length - Math.Abs(t - length);
         }
 
         /// <summary>The shortest signed difference between two angles in degrees, in -180..180.</summary>
         public static float DeltaAngle(float current, float target)
         {
             float delta = Repeat(target - current, 360f);
-            if (delta > 180f)
-                delta -= 360f;
-            return delta;
-        }
-
-        public static float LerpAngle(float a, float b, float t)
-        {
-            return a + DeltaAngle(a, b) * Clamp01(t);
+            return delta > 180f ? delta - 360f : delta;
         }
 
         public static float MoveTowards(float current, float target, float maxDelta)
@@ -801,21 +570,6 @@ namespace UnityEngine
             if (Math.Abs(target - current) <= maxDelta)
                 return target;
             return current + Sign(target - current) * maxDelta;
-        }
-
-        public static float MoveTowardsAngle(float current, float target, float maxDelta)
-        {
-            float delta = DeltaAngle(current, target);
-            if (-maxDelta < delta && delta < maxDelta)
-                return target;
-            return MoveTowards(current, current + delta, maxDelta);
-        }
-
-        public static float SmoothStep(float from, float to, float t)
-        {
-            t = Clamp01(t);
-            t = t * t * (3f - 2f * t);
-            return from + (to - from) * t;
         }
 
         public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
@@ -828,13 +582,14 @@ namespace UnityEngine
             return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
         }
 
-        /// <summary>A critically damped spring towards target that reaches it in about smoothTime.</summary>
+        /// <summary>A critically damped spring towards target that gets there in about smoothTime,
+        /// at most maxSpeed fast, never overshooting.</summary>
         public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
         {
             smoothTime = Math.Max(0.0001f, smoothTime);
             float omega = 2f / smoothTime;
             float k = omega * deltaTime;
-            // A cheap approximation of exp(-k).
+            // A cheap stand-in for exp(-k).
             float decay = 1f / (1f + k + 0.48f * k * k + 0.235f * k * k * k);
             float maxChange = maxSpeed * smoothTime;
             float offset = Clamp(current - target, -maxChange, maxChange);
@@ -860,6 +615,7 @@ namespace UnityEngine
             return SmoothDampAngle(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
         }
 
+        /// <summary>SmoothDamp towards the target angle the shorter way round.</summary>
         public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
         {
             target = current + DeltaAngle(current, target);
@@ -899,11 +655,6 @@ namespace UnityEngine
         public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
         public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
-        public float grayscale
-        {
-            get { return 0.299f * r + 0.587f * g + 0.114f * b; }
-        }
-
         public static Color Lerp(Color a, Color b, float t)
         {
             t = Mathf.Clamp01(t);
@@ -917,6 +668,7 @@ namespace UnityEngine
         public static Color operator *(float f, Color a) { return new Color(a.r * f, a.g * f, a.b * f, a.a * f); }
         public static Color operator /(Color a, float f) { return new Color(a.r / f, a.g / f, a.b / f, a.a / f); }
 
+        // Equal when every channel is within a small tolerance, as the engine's == is.
         public static bool operator ==(Color a, Color b)
         {
             return Math.Abs(a.r - b.r) < 1e-5f && Math.Abs(a.g - b.g) < 1e-5f && Math.Abs(a.b - b.b) < 1e-5f && Math.Abs(a.a - b.a) < 1e-5f;
@@ -944,47 +696,8 @@ namespace UnityEngine
 
         public override string ToString()
         {
-            return "RGBA(" + r.ToString("F3", System.Globalization.CultureInfo.InvariantCulture) + ", "
-                + g.ToString("F3", System.Globalization.CultureInfo.InvariantCulture) + ", "
-                + b.ToString("F3", System.Globalization.CultureInfo.InvariantCulture) + ", "
-                + a.ToString("F3", System.Globalization.CultureInfo.InvariantCulture) + ")";
-        }
-    }
-
-    [Serializable]
-    public struct Color32
-    {
-        public byte r;
-        public byte g;
-        public byte b;
-        public byte a;
-
-        public Color32(byte r, byte g, byte b, byte a)
-        {
-            this.r = r;
-            this.g = g;
-            this.b = b;
-            this.a = a;
-        }
-
-        public static implicit operator Color32(Color c)
-        {
-            return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
-        }
-
-        public static implicit operator Color(Color32 c)
-        {
-            return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
-        }
-
-        static byte ToByte(float f)
-        {
-            return (byte)Mathf.RoundToInt(Mathf.Clamp01(f) * 255f);
-        }
-
-        public override string ToString()
-        {
-            return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")";
+            System.Globalization.CultureInfo inv = System.Globalization.CultureInfo.InvariantCulture;
+            return "RGBA(" + r.ToString("F3", inv) + ", " + g.ToString("F3", inv) + ", " + b.ToString("F3", inv) + ", " + a.ToString("F3", inv) + ")";
         }
     }
 
@@ -1004,35 +717,9 @@ namespace UnityEngine
             this.height = height;
         }
 
-        public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y)
-        {
-        }
-
-        public Vector2 position
-        {
-            get { return new Vector2(x, y); }
-            set { x = value.x; y = value.y; }
-        }
-
         public Vector2 size
         {
             get { return new Vector2(width, height); }
-            set { width = value.x; height = value.y; }
-        }
-
-        public Vector2 center
-        {
-            get { return new Vector2(x + width / 2f, y + height / 2f); }
-        }
-
-        public float xMin { get { return x; } }
-        public float yMin { get { return y; } }
-        public float xMax { get { return x + width; } }
-        public float yMax { get { return y + height; } }
-
-        public bool Contains(Vector2 point)
-        {
-            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
         }
 
         public override string ToString()
@@ -1041,7 +728,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Only a pose kept for Gizmos.matrix: position, rotation and scale.</summary>
+    /// <summary>Only the pose Gizmos.matrix keeps: position, rotation and scale.</summary>
     public struct Matrix4x4
     {
         public Vector3 translation;
@@ -1057,33 +744,22 @@ namespace UnityEngine
         {
             return new Matrix4x4 { translation = pos, rotation = q, scale = s };
         }
-
-        public Vector3 MultiplyPoint3x4(Vector3 point)
-        {
-            return translation + rotation * Vector3.Scale(scale, point);
-        }
-
-        public Vector3 MultiplyPoint(Vector3 point)
-        {
-            return MultiplyPoint3x4(point);
-        }
     }
 
     public static class Random
     {
         static System.Random rng = new System.Random();
 
+        /// <summary>Seeds the generator, so a test can repeat a run.</summary>
         public static void InitState(int seed)
         {
             rng = new System.Random(seed);
         }
 
-        /// <summary>A whole number from min up to but not including max (min when they meet).</summary>
+        /// <summary>A whole number from min up to but not including max (min when max is not above it).</summary>
         public static int Range(int min, int max)
         {
-            if (max <= min)
-                return min;
-            return rng.Next(min, max);
+            return max <= min ? min : rng.Next(min, max);
         }
 
         /// <summary>A number from min to max, both ends included.</summary>
@@ -1092,40 +768,10 @@ namespace UnityEngine
             return min + (max - min) * value;
         }
 
+        /// <summary>A number from 0 to 1, both included.</summary>
         public static float value
         {
             get { return (float)(rng.Next(0, 16777217) / 16777216.0); }
-        }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                double angle = rng.NextDouble() * Math.PI * 2.0;
-                double radius = Math.Sqrt(rng.NextDouble());
-                return new Vector2((float)(Math.Cos(angle) * radius), (float)(Math.Sin(angle) * radius));
-            }
-        }
-
-        public static Vector3 insideUnitSphere
-        {
-            get { return onUnitSphere * (float)Math.Pow(rng.NextDouble(), 1.0 / 3.0); }
-        }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                double z = rng.NextDouble() * 2.0 - 1.0;
-                double angle = rng.NextDouble() * Math.PI * 2.0;
-                double r = Math.Sqrt(1.0 - z * z);
-                return new Vector3((float)(r * Math.Cos(angle)), (float)(r * Math.Sin(angle)), (float)z);
-            }
-        }
-
-        public static Quaternion rotation
-        {
-            get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); }
         }
     }
 }

@@ -14,33 +14,9 @@ namespace UnityEngine
         WorldSpace
     }
 
-    public enum TextAnchor
-    {
-        UpperLeft,
-        UpperCenter,
-        UpperRight,
-        MiddleLeft,
-        MiddleCenter,
-        MiddleRight,
-        LowerLeft,
-        LowerCenter,
-        LowerRight
-    }
-
-    public enum FontStyle
-    {
-        Normal,
-        Bold,
-        Italic,
-        BoldAndItalic
-    }
-
     public sealed class Canvas : Behaviour
     {
         public RenderMode renderMode { get; set; }
-        public Camera worldCamera { get; set; }
-        public int sortingOrder { get; set; }
-        public float scaleFactor { get; set; } = 1f;
     }
 }
 
@@ -75,20 +51,12 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        public bool used { get; private set; }
-
-        public void Use()
-        {
-            used = true;
-        }
     }
 
-    /// <summary>What the host says about a press: where and with which finger.</summary>
+    /// <summary>A press as the host reports it: where on the screen.</summary>
     public class PointerEventData : BaseEventData
     {
         public Vector2 position { get; set; }
-        public int pointerId { get; set; }
-        public GameObject pointerPress { get; set; }
     }
 }
 
@@ -118,19 +86,9 @@ namespace UnityEngine.UI
             set { m_Material = value; }
         }
 
-        public virtual Texture mainTexture
-        {
-            get { return null; }
-        }
-
         public RectTransform rectTransform
         {
             get { return transform as RectTransform; }
-        }
-
-        public Canvas canvas
-        {
-            get { return GetComponentInParent<Canvas>(); }
         }
 
         /// <summary>No layout is computed; a sized graphic takes the size of its picture.</summary>
@@ -149,8 +107,6 @@ namespace UnityEngine.UI
 
         public Font font;
         public int fontSize = 14;
-        public FontStyle fontStyle;
-        public TextAnchor alignment;
 
         public virtual string text
         {
@@ -161,29 +117,8 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public enum Type
-        {
-            Simple,
-            Sliced,
-            Tiled,
-            Filled
-        }
-
-        public enum FillMethod
-        {
-            Horizontal,
-            Vertical,
-            Radial90,
-            Radial180,
-            Radial360
-        }
-
         [SerializeField] Sprite m_Sprite;
         [SerializeField] float m_FillAmount = 1f;
-
-        public Type type;
-        public FillMethod fillMethod = FillMethod.Radial360;
-        public bool preserveAspect;
 
         public Sprite sprite
         {
@@ -197,11 +132,6 @@ namespace UnityEngine.UI
             set { m_FillAmount = Mathf.Clamp01(value); }
         }
 
-        public override Texture mainTexture
-        {
-            get { return m_Sprite != null ? m_Sprite.texture : null; }
-        }
-
         public override void SetNativeSize()
         {
             if (m_Sprite != null && rectTransform != null)
@@ -213,17 +143,10 @@ namespace UnityEngine.UI
     {
         [SerializeField] Texture m_Texture;
 
-        public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
-
         public Texture texture
         {
             get { return m_Texture; }
             set { m_Texture = value; }
-        }
-
-        public override Texture mainTexture
-        {
-            get { return m_Texture; }
         }
 
         public override void SetNativeSize()
@@ -331,7 +254,6 @@ namespace UnityEngine.UI
         [SerializeField] bool m_IsOn;
         [SerializeField] ToggleGroup m_Group;
 
-        public Graphic graphic;
         public ToggleEvent onValueChanged = new ToggleEvent();
 
         public ToggleGroup group
@@ -348,12 +270,7 @@ namespace UnityEngine.UI
         public bool isOn
         {
             get { return m_IsOn; }
-            set { Set(value, true); }
-        }
-
-        public void SetIsOnWithoutNotify(bool value)
-        {
-            Set(value, false);
+            set { Set(value); }
         }
 
         /// <summary>A tap on the toggle flips it when it can be pressed.</summary>
@@ -363,7 +280,7 @@ namespace UnityEngine.UI
                 isOn = !isOn;
         }
 
-        void Set(bool value, bool notify)
+        void Set(bool value)
         {
             if (m_IsOn == value)
                 return;
@@ -372,14 +289,14 @@ namespace UnityEngine.UI
             {
                 // A group that may not be left empty keeps its last toggle on.
                 if (!m_IsOn && !m_Group.allowSwitchOff && !m_Group.AnyTogglesOn())
+                {
                     m_IsOn = true;
-                if (m_IsOn)
-                    m_Group.NotifyToggleOn(this, notify);
-                if (m_IsOn == !value)
                     return;
+                }
+                if (m_IsOn)
+                    m_Group.NotifyToggleOn(this);
             }
-            if (notify)
-                onValueChanged.Invoke(m_IsOn);
+            onValueChanged.Invoke(m_IsOn);
         }
     }
 
@@ -400,17 +317,12 @@ namespace UnityEngine.UI
             return FindObjectsOfType<Toggle>().Where(t => t.group == this);
         }
 
-        public void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
+        /// <summary>Switches the group's other toggles off when one goes on.</summary>
+        public void NotifyToggleOn(Toggle toggle)
         {
             foreach (Toggle other in Members().ToArray())
-            {
-                if (other == toggle)
-                    continue;
-                if (sendCallback)
+                if (other != toggle)
                     other.isOn = false;
-                else
-                    other.SetIsOnWithoutNotify(false);
-            }
         }
 
         public bool AnyTogglesOn()
@@ -418,22 +330,12 @@ namespace UnityEngine.UI
             return Members().Any(t => t.isOn);
         }
 
-        public IEnumerable<Toggle> ActiveToggles()
-        {
-            return Members().Where(t => t.isOn).ToArray();
-        }
-
-        public void SetAllTogglesOff(bool sendCallback = true)
+        public void SetAllTogglesOff()
         {
             bool old = m_AllowSwitchOff;
             m_AllowSwitchOff = true;
             foreach (Toggle t in Members().ToArray())
-            {
-                if (sendCallback)
-                    t.isOn = false;
-                else
-                    t.SetIsOnWithoutNotify(false);
-            }
+                t.isOn = false;
             m_AllowSwitchOff = old;
         }
     }
@@ -455,39 +357,28 @@ namespace UnityEngine.UI
         public float minValue
         {
             get { return m_MinValue; }
-            set { m_MinValue = value; Set(m_Value, true); }
+            set { m_MinValue = value; Set(m_Value); }
         }
 
         public float maxValue
         {
             get { return m_MaxValue; }
-            set { m_MaxValue = value; Set(m_Value, true); }
+            set { m_MaxValue = value; Set(m_Value); }
         }
 
         public bool wholeNumbers
         {
             get { return m_WholeNumbers; }
-            set { m_WholeNumbers = value; Set(m_Value, true); }
+            set { m_WholeNumbers = value; Set(m_Value); }
         }
 
         public virtual float value
         {
             get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; }
-            set { Set(value, true); }
+            set { Set(value); }
         }
 
-        public float normalizedValue
-        {
-            get { return Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, value); }
-            set { this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value); }
-        }
-
-        public void SetValueWithoutNotify(float input)
-        {
-            Set(input, false);
-        }
-
-        void Set(float input, bool notify)
+        void Set(float input)
         {
             float v = Mathf.Clamp(input, Mathf.Min(m_MinValue, m_MaxValue), Mathf.Max(m_MinValue, m_MaxValue));
             if (m_WholeNumbers)
@@ -495,71 +386,18 @@ namespace UnityEngine.UI
             if (m_Value == v)
                 return;
             m_Value = v;
-            if (notify)
-                onValueChanged.Invoke(v);
+            onValueChanged.Invoke(v);
         }
     }
 
     public class ScrollRect : UIBehaviour
     {
-        [Serializable]
-        public class ScrollRectEvent : UnityEvent<Vector2>
-        {
-        }
-
         public RectTransform content;
-        public bool horizontal = true;
-        public bool vertical = true;
-        public ScrollRectEvent onValueChanged = new ScrollRectEvent();
-
-        [SerializeField] Vector2 m_NormalizedPosition;
-
-        public Vector2 velocity { get; set; }
-
-        public Vector2 normalizedPosition
-        {
-            get { return m_NormalizedPosition; }
-            set
-            {
-                Vector2 v = new Vector2(Mathf.Clamp01(value.x), Mathf.Clamp01(value.y));
-                if (v == m_NormalizedPosition)
-                    return;
-                m_NormalizedPosition = v;
-                onValueChanged.Invoke(v);
-            }
-        }
-
-        public float horizontalNormalizedPosition
-        {
-            get { return m_NormalizedPosition.x; }
-            set { normalizedPosition = new Vector2(value, m_NormalizedPosition.y); }
-        }
-
-        public float verticalNormalizedPosition
-        {
-            get { return m_NormalizedPosition.y; }
-            set { normalizedPosition = new Vector2(m_NormalizedPosition.x, value); }
-        }
-
-        public void StopMovement()
-        {
-            velocity = Vector2.zero;
-        }
+        public Vector2 normalizedPosition;
     }
 
     public class AspectRatioFitter : UIBehaviour
     {
-        public enum AspectMode
-        {
-            None,
-            WidthControlsHeight,
-            HeightControlsWidth,
-            FitInParent,
-            EnvelopeParent
-        }
-
-        public AspectMode aspectMode;
-        public float aspectRatio = 1f;
     }
 
     public abstract class LayoutGroup : UIBehaviour
@@ -568,16 +406,7 @@ namespace UnityEngine.UI
 
     public class GridLayoutGroup : LayoutGroup
     {
-        public enum Constraint
-        {
-            Flexible,
-            FixedColumnCount,
-            FixedRowCount
-        }
-
         public Vector2 cellSize = new Vector2(100f, 100f);
         public Vector2 spacing;
-        public Constraint constraint;
-        public int constraintCount = 2;
     }
 }
