@@ -1,4 +1,4 @@
-// Stand-in for the engine's audio (AudioClip, AudioSource, AudioListener): play state kept, no sound.
+// Stand-in for the engine's audio (AudioClip, AudioSource): play state kept, no sound is made.
 namespace UnityEngine
 {
     public sealed class AudioClip : Object
@@ -7,6 +7,7 @@ namespace UnityEngine
         public float length { get; set; }
     }
 
+    /// <summary>Plays its clip for the clip's length in real time (audio ignores timeScale).</summary>
     public sealed class AudioSource : Behaviour
     {
         public AudioClip clip;
@@ -14,9 +15,8 @@ namespace UnityEngine
         public float pitch = 1f;
         public bool loop;
         public bool mute;
-        public bool playOnAwake = true;
 
-        // Play state: playing since startedAt (unscaled seconds), with offset seconds played before.
+        // Playing since startedAt (unscaled seconds), with offset seconds played before that.
         [Engine.NotCopied] bool playing;
         [Engine.NotCopied] bool paused;
         [Engine.NotCopied] float startedAt;
@@ -31,14 +31,7 @@ namespace UnityEngine
         {
             get
             {
-                if (!playing)
-                    return false;
-                if (clip == null)
-                {
-                    playing = false;
-                    return false;
-                }
-                if (!loop && clip.length > 0f && Elapsed >= clip.length)
+                if (playing && (clip == null || !loop && clip.length > 0f && Elapsed >= clip.length))
                 {
                     playing = false;
                     offset = 0f;
@@ -47,24 +40,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Seconds into the clip.</summary>
-        public float time
-        {
-            get
-            {
-                float t = Elapsed;
-                if (clip == null || clip.length <= 0f)
-                    return t;
-                return loop ? t % clip.length : Mathf.Min(t, clip.length);
-            }
-            set
-            {
-                offset = Mathf.Max(0f, value);
-                startedAt = Time.unscaledTime;
-            }
-        }
-
-        /// <summary>Plays from the start, or goes on from where a Pause left it.</summary>
+        /// <summary>Plays from the start, or goes on from where Pause left it.</summary>
         public void Play()
         {
             if (!isActiveAndEnabled)
@@ -94,29 +70,5 @@ namespace UnityEngine
             playing = false;
             paused = true;
         }
-
-        public void UnPause()
-        {
-            if (!paused)
-                return;
-            paused = false;
-            playing = true;
-            startedAt = Time.unscaledTime;
-        }
-
-        /// <summary>Plays a clip over this source's own; nothing is kept.</summary>
-        public void PlayOneShot(AudioClip oneShot)
-        {
-        }
-
-        public void PlayOneShot(AudioClip oneShot, float volumeScale)
-        {
-        }
-    }
-
-    public sealed class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 }

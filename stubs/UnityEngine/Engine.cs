@@ -284,6 +284,11 @@ namespace UnityEngine
                 Debug.LogException(e.InnerException);
                 return null;
             }
+            catch (ArgumentException e)
+            {
+                Debug.LogException(e);
+                return null;
+            }
         }
 
         static void RunInvokes()

@@ -46,21 +46,6 @@ namespace UnityEngine.Events
             m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
         }
 
-        public int GetPersistentEventCount()
-        {
-            return m_PersistentCalls.Count;
-        }
-
-        public Object GetPersistentTarget(int index)
-        {
-            return m_PersistentCalls[index].target;
-        }
-
-        public string GetPersistentMethodName(int index)
-        {
-            return m_PersistentCalls[index].methodName;
-        }
-
         public void RemoveAllListeners()
         {
             runtimeCalls.Clear();
@@ -134,25 +119,6 @@ namespace UnityEngine.Events
         public void Invoke(T0 arg0)
         {
             InvokeAll(arg0);
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call)
-        {
-            AddCall(call);
-        }
-
-        public void RemoveListener(UnityAction<T0, T1> call)
-        {
-            RemoveCall(call);
-        }
-
-        public void Invoke(T0 arg0, T1 arg1)
-        {
-            InvokeAll(arg0, arg1);
         }
     }
 }

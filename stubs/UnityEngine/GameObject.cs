@@ -12,7 +12,7 @@ namespace UnityEngine
         internal bool activeSelfField = true;
         internal bool keptOnLoad;
         internal bool isAsset;
-        readonly Transform transformField;
+        Transform transformField;
 
         public string tag = "Untagged";
         public int layer;
@@ -91,13 +91,41 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
-            if (type == typeof(RectTransform) && transformField is RectTransform)
+            if (type == typeof(RectTransform) || type.GetCustomAttributes(typeof(RequireComponent), true).Any(a => ((RequireComponent)a).m_Type0 == typeof(RectTransform)))
+                ToRectTransform();
+            if (type == typeof(RectTransform))
                 return transformField;
             Component c = (Component)Cloner.NewInstance(type);
+            Cloner.FillSerialized(c, 0);
             c.Attach(this);
             if (activeInHierarchy)
                 Engine.Activate(this);
             return c;
+        }
+
+        // A UI component turns the object's Transform into a RectTransform, keeping its place.
+        void ToRectTransform()
+        {
+            Transform old = transformField;
+            if (old is RectTransform)
+                return;
+            RectTransform rect = new RectTransform();
+            rect.Attach(this);
+            components.Remove(rect);
+            components[components.IndexOf(old)] = rect;
+            transformField = rect;
+            rect.localPosition = old.localPosition;
+            rect.localRotation = old.localRotation;
+            rect.localScale = old.localScale;
+            rect.parentField = old.parentField;
+            if (old.parentField != null)
+                old.parentField.children[old.parentField.children.IndexOf(old)] = rect;
+            foreach (Transform child in old.children)
+            {
+                child.parentField = rect;
+                rect.children.Add(child);
+            }
+            old.destroyed = true;
         }
 
         public T GetComponent<T>()

@@ -1,5 +1,4 @@
-// Stand-in for the engine's web access (WWW, UnityEngine.Networking): nothing is sent; no network.
-using System;
+// Stand-in for the engine's web access (WWW, UnityEngine.Networking): nothing is sent; there is no network.
 using System.Collections;
 
 namespace UnityEngine
@@ -24,30 +23,21 @@ namespace UnityEngine
         }
     }
 
-    public class WWW : CustomYieldInstruction, IDisposable
+    /// <summary>A request that is done at once, with an error saying there is no network.</summary>
+    public class WWW : CustomYieldInstruction
     {
-        public const string NoNetwork = "Cannot connect to destination host: the stand-in engine has no network";
-
         public WWW(string url)
         {
-            this.url = url;
         }
-
-        public string url { get; }
 
         public bool isDone
         {
             get { return true; }
         }
 
-        public float progress
-        {
-            get { return 1f; }
-        }
-
         public string error
         {
-            get { return NoNetwork; }
+            get { return "Cannot connect to destination host: the stand-in engine has no network"; }
         }
 
         public string text
@@ -55,25 +45,16 @@ namespace UnityEngine
             get { return ""; }
         }
 
-        public byte[] bytes
-        {
-            get { return new byte[0]; }
-        }
-
         public override bool keepWaiting
         {
             get { return false; }
-        }
-
-        public void Dispose()
-        {
         }
     }
 }
 
 namespace UnityEngine.Networking
 {
-    /// <summary>Placeholder: the scripts only name this namespace; no request is sent.</summary>
+    /// <summary>Placeholder: the scripts only name this namespace in a using line.</summary>
     public class UnityWebRequest
     {
     }

@@ -211,7 +211,38 @@ namespace UnityEngine
 
         public static object NewInstance(Type type)
         {
-            return Activator.CreateInstance(type, true);
+            return type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(type, true)
+                : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+        }
+
+        /// <summary>
+        /// The serializer leaves no serialized field of the game's null: arrays empty, strings
+        /// empty, [Serializable] classes made, as an added component has them.
+        /// </summary>
+        public static void FillSerialized(object target, int depth)
+        {
+            if (depth > 6)
+                return;
+            for (Type t = target.GetType(); t != null && t.Assembly != engineAssembly; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!Serialized(f) || f.GetValue(target) != null)
+                        continue;
+                    Type ft = f.FieldType;
+                    if (ft == typeof(string))
+                        f.SetValue(target, "");
+                    else if (ft.IsArray)
+                        f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                        f.SetValue(target, Activator.CreateInstance(ft));
+                    else if (!typeof(Object).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.IsInterface && ft.GetCustomAttribute<SerializableAttribute>() != null)
+                    {
+                        object value = NewInstance(ft);
+                        f.SetValue(target, value);
+                        FillSerialized(value, depth + 1);
+                    }
+                }
         }
 
         public GameObject CloneHierarchy()

@@ -1,72 +1,27 @@
-// Stand-in for the post-processing package: profile, effect settings, volume and layer; nothing drawn.
-using System;
+// Stand-in for the post-processing package: a profile of effect settings and the camera layer; nothing drawn.
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine.Rendering.PostProcessing
 {
-    [Serializable]
-    public class ParameterOverride<T>
-    {
-        public bool overrideState;
-        public T value;
-
-        public ParameterOverride()
-        {
-        }
-
-        public ParameterOverride(T value)
-        {
-            this.value = value;
-        }
-
-        public void Override(T x)
-        {
-            overrideState = true;
-            value = x;
-        }
-
-        public static implicit operator T(ParameterOverride<T> prop)
-        {
-            return prop.value;
-        }
-    }
-
-    [Serializable]
-    public sealed class BoolParameter : ParameterOverride<bool>
-    {
-    }
-
-    [Serializable]
-    public sealed class FloatParameter : ParameterOverride<float>
-    {
-    }
-
-    [Serializable]
     public class PostProcessEffectSettings : ScriptableObject
     {
-        /// <summary>Whether the effect takes part at all.</summary>
+        /// <summary>Whether the effect takes part.</summary>
         public bool active = true;
-
-        public BoolParameter enabled = new BoolParameter { value = true };
     }
 
-    [Serializable]
     public sealed class Bloom : PostProcessEffectSettings
     {
     }
 
-    [Serializable]
     public sealed class AmbientOcclusion : PostProcessEffectSettings
     {
     }
 
-    [Serializable]
     public sealed class MotionBlur : PostProcessEffectSettings
     {
     }
 
-    [Serializable]
     public sealed class ColorGrading : PostProcessEffectSettings
     {
     }
@@ -75,18 +30,13 @@ namespace UnityEngine.Rendering.PostProcessing
     {
         public List<PostProcessEffectSettings> settings = new List<PostProcessEffectSettings>();
 
-        /// <summary>Adds an effect of type T (how a host builds the profile a scene refers to).</summary>
+        /// <summary>Adds an effect of type T: how the host builds the profile a scene refers to.</summary>
         public T AddSettings<T>() where T : PostProcessEffectSettings
         {
             T effect = CreateInstance<T>();
             effect.name = typeof(T).Name;
             settings.Add(effect);
             return effect;
-        }
-
-        public bool HasSettings<T>() where T : PostProcessEffectSettings
-        {
-            return settings.Any(s => s is T);
         }
 
         public T GetSetting<T>() where T : PostProcessEffectSettings
@@ -99,33 +49,6 @@ namespace UnityEngine.Rendering.PostProcessing
         {
             outSetting = GetSetting<T>();
             return outSetting != null;
-        }
-
-        public void RemoveSettings<T>() where T : PostProcessEffectSettings
-        {
-            settings.RemoveAll(s => s is T);
-        }
-    }
-
-    public sealed class PostProcessVolume : MonoBehaviour
-    {
-        public PostProcessProfile sharedProfile;
-        public bool isGlobal;
-        public float weight = 1f;
-        public float priority;
-
-        [Engine.NotCopied] PostProcessProfile ownProfile;
-
-        /// <summary>The volume's own copy of the shared profile, made on first use.</summary>
-        public PostProcessProfile profile
-        {
-            get
-            {
-                if (ownProfile == null && sharedProfile != null)
-                    ownProfile = Instantiate(sharedProfile);
-                return ownProfile;
-            }
-            set { ownProfile = value; }
         }
     }
 

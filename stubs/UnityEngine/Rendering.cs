@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    /// <summary>Named values kept as a scene file keeps them (two lists, so Instantiate copies them).</summary>
+    /// <summary>Named values, kept in two lists so that Instantiate copies them.</summary>
     [Serializable]
     internal class ValueTable
     {
@@ -32,21 +32,6 @@ namespace UnityEngine
             return i >= 0 && values[i] is T v ? v : fallback;
         }
 
-        public bool Has(string name)
-        {
-            return names.Contains(name);
-        }
-
-        public void Remove(string name)
-        {
-            int i = names.IndexOf(name);
-            if (i >= 0)
-            {
-                names.RemoveAt(i);
-                values.RemoveAt(i);
-            }
-        }
-
         public void CopyFrom(ValueTable other)
         {
             names = new List<string>(other.names);
@@ -66,30 +51,15 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         public float fieldOfView = 60f;
-        public bool orthographic;
         public float orthographicSize = 5f;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
         public float depth;
-        public int cullingMask = -1;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
         public RenderTexture targetTexture;
         public DepthTextureMode depthTextureMode;
 
         /// <summary>The first enabled camera on an active object tagged MainCamera.</summary>
         public static Camera main
         {
-            get { return allCameras.FirstOrDefault(c => c.CompareTag("MainCamera")); }
-        }
-
-        public static Camera[] allCameras
-        {
-            get { return FindObjectsOfType<Camera>(); }
-        }
-
-        public static int allCamerasCount
-        {
-            get { return allCameras.Length; }
+            get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera")); }
         }
 
         public int pixelWidth
@@ -100,11 +70,6 @@ namespace UnityEngine
         public int pixelHeight
         {
             get { return targetTexture != null ? targetTexture.height : Screen.height; }
-        }
-
-        public float aspect
-        {
-            get { return pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight; }
         }
 
         /// <summary>Nothing is drawn: the target keeps its pixels.</summary>
@@ -124,27 +89,17 @@ namespace UnityEngine
         Soft
     }
 
-    public enum LightType
-    {
-        Spot,
-        Directional,
-        Point,
-        Area
-    }
-
     public sealed class Light : Behaviour
     {
-        public LightType type = LightType.Point;
         public LightShadows shadows;
         public float intensity = 1f;
         public Color color = Color.white;
-        public float range = 10f;
     }
 
     public class Renderer : Component
     {
         [SerializeField] Material[] m_Materials = new Material[0];
-        // The copies this renderer made for itself; a clone makes its own again.
+        // Whether m_Materials are this renderer's own copies; a clone makes its own again.
         [Engine.NotCopied] bool ownsMaterials;
         bool enabledField = true;
 
@@ -153,14 +108,6 @@ namespace UnityEngine
             get { return enabledField; }
             set { enabledField = value; }
         }
-
-        public bool isVisible
-        {
-            get { return enabledField && gameObject.activeInHierarchy; }
-        }
-
-        public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
-        public bool receiveShadows { get; set; } = true;
 
         public Material sharedMaterial
         {
@@ -179,8 +126,8 @@ namespace UnityEngine
             set { m_Materials = value == null ? new Material[0] : (Material[])value.Clone(); }
         }
 
-        /// <summary>The renderer's own copies of its materials, made on first use so the shared
-        /// ones stay as they are.</summary>
+        /// <summary>The renderer's own copies of its materials, made on first use so that the
+        /// shared ones stay as they are.</summary>
         public Material[] materials
         {
             get
@@ -218,26 +165,8 @@ namespace UnityEngine
     {
     }
 
-    public class SkinnedMeshRenderer : Renderer
-    {
-        public Mesh sharedMesh;
-    }
-
-    public sealed class MeshFilter : Component
-    {
-        public Mesh sharedMesh;
-
-        public Mesh mesh
-        {
-            get { return sharedMesh; }
-            set { sharedMesh = value; }
-        }
-    }
-
     public sealed class Mesh : Object
     {
-        public Vector3[] vertices = new Vector3[0];
-        public int[] triangles = new int[0];
     }
 
     public sealed class Shader : Object
@@ -259,9 +188,9 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Shader shader;
         ValueTable properties = new ValueTable();
-        List<string> keywords = new List<string>();
+
+        public Shader shader;
 
         // For Instantiate, which fills the fields itself.
         Material()
@@ -279,7 +208,6 @@ namespace UnityEngine
             shader = source.shader;
             name = source.name;
             properties.CopyFrom(source.properties);
-            keywords = new List<string>(source.keywords);
         }
 
         public Color color
@@ -290,16 +218,11 @@ namespace UnityEngine
 
         public Texture mainTexture
         {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
+            get { return properties.Get<Texture>("_MainTex", null); }
+            set { properties.Set("_MainTex", value); }
         }
 
-        public bool HasProperty(string name)
-        {
-            return properties.Has(name);
-        }
-
-        // Colours a material has never been given read as white, the usual default of a shader.
+        // A colour the material was never given reads white, a shader's usual default.
         public Color GetColor(string name)
         {
             return properties.Get(name, Color.white);
@@ -319,48 +242,6 @@ namespace UnityEngine
         {
             properties.Set(name, value);
         }
-
-        public int GetInt(string name)
-        {
-            return (int)GetFloat(name);
-        }
-
-        public void SetInt(string name, int value)
-        {
-            SetFloat(name, value);
-        }
-
-        public Texture GetTexture(string name)
-        {
-            return properties.Get<Texture>(name, null);
-        }
-
-        public void SetTexture(string name, Texture value)
-        {
-            properties.Set(name, value);
-        }
-
-        public void EnableKeyword(string keyword)
-        {
-            if (!keywords.Contains(keyword))
-                keywords.Add(keyword);
-        }
-
-        public void DisableKeyword(string keyword)
-        {
-            keywords.Remove(keyword);
-        }
-
-        public bool IsKeywordEnabled(string keyword)
-        {
-            return keywords.Contains(keyword);
-        }
-
-        public void CopyPropertiesFromMaterial(Material source)
-        {
-            properties.CopyFrom(source.properties);
-            keywords = new List<string>(source.keywords);
-        }
     }
 
     public enum FilterMode
@@ -373,35 +254,25 @@ namespace UnityEngine
     public enum TextureWrapMode
     {
         Repeat,
-        Clamp,
-        Mirror,
-        MirrorOnce
+        Clamp
     }
 
     public enum TextureFormat
     {
-        Alpha8 = 1,
-        ARGB4444 = 2,
         RGB24 = 3,
         RGBA32 = 4,
         ARGB32 = 5,
-        RGB565 = 7,
-        RGBAHalf = 17,
-        RGBAFloat = 20
+        RGBAHalf = 17
     }
 
     public enum RenderTextureFormat
     {
         ARGB32 = 0,
         Depth = 1,
-        ARGBHalf = 2,
-        RGB565 = 4,
-        Default = 7,
-        ARGBFloat = 11,
-        DefaultHDR = 9
+        Default = 7
     }
 
-    /// <summary>A picture kept as plain pixels (row 0 at the bottom), made only on first write.</summary>
+    /// <summary>A picture kept as plain pixels (row 0 at the bottom), stored only once written.</summary>
     public class Texture : Object
     {
         int widthField;
@@ -436,6 +307,16 @@ namespace UnityEngine
             get { return heightField; }
         }
 
+        internal bool Uniform
+        {
+            get { return pixels == null; }
+        }
+
+        internal Color FillColor
+        {
+            get { return fill; }
+        }
+
         internal Color Pixel(int x, int y)
         {
             if (x < 0 || y < 0 || x >= widthField || y >= heightField)
@@ -462,24 +343,17 @@ namespace UnityEngine
             pixels = null;
         }
 
-        internal bool Uniform
-        {
-            get { return pixels == null; }
-        }
-
-        internal Color FillColor
-        {
-            get { return fill; }
-        }
-
-        /// <summary>Copies a block of another picture (or the screen, when from is null).</summary>
+        /// <summary>Copies a w by h block at (srcX, srcY) of another picture, or of the screen when
+        /// from is null, to (destX, destY).</summary>
         internal void CopyFrom(Texture from, int srcX, int srcY, int w, int h, int destX, int destY)
         {
-            bool whole = destX <= 0 && destY <= 0 && destX + w >= widthField && destY + h >= heightField;
             Func<int, int, Color> read = from == null ? (Func<int, int, Color>)Screen.GetPixel : from.Pixel;
-            bool uniformSource = from == null ? Screen.Uniform : from.Uniform;
-            bool inside = srcX >= 0 && srcY >= 0 && srcX + w <= (from == null ? Screen.width : from.width) && srcY + h <= (from == null ? Screen.height : from.height);
-            if (whole && uniformSource && inside)
+            bool uniform = from == null ? Screen.Uniform : from.Uniform;
+            int sourceWidth = from == null ? Screen.width : from.width;
+            int sourceHeight = from == null ? Screen.height : from.height;
+            bool inside = srcX >= 0 && srcY >= 0 && srcX + w <= sourceWidth && srcY + h <= sourceHeight;
+            bool whole = destX <= 0 && destY <= 0 && destX + w >= widthField && destY + h >= heightField;
+            if (uniform && inside && whole)
             {
                 FillAll(read(srcX, srcY));
                 return;
@@ -504,20 +378,18 @@ namespace UnityEngine
         }
 
         // A new texture reads white until something is written.
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
+        public Texture2D(int width, int height) : base(width, height, Color.white)
         {
-        }
-
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : base(width, height, Color.white)
-        {
-            format = textureFormat;
+            format = TextureFormat.RGBA32;
         }
 
         public Color GetPixel(int x, int y)
         {
-            // Reads outside wrap round, as a repeating texture does.
+            // Off the texture, a read wraps round or stops at the edge, by the wrap mode.
             if (width == 0 || height == 0)
                 return Color.clear;
+            if (wrapMode == TextureWrapMode.Clamp)
+                return Pixel(Mathf.Clamp(x, 0, width - 1), Mathf.Clamp(y, 0, height - 1));
             return Pixel(((x % width) + width) % width, ((y % height) + height) % height);
         }
 
@@ -535,30 +407,14 @@ namespace UnityEngine
             Put(x, y, color);
         }
 
-        public void SetPixels(Color[] colors)
-        {
-            for (int y = 0; y < height; y++)
-                for (int x = 0; x < width; x++)
-                    Put(x, y, colors[y * width + x]);
-        }
-
-        /// <summary>Uploading to a graphics card is not needed: the pixels are already in place.</summary>
+        /// <summary>There is no graphics card to upload to: the pixels are already in place.</summary>
         public void Apply()
-        {
-        }
-
-        public void Apply(bool updateMipmaps)
         {
         }
 
         /// <summary>Copies the block source of the active render texture, or of the screen when
         /// none is active, to (destX, destY) of this texture.</summary>
         public void ReadPixels(Rect source, int destX, int destY)
-        {
-            ReadPixels(source, destX, destY, true);
-        }
-
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
         {
             CopyFrom(RenderTexture.active, (int)source.x, (int)source.y, (int)source.width, (int)source.height, destX, destY);
         }
@@ -570,16 +426,11 @@ namespace UnityEngine
 
         public RenderTextureFormat format;
         public int depth;
-        public int antiAliasing = 1;
-
-        RenderTexture()
-        {
-        }
 
         /// <summary>The texture ReadPixels reads from; null means the screen.</summary>
         public static RenderTexture active { get; set; }
 
-        public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default)
+        RenderTexture()
         {
         }
 
@@ -600,23 +451,16 @@ namespace UnityEngine
         {
             created = false;
         }
-
-        public bool IsCreated()
-        {
-            return created;
-        }
     }
 
     public static class Graphics
     {
         /// <summary>Copies source's pixels to dest, scaled to its size by nearest pixel; a null
-        /// dest means the screen.</summary>
+        /// dest is the screen.</summary>
         public static void Blit(Texture source, RenderTexture dest)
         {
             if (source == null)
                 return;
-            int w = dest != null ? dest.width : Screen.width;
-            int h = dest != null ? dest.height : Screen.height;
             if (source.Uniform)
             {
                 if (dest != null)
@@ -625,10 +469,12 @@ namespace UnityEngine
                     Screen.Fill(source.FillColor);
                 return;
             }
+            int w = dest != null ? dest.width : Screen.width;
+            int h = dest != null ? dest.height : Screen.height;
             for (int y = 0; y < h; y++)
                 for (int x = 0; x < w; x++)
                 {
-                    Color c = source.Pixel(x * source.width / Math.Max(1, w), y * source.height / Math.Max(1, h));
+                    Color c = source.Pixel(x * source.width / w, y * source.height / h);
                     if (dest != null)
                         dest.Put(x, y, c);
                     else
@@ -642,33 +488,19 @@ namespace UnityEngine
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return Create(texture, rect, pivot, 100f);
-        }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
-        {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
+            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : "" };
         }
     }
 
     public sealed class Font : Object
     {
-        public Font()
-        {
-        }
-
-        public Font(string name)
-        {
-            this.name = name;
-        }
     }
 
     /// <summary>The screen: its size and a plain buffer of what it shows, which the host may fill
-    /// (a screenshot reads it). It shows mid grey until the host says otherwise.</summary>
+    /// and a screenshot reads. It shows mid grey until the host says otherwise.</summary>
     public static class Screen
     {
         static int widthField = 1280;
@@ -686,20 +518,16 @@ namespace UnityEngine
             get { return heightField; }
         }
 
-        public static float dpi
-        {
-            get { return 160f; }
-        }
-
-        public static int sleepTimeout { get; set; }
-        public static bool fullScreen { get; set; } = true;
-
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             widthField = Math.Max(1, width);
             heightField = Math.Max(1, height);
-            fullScreen = fullscreen;
             pixels = null;
+        }
+
+        internal static bool Uniform
+        {
+            get { return pixels == null; }
         }
 
         /// <summary>Host hook: the whole screen shows one colour.</summary>
@@ -723,29 +551,19 @@ namespace UnityEngine
             pixels[y * widthField + x] = color;
         }
 
-        /// <summary>What the screen shows at a pixel; outside it reads black.</summary>
+        /// <summary>What the screen shows at a pixel; off the screen it reads black.</summary>
         public static Color GetPixel(int x, int y)
         {
             if (x < 0 || y < 0 || x >= widthField || y >= heightField)
                 return Color.black;
             return pixels == null ? fill : pixels[y * widthField + x];
         }
-
-        internal static bool Uniform
-        {
-            get { return pixels == null; }
-        }
     }
 
     public static class RenderSettings
     {
-        // A scene has a sky material, so callers may set its values at once.
+        // A scene has a sky material, so its values can be set at once.
         public static Material skybox = new Material(Shader.Find("Skybox/Procedural")) { name = "Default-Skybox" };
-        public static bool fog;
-        public static Color fogColor = Color.gray;
-        public static float fogDensity = 0.01f;
-        public static Color ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
-        public static float ambientIntensity = 1f;
     }
 
     public static class QualitySettings
@@ -786,18 +604,12 @@ namespace UnityEngine
     public class GUIStyle
     {
         public int fontSize;
-        public FontStyle fontStyle;
-        public TextAnchor alignment;
         public GUIStyleState normal = new GUIStyleState();
     }
 
     /// <summary>Immediate-mode drawing: nothing is drawn.</summary>
     public static class GUI
     {
-        public static void Label(Rect position, string text)
-        {
-        }
-
         public static void Label(Rect position, string text, GUIStyle style)
         {
         }
@@ -814,30 +626,19 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>Keeps the parameters it is given; no state machine runs.</summary>
     public sealed class Animator : Behaviour
     {
         ValueTable parameters = new ValueTable();
 
-        public float speed = 1f;
-        public bool applyRootMotion;
-
-        /// <summary>The state last asked for by Play.</summary>
-        public string currentState { get; private set; }
-
-        public void SetBool(string name, bool value) { parameters.Set(name, value); }
-        public bool GetBool(string name) { return parameters.Get(name, false); }
-        public void SetFloat(string name, float value) { parameters.Set(name, value); }
-        public float GetFloat(string name) { return parameters.Get(name, 0f); }
-        public void SetInteger(string name, int value) { parameters.Set(name, value); }
-        public int GetInteger(string name) { return parameters.Get(name, 0); }
-
-        /// <summary>A trigger stays set until reset (no state machine consumes it).</summary>
-        public void SetTrigger(string name) { parameters.Set(name, true); }
-        public void ResetTrigger(string name) { parameters.Remove(name); }
-
-        public void Play(string stateName)
+        public void SetBool(string name, bool value)
         {
-            currentState = stateName;
+            parameters.Set(name, value);
+        }
+
+        public bool GetBool(string name)
+        {
+            return parameters.Get(name, false);
         }
     }
 
@@ -846,27 +647,15 @@ namespace UnityEngine
     {
         public float time;
         public float value;
-        public float inTangent;
-        public float outTangent;
 
         public Keyframe(float time, float value)
         {
             this.time = time;
             this.value = value;
-            inTangent = 0f;
-            outTangent = 0f;
-        }
-
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        {
-            this.time = time;
-            this.value = value;
-            this.inTangent = inTangent;
-            this.outTangent = outTangent;
         }
     }
 
-    /// <summary>A curve through keys; between two keys it runs straight (tangents are kept only).</summary>
+    /// <summary>A curve through keys; between two keys it runs straight.</summary>
     [Serializable]
     public class AnimationCurve
     {
@@ -874,58 +663,24 @@ namespace UnityEngine
 
         public AnimationCurve(params Keyframe[] keys)
         {
-            foreach (Keyframe k in keys)
-                AddKey(k);
+            this.keys = keys;
         }
 
+        /// <summary>The keys, kept in order of time.</summary>
         public Keyframe[] keys
         {
             get { return m_Keys.ToArray(); }
-            set
-            {
-                m_Keys.Clear();
-                foreach (Keyframe k in value)
-                    AddKey(k);
-            }
-        }
-
-        public int length
-        {
-            get { return m_Keys.Count; }
-        }
-
-        public Keyframe this[int index]
-        {
-            get { return m_Keys[index]; }
-        }
-
-        public int AddKey(float time, float value)
-        {
-            return AddKey(new Keyframe(time, value));
-        }
-
-        public int AddKey(Keyframe key)
-        {
-            int i = m_Keys.FindIndex(k => k.time >= key.time);
-            if (i >= 0 && m_Keys[i].time == key.time)
-                return -1;
-            if (i < 0)
-                i = m_Keys.Count;
-            m_Keys.Insert(i, key);
-            return i;
+            set { m_Keys = value.OrderBy(k => k.time).ToList(); }
         }
 
         /// <summary>The value at time: before the first key the first value, after the last the
-        /// last value, in between the straight line between the neighbouring keys.</summary>
+        /// last value, in between on the straight line between the neighbouring keys.</summary>
         public float Evaluate(float time)
         {
             if (m_Keys.Count == 0)
                 return 0f;
             if (time <= m_Keys[0].time)
                 return m_Keys[0].value;
-            Keyframe last = m_Keys[m_Keys.Count - 1];
-            if (time >= last.time)
-                return last.value;
             for (int i = 1; i < m_Keys.Count; i++)
             {
                 Keyframe b = m_Keys[i];
@@ -935,28 +690,7 @@ namespace UnityEngine
                     return Mathf.LerpUnclamped(a.value, b.value, (time - a.time) / (b.time - a.time));
                 }
             }
-            return last.value;
+            return m_Keys[m_Keys.Count - 1].value;
         }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-        }
-    }
-}
-
-namespace UnityEngine.Rendering
-{
-    public enum ShadowCastingMode
-    {
-        Off,
-        On,
-        TwoSided,
-        ShadowsOnly
     }
 }
