@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
@@ -123,10 +124,11 @@ namespace Example
             foreach (Component c in go.GetComponents<Component>())
             {
                 MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-                    .FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length == (arg == null ? 0 : 1));
+                    .FirstOrDefault(x => x.Name == methodName && Arity(x) == (arg == null ? 0 : 1));
                 if (m == null)
                     continue;
-                object[] args = arg == null ? null : new[] { Convert(arg, m.GetParameters()[0].ParameterType) };
+                object[] args = m.GetParameters().Length == 0 ? null
+                    : new[] { arg == null ? new PointerEventData() : Convert(arg, m.GetParameters()[0].ParameterType) };
                 try
                 {
                     m.Invoke(c, args);
@@ -140,6 +142,13 @@ namespace Example
                 return;
             }
             output.WriteLine("no method " + methodName + " on " + objectName);
+        }
+
+        /// <summary>A press handler (OnPointerClick) takes no argument from the player: the host gives the press.</summary>
+        static int Arity(MethodInfo m)
+        {
+            ParameterInfo[] p = m.GetParameters();
+            return p.Length == 1 && p[0].ParameterType == typeof(PointerEventData) ? 0 : p.Length;
         }
 
         static object Convert(string arg, Type type)
@@ -188,6 +197,8 @@ namespace Example
             foreach (Text t in Object.FindObjectsOfType<Text>())
                 if (!string.IsNullOrEmpty(t.text))
                     output.WriteLine(PathOf(t.transform) + ": " + t.text.Replace("\n", " | "));
+            foreach (Slider s in Object.FindObjectsOfType<Slider>())
+                output.WriteLine(PathOf(s.transform) + ": " + s.value.ToString("0.#", CultureInfo.InvariantCulture) + " of " + s.maxValue.ToString(CultureInfo.InvariantCulture));
         }
     }
 }

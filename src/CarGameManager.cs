@@ -23,6 +23,24 @@ public class CarGameManager : MonoBehaviour
 
     public Garage.AwalibleVehicles Vehicle;
 
+    /// <summary>
+    /// The styling part groups in the CarSettings order (bodies, hoods, roofs, spoilers, wheels);
+    /// each child of a group is one part.
+    /// </summary>
+    public Transform[] Parts = new Transform[0];
+    public Renderer[] BodyRenderers = new Renderer[0];
+    public Renderer[] WheelRenderers = new Renderer[0];
+
+    /// <summary>
+    /// The collider that meets light obstacles (cones), off unless the level has them.
+    /// </summary>
+    public GameObject ObstacleCollider;
+
+    /// <summary>
+    /// Chase only: 1 at the start, a quarter less for each police hit; the race ends at 0.
+    /// </summary>
+    [HideInInspector] public float health = 1f;
+
     [HideInInspector] public LevelManager lm;
     [HideInInspector] public RCC_CarControllerV3 carController;
     [HideInInspector] public RCC_AICarController ai;
@@ -37,6 +55,19 @@ public class CarGameManager : MonoBehaviour
     [HideInInspector] public bool isBot;
     [HideInInspector] public bool saveThisToGhost;
 
+    private const float PoliceHit = 0.25f;
+    /// <summary>
+    /// Gymkhana points an obstacle hit costs.
+    /// </summary>
+    private const float FoulPoints = 10f;
+    private const int GhostLayer = 11;
+
+    /// <summary>
+    /// True from the start to this car's finish; its own clock runs meanwhile, so a racer still on
+    /// the track holds the time of the race so far.
+    /// </summary>
+    private bool racing;
+
     /// <summary>
     /// Finds the car's controller and AI.
     /// </summary>
@@ -44,39 +75,128 @@ public class CarGameManager : MonoBehaviour
     {
         carController = GetComponent<RCC_CarControllerV3>();
         ai = GetComponent<RCC_AICarController>();
+        isBot = !isPlayer;
     }
 
     public void MakeCarPlayer(CarSettings settings, int difficult)
     {
-        carSettings = settings;
+        Apply(settings);
+        isBot = false;
+        gameObject.tag = "Player";
+        ai.enabled = false;
     }
 
+    /// <summary>
+    /// Difficulty 0, 1 and 2 give the beginner, basic and pro racer, as for the police.
+    /// </summary>
     public void MakeCarBot(CarSettings settings, int difficult, bool ghostBot)
     {
-        carSettings = settings;
+        Apply(settings);
         isBot = true;
+        gameObject.tag = "Bot";
+        carController.SetDelay(difficult);
+        ai.Racer = (RCC_AICarController.RacerType)Mathf.Clamp(difficult, 0, 2);
+        ai.EnableMe();
+        if (ghostBot)
+        {
+            // The ghost layer does not meet the cars' layer in a Time race; it is drawn as a ghost.
+            foreach (Transform t in GetComponentsInChildren<Transform>(true))
+            {
+                t.gameObject.layer = GhostLayer;
+            }
+            foreach (Renderer r in BodyRenderers)
+            {
+                r.material = GameManager.Access.painter.GhostMaterial;
+            }
+        }
     }
 
+    /// <summary>
+    /// The player's drag car drives on auto gas (no controls are shown) and its RPM fills the panel.
+    /// </summary>
     public void MakeCarDrag(CarSettings settings, bool isPlayer, RpmPanel rpmPanel)
     {
-        carSettings = settings;
-        isBot = !isPlayer;
+        if (isPlayer)
+        {
+            MakeCarPlayer(settings, 0);
+            carController.autoGas = true;
+            rpmPanel.vehicle = carController;
+        }
+        else
+        {
+            MakeCarBot(settings, lm.getSessionSettings().Difficult, false);
+        }
     }
 
     public void MakeCarGhost(Ghost ghost)
     {
     }
 
+    /// <summary>
+    /// Tuning values to the controller and wheels, parts and colours to the car. The racer is
+    /// named by its place in the race, and so is its object.
+    /// </summary>
+    private void Apply(CarSettings settings)
+    {
+        carSettings = settings;
+        float[] t = settings.GetTunning();
+        carController.engineTorque = t[1];
+        carController.maxspeed = t[2];
+        carController.brakeTorque = t[3];
+        carController.gearShiftingDelay = t[4];
+        carController.steerAngle = t[5];
+        carController.highspeedsteerAngle = t[6];
+        carController.highspeedsteerAngleAtspeed = t[7];
+        foreach (RCC_WheelCollider w in carController.allWheelColliders)
+        {
+            Vector3 p = w.transform.localPosition;
+            w.transform.localPosition = new Vector3(Mathf.Sign(p.x) * t[8], p.y, p.z);
+            w.suspensionSpring = t[9];
+            w.suspensionDamper = t[10];
+            w.suspensionDistance = t[11];
+        }
+        int[] items = settings.GetStylingItems();
+        for (int i = 0; i < Parts.Length; i++)
+        {
+            for (int j = 0; j < Parts[i].childCount; j++)
+            {
+                Parts[i].GetChild(j).gameObject.SetActive(j == items[i]);
+            }
+        }
+        Painter painter = GameManager.Access.painter;
+        foreach (Renderer r in BodyRenderers)
+        {
+            painter.Paint(r.material, settings.BodyColor);
+        }
+        foreach (Renderer r in WheelRenderers)
+        {
+            painter.Paint(r.material, settings.WheelsColor);
+        }
+        RacerName = "Racer " + (carID + 1);
+        name = "Racer" + (carID + 1);
+        carController.Init(this);
+        carController.canControl = false;
+    }
+
     public void StartRace()
     {
+        racing = true;
+        time = 0f;
+        carController.canControl = true;
     }
 
     public void FinishRace()
     {
+        racing = false;
+        carController.canControl = false;
     }
 
     public void UseObstacleCollider()
     {
+        if (ObstacleCollider != null)
+        {
+            ObstacleCollider.SetActive(true);
+        }
     }
 
     /// <summary>
@@ -85,5 +205,55 @@ public class CarGameManager : MonoBehaviour
     public void InitForTesting(bool isPlayer)
     {
         Setup(isPlayer);
+        lm = FindObjectOfType<LevelManager>();
+        if (isPlayer)
+        {
+            gameObject.tag = "Player";
+        }
+        carController.Init(this);
+    }
+
+    private void Update()
+    {
+        if (racing)
+        {
+            time += Time.deltaTime;
+        }
+    }
+
+    /// <summary>
+    /// The finish line is reported once. The player's car also counts gymkhana fouls on obstacles
+    /// and, in a chase, police hits.
+    /// </summary>
+    private void OnTriggerEnter(Collider other)
+    {
+        if (!racing)
+        {
+            return;
+        }
+        if (other.CompareTag("Finish"))
+        {
+            racing = false;
+            lm.CarIsFinished(carID);
+            return;
+        }
+        if (isBot)
+        {
+            return;
+        }
+        if (GameMode == GameSessionSettings.GameModes.Gymkhana && (other.GetComponentInParent<StreetCone>() != null || other.GetComponentInParent<RoadStopBlock>() != null))
+        {
+            lm.GymkhanaFoul(FoulPoints);
+        }
+        CarGameManager police = other.GetComponentInParent<CarGameManager>();
+        if (GameMode == GameSessionSettings.GameModes.Chase && police != null && police.isBot)
+        {
+            health -= PoliceHit;
+            if (health <= 0f)
+            {
+                racing = false;
+                lm.CarIsFinished(carID);
+            }
+        }
     }
 }

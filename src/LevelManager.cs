@@ -456,6 +456,10 @@ public class LevelManager : MonoBehaviour
     // Use this for initialization
     private void Start()
     {
+        gameUI = FindObjectOfType<GameUI>();
+        cam = FindObjectOfType<CamFollow>();
+        smm = FindObjectOfType<RCC_Skidmarks>();
+        Waypoints = FindObjectsOfType<RCC_AIWaypointsContainer>();
         gameUI.lm = this;
 
         if (!CrossPlatformInputManager.AxisExists("Horizontal"))

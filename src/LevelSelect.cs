@@ -66,6 +66,17 @@ public class LevelSelect : MonoBehaviour
     public UnityEvent BackFromGameMode, BackFromLevelsSelect, BackFromLevelSettings;
     private int currentLevel;
     GameSessionSettings SessionSettings;
+
+    void Awake()
+    {
+        // Each level's tween sits on the level's own object.
+        foreach (Level level in levels)
+        {
+            level.ls = this;
+            level.tween = level.GetComponent<EasyTween>();
+        }
+    }
+
     public void SetTimeOfDay(int i)
     {
         GameManager.Access.GetSessionSettings().TimeOfDay = i;

@@ -107,12 +107,12 @@ public class ManagerGarageUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Pays 500 at most once per instance, and only if the last paid share was at most 5 minutes
-    /// ago. With no stored time, the default is "now", so the gap is 0 and the first share pays.
+    /// Pays 500 at most once per instance, and only if the last paid share was more than 5 minutes
+    /// ago. With no stored time, the default is long ago, so the first share pays.
     /// </summary>
     public void GetMoneyForShare()
     {
-        if (((UnbiasedTime.Instance.Now()) - ReadTimestamp("lastShare", UnbiasedTime.Instance.Now())).TotalMinutes > 5)
+        if (((UnbiasedTime.Instance.Now()) - ReadTimestamp("lastShare", DateTime.MinValue)).TotalMinutes < 5)
         {
             WasShared = true;
         }

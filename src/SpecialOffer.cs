@@ -62,8 +62,8 @@ public class SpecialOffer : MonoBehaviour
 
 	void Plus (UM_PurchaseResult r)
 	{
+		UM_InAppPurchaseManager.Client.OnPurchaseFinished -= Plus;
 		if (r.isSuccess) {
-			UM_InAppPurchaseManager.Client.OnPurchaseFinished -= Plus;
 			GameManager.Access.Player.AddMoney (M_count);
 			GameManager.Access.Player.AddBoostTime (XPB_count);
 			SocialManager.Access.LogEvent ("Special Offer Purchased");

@@ -260,10 +260,10 @@ public class Store : MonoBehaviour
 
     void AddMoney(UM_PurchaseResult r)
     {
+        UM_InAppPurchaseManager.Client.OnPurchaseFinished -= AddMoney;
         if (r.isSuccess)
         {
             print(r.product.ActualPriceValue + " " + r.product.CurrencyCode);
-            UM_InAppPurchaseManager.Client.OnPurchaseFinished -= AddMoney;
             GameManager.Access.Player.AddMoney(this.money);
             SocialManager.Access.LogEvent("MoneyPurchased", this.money);
             GameManager.Access.Player.SavePlayerData();
@@ -288,9 +288,9 @@ public class Store : MonoBehaviour
 
     void AddXPBoost(UM_PurchaseResult r)
     {
+        UM_InAppPurchaseManager.Client.OnPurchaseFinished -= AddXPBoost;
         if (r.isSuccess)
         {
-            UM_InAppPurchaseManager.Client.OnPurchaseFinished -= AddXPBoost;
             GameManager.Access.Player.AddBoostTime((ObscuredInt)this.hours);
             SocialManager.Access.LogEvent("XPPurchased", this.hours);
 

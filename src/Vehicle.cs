@@ -426,7 +426,7 @@ public class Vehicle : MonoBehaviour
 	{
 		// Child 0 is the wheels root; children 1 to 4 are taken as the four wheels, so the mesh
 		// needs at least five transforms.
-		Transform[] componentsInChildren = Wheels.AwalibleDetails[WheelsNumber].DetailsMesh.GetComponentsInChildren<Transform>();
+		Transform[] componentsInChildren = Wheels.AwalibleDetails[WheelsNumber].DetailsMesh.GetComponentsInChildren<Transform>(true);
 		int currentStep = WheelsBase.GetCurrentStep();
 		WheelsBase.LevelUp(iteration, false);
 		float num = WheelsBase.GetItem(Specification.XOffset).GetValue();

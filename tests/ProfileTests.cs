@@ -12,6 +12,7 @@ namespace Tests
 
         public ProfileTests()
         {
+            UnityEngine.PlayerPrefs.SetString("Tutorial", "1");
             game.Start();
             player = GameManager.Access.Player;
             GameManager.onMoneyChanged += CountMoney;

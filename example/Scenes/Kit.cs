@@ -76,7 +76,7 @@ namespace Example
         {
             GameObject go = Obj(name, parent, open);
             EasyTween tween = go.AddComponent<EasyTween>();
-            tween.rectTransform = go.transform as RectTransform;
+            tween.rectTransform = go.AddComponent<RectTransform>();
             tween.ChangeSetState(open);
             return tween;
         }

@@ -22,6 +22,18 @@ namespace UnityEngine
                 return members;
             }
 
+            // The engine makes a class without a parameterless constructor without running one.
+            protected override JsonObjectContract CreateObjectContract(Type objectType)
+            {
+                JsonObjectContract c = base.CreateObjectContract(objectType);
+                if (!objectType.IsValueType && objectType.GetConstructor(Type.EmptyTypes) == null)
+                {
+                    c.DefaultCreator = () => System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(objectType);
+                    c.DefaultCreatorNonPublic = false;
+                }
+                return c;
+            }
+
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
             {
                 JsonProperty p = base.CreateProperty(member, memberSerialization);
