@@ -98,14 +98,23 @@ namespace Example
             }
         }
 
-        /// <summary>Finds an active object by name, or by its path from a root.</summary>
+        /// <summary>Finds an active object by name, or by its path from a root; NAME#N is the N-th
+        /// of that name (from 0), in the order they were made.</summary>
         public static GameObject FindActive(string name)
         {
+            int hash = name.LastIndexOf('#'), n;
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n))
+                return Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => Named(g, name.Substring(0, hash))).ElementAtOrDefault(n);
             GameObject go = GameObject.Find(name);
             if (go != null)
                 return go;
-            return Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
-                .FirstOrDefault(g => PathOf(g.transform) == name || PathOf(g.transform).EndsWith("/" + name));
+            return Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => Named(g, name));
+        }
+
+        static bool Named(GameObject g, string name)
+        {
+            string path = PathOf(g.transform);
+            return g.name == name || path == name || path.EndsWith("/" + name);
         }
 
         public static string PathOf(Transform t)
@@ -197,6 +206,8 @@ namespace Example
             foreach (Text t in Object.FindObjectsOfType<Text>())
                 if (!string.IsNullOrEmpty(t.text))
                     output.WriteLine(PathOf(t.transform) + ": " + t.text.Replace("\n", " | "));
+            foreach (string label in GUI.Labels)
+                output.WriteLine("GUI: " + label);
             foreach (Slider s in Object.FindObjectsOfType<Slider>())
                 output.WriteLine(PathOf(s.transform) + ": " + s.value.ToString("0.#", CultureInfo.InvariantCulture) + " of " + s.maxValue.ToString(CultureInfo.InvariantCulture));
         }

@@ -55,6 +55,12 @@ public class CarGameManager : MonoBehaviour
     [HideInInspector] public bool isBot;
     [HideInInspector] public bool saveThisToGhost;
 
+    /// <summary>
+    /// The player's run recorded from the start, one pose a physics step, or the kept run a ghost
+    /// car replays at the same rate.
+    /// </summary>
+    [HideInInspector] public Ghost ghost;
+
     private const float PoliceHit = 0.25f;
     /// <summary>
     /// Gymkhana points an obstacle hit costs.
@@ -67,6 +73,8 @@ public class CarGameManager : MonoBehaviour
     /// the track holds the time of the race so far.
     /// </summary>
     private bool racing;
+    private bool replaying;
+    private int sample;
 
     /// <summary>
     /// Finds the car's controller and AI.
@@ -99,15 +107,22 @@ public class CarGameManager : MonoBehaviour
         ai.EnableMe();
         if (ghostBot)
         {
-            // The ghost layer does not meet the cars' layer in a Time race; it is drawn as a ghost.
-            foreach (Transform t in GetComponentsInChildren<Transform>(true))
-            {
-                t.gameObject.layer = GhostLayer;
-            }
-            foreach (Renderer r in BodyRenderers)
-            {
-                r.material = GameManager.Access.painter.GhostMaterial;
-            }
+            LookGhost();
+        }
+    }
+
+    /// <summary>
+    /// The ghost layer does not meet the cars' layer in a Time race; it is drawn as a ghost.
+    /// </summary>
+    private void LookGhost()
+    {
+        foreach (Transform t in GetComponentsInChildren<Transform>(true))
+        {
+            t.gameObject.layer = GhostLayer;
+        }
+        foreach (Renderer r in BodyRenderers)
+        {
+            r.material = GameManager.Access.painter.GhostMaterial;
         }
     }
 
@@ -128,8 +143,19 @@ public class CarGameManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The kept run replayed from the start on its own slot: kinematic, untagged, driven by nothing.
+    /// </summary>
     public void MakeCarGhost(Ghost ghost)
     {
+        Setup(false);
+        this.ghost = ghost;
+        replaying = true;
+        carPositionId = ghost.CarPosition;
+        gameObject.tag = "Untagged";
+        GetComponent<Rigidbody>().isKinematic = true;
+        carController.enabled = false;
+        LookGhost();
     }
 
     /// <summary>
@@ -178,11 +204,19 @@ public class CarGameManager : MonoBehaviour
         carController.canControl = false;
     }
 
+    /// <summary>
+    /// The player's run is recorded from here and may be kept as the track's ghost.
+    /// </summary>
     public void StartRace()
     {
         racing = true;
         time = 0f;
         carController.canControl = true;
+        if (!isBot)
+        {
+            ghost = new Ghost { Vehicle = Vehicle, CarPosition = carPositionId };
+            saveThisToGhost = true;
+        }
     }
 
     public void FinishRace()
@@ -218,6 +252,25 @@ public class CarGameManager : MonoBehaviour
         if (racing)
         {
             time += Time.deltaTime;
+        }
+    }
+
+    private void FixedUpdate()
+    {
+        if (!racing || ghost == null)
+        {
+            return;
+        }
+        if (!replaying)
+        {
+            ghost.positions.Add(transform.position);
+            ghost.rotations.Add(transform.rotation);
+        }
+        else if (sample < ghost.positions.Count)
+        {
+            transform.position = ghost.positions[sample];
+            transform.rotation = ghost.rotations[sample];
+            sample++;
         }
     }
 

@@ -84,9 +84,15 @@ public class GameUI : MonoBehaviour
     public Text XPText;
     public Text DriftBonusText;
     public GameObject BoostBadge;
+    /// <summary>
+    /// The offer to keep the run as the track's ghost, and the replay buttons.
+    /// </summary>
+    public GameObject GhostButton;
+    public GameObject ReplayButtons;
     public Color PlayerRowColor = Color.yellow;
 
     private CarGameManager player;
+    private int replayZone;
 
     /// <summary>
     /// Control type 0 shows no on-screen controls, 1 the steering buttons, 2 tilt steering; inverse
@@ -167,7 +173,8 @@ public class GameUI : MonoBehaviour
 
     /// <summary>
     /// Shows the rows and prizes and pays the player: the money with the drift bonus, and the XP
-    /// (the profile applies the boost). Own ghost and replay buttons are not built yet.
+    /// (the profile applies the boost). The run is offered as ghost when its flag says so; the
+    /// replay is shown when asked and a zone was recorded.
     /// </summary>
     public void ShowFinishUI(ResultInfoPanel[] panels, bool boostActive, int money, int xp, int driftBonus, bool isWinner,
         bool offerGhost, bool showReplay, bool isGhost)
@@ -192,9 +199,59 @@ public class GameUI : MonoBehaviour
         DriftBonusText.text = "+" + driftBonus;
         DriftBonusText.gameObject.SetActive(driftBonus > 0);
         BoostBadge.SetActive(boostActive);
+        GhostButton.SetActive(offerGhost);
+        ReplayButtons.SetActive(showReplay && replayZones.Count > 0);
         GameManager.Access.Player.AddMoney(money + driftBonus);
         GameManager.Access.Player.PlusExperience(xp);
         FinishPanel.OpenCloseObjectAnimation();
+    }
+
+    /// <summary>
+    /// The offer taken: the player's recorded run becomes the track's ghost.
+    /// </summary>
+    public void SaveGhost()
+    {
+        CarGameManager run = GameObject.FindGameObjectWithTag("Player").GetComponent<CarGameManager>();
+        GameManager.Access.SaveGhost(lm.getSessionSettings().currentLevel.ToString(), run.ghost);
+        GhostButton.SetActive(false);
+    }
+
+    /// <summary>
+    /// The replay buttons: the next (1) or previous (-1) camera of the recorded zone replays its
+    /// racers in a loop and puts its obstacles at their start; past its last or first camera the
+    /// next or previous zone plays.
+    /// </summary>
+    public void ChangeReplayCam(int step)
+    {
+        GifZone zone = replayZones[replayZone];
+        if (!(step > 0 ? zone.NextCam() : zone.PrevCam()))
+        {
+            zone.Stop();
+            replayZone = (replayZone + replayZones.Count + step) % replayZones.Count;
+            zone = replayZones[replayZone];
+            if (step > 0)
+            {
+                zone.NextCam(true);
+            }
+            else
+            {
+                zone.PrevCam(true);
+            }
+        }
+        zone.LoopReplay();
+        zone.AllObstaclesOnStart();
+    }
+
+    /// <summary>
+    /// The racers go back where they were and the race camera shows again.
+    /// </summary>
+    public void StopReplay()
+    {
+        replayZones[replayZone].Stop();
+        foreach (GifZone.ReplayCamera c in replayZones[replayZone].cams)
+        {
+            c.cam.enabled = false;
+        }
     }
 
     /// <summary>

@@ -324,13 +324,14 @@ public class InputRecorder : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Crossing a trigger tagged "Finish" stops adding samples; the list is kept.
+	/// Crossing a trigger tagged "Finish" stops adding samples and saves them as the scene's ghost.
 	/// </summary>
 	private void OnTriggerEnter(Collider obj)
 	{
-		if (obj.tag == "Finish")
+		if (obj.tag == "Finish" && record)
 		{
 			record = false;
+			SaveData(Inputs2.ToArray());
 		}
 	}
 

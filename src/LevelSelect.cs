@@ -395,7 +395,10 @@ public class LevelSelect : MonoBehaviour
                 TargetText.text = (SessionSettings.BestResult == -1) ? SmartLocalization.LanguageManager.Instance.GetTextValue("TargetResult") + " " + SessionSettings.targetResult : SmartLocalization.LanguageManager.Instance.GetTextValue("BestResult") + " " + SessionSettings.BestResult;
 
                 Option1.gameObject.SetActive(true);
-                Option2.gameObject.SetActive(false);
+                // The own ghost is offered only on a track that has one kept.
+                GameManager.Access.LoadGhost(levels[currentLevel].targets.LevelName.ToString());
+                Option2.gameObject.SetActive(GameManager.Access.GetGhost() != null);
+                Option2.isOn &= Option2.gameObject.activeSelf;
                 Option1.GetComponentInChildren<Text>().text = SmartLocalization.LanguageManager.Instance.GetTextValue("MyClone");
 
                 break;

@@ -9,8 +9,6 @@ namespace Tests
         public void FirstLaunchGoesToTutorialAndLaterOnesToGarage()
         {
             Game game = new Game();
-            // The host has no Tutorial scene yet (its issue builds it): an empty one stands there.
-            Engine.RegisterScene("Tutorial", () => { });
             game.Start();
             Assert.Equal("Tutorial", game.Scene);
             Assert.Equal(1, GameManager.Access.Player.totalLaunches);

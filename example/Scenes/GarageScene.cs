@@ -65,6 +65,7 @@ namespace Example
             carInfo.StylingBtn = garage.StylingButton.gameObject;
             UnityEvent view = Kit.Button("View", cp).onClick;
             Mode(view, garage.BackFromView, "ChangeViewMode", carPanel, info);
+            TrackPieces.GarageView(view, garage.BackFromView);
 
             EasyTween tuning = Kit.Tween("TuningPanel", canvas);
             Transform tp = tuning.transform;

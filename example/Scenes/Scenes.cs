@@ -9,6 +9,7 @@ namespace Example
         public static void Register()
         {
             Engine.RegisterScene("Logo", LogoScene.Build);
+            Engine.RegisterScene("Tutorial", TutorialScene.Build);
             Engine.RegisterScene("Garage", GarageScene.Build);
             // One generic track stands for every track of LevelSelect.Levels.
             foreach (LevelSelect.Levels level in Enum.GetValues(typeof(LevelSelect.Levels)))

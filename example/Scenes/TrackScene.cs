@@ -51,6 +51,7 @@ namespace Example
             music.RaceClips = new[] { new AudioClip { name = "Race1", length = 120 }, new AudioClip { name = "Race2", length = 140 } };
 
             RaceScreen(level);
+            ReplayZone();
             TrackPieces.Build(level);
         }
 
@@ -74,8 +75,27 @@ namespace Example
             return zone;
         }
 
+        /// <summary>A zone that records the racers and its rolling barrel for the finish screen's replay, seen by two cameras.</summary>
+        static void ReplayZone()
+        {
+            GifZone zone = Zone("ReplayZone", 100).AddComponent<GifZone>();
+            zone.cams = new GifZone.ReplayCamera[2];
+            for (int i = 0; i < 2; i++)
+            {
+                Camera cam = Kit.Add<Camera>("ReplayCam" + i, zone.transform);
+                cam.enabled = false;
+                cam.transform.localPosition = new Vector3(i * 16 - 8, 4, 10);
+                zone.cams[i] = new GifZone.ReplayCamera { cam = cam, followTarget = true, smoothFollow = i == 1, smoothFollowSpeed = 5 };
+            }
+            GameObject barrel = Kit.Obj("Barrel");
+            barrel.transform.position = new Vector3(4, 0, 105);
+            barrel.AddComponent<BoxCollider>();
+            barrel.AddComponent<Rigidbody>();
+            barrel.AddComponent<DynamicObstacle>();
+        }
+
         /// <summary>A racing car prefab: body and trigger colliders, RCC controller and AI, flares, wheels, style parts.</summary>
-        static CarGameManager Car(string name, Garage.AwalibleVehicles vehicle)
+        internal static CarGameManager Car(string name, Garage.AwalibleVehicles vehicle)
         {
             GameObject car = Kit.Obj(name);
             car.layer = 8;
@@ -105,6 +125,7 @@ namespace Example
             }
             racer.ObstacleCollider = Kit.Obj("ObstacleCollider", car.transform, false);
             racer.ObstacleCollider.AddComponent<BoxCollider>().isTrigger = true;
+            car.AddComponent<InputRecorder>().record = true;
             Engine.MakePrefab(car);
             return racer;
         }
@@ -123,12 +144,7 @@ namespace Example
             ui.ResultIcon = Kit.Picture("ResultIcon", t);
             ui.GameResultText = Kit.Label("ResultText", t, "0");
 
-            ui.controller = Rect("Controller", t);
-            ui.SteerButtons = Axis("Steer", ui.controller, true, "Left", "Right");
-            ui.Pedals = Axis("Pedals", ui.controller, false, "Brake", "Gas");
-            ui.GasButton = ui.Pedals.Find("Gas").gameObject;
-            ui.Tilt = Kit.Add<AccelerometerInput>("Tilt", ui.controller);
-            ui.Tilt.enabled = false;
+            Controller(ui);
 
             ui.rpmPanel = Kit.Add<RpmPanel>("RpmPanel", Kit.Obj("DragPanel", t, false).transform);
             ui.rpmPanel.Needle = Kit.Picture("Needle", ui.rpmPanel.transform);
@@ -172,6 +188,11 @@ namespace Example
             ui.DriftBonusText = Kit.Label("DriftBonus", f);
             ui.BoostBadge = Kit.Obj("Booster", f);
             Kit.Button("GarageButton", f, ui, "BackToGarage");
+            ui.GhostButton = Kit.Button("KeepGhost", f, ui, "SaveGhost").gameObject;
+            ui.ReplayButtons = Kit.Obj("Replay", f);
+            Kit.Button("ReplayPrev", ui.ReplayButtons.transform, ui, "ChangeReplayCam", -1);
+            Kit.Button("ReplayNext", ui.ReplayButtons.transform, ui, "ChangeReplayCam", 1);
+            Kit.Button("ReplayStop", ui.ReplayButtons.transform, ui, "StopReplay");
 
             ui.settings = SettingsScreen(t);
             ui.Fade = Kit.Tween("Fade", t, true);
@@ -180,6 +201,17 @@ namespace Example
             ui.SlomoFade.gameObject.AddComponent<Image>();
             ui.StartPanel = Kit.Obj("StartPanel", t);
             Kit.Button("StartButton", ui.StartPanel.transform, ui, "StartRace");
+        }
+
+        /// <summary>The on-screen controls: steering buttons, pedals and tilt.</summary>
+        internal static void Controller(GameUI ui)
+        {
+            ui.controller = Rect("Controller", ui.transform);
+            ui.SteerButtons = Axis("Steer", ui.controller, true, "Left", "Right");
+            ui.Pedals = Axis("Pedals", ui.controller, false, "Brake", "Gas");
+            ui.GasButton = ui.Pedals.Find("Gas").gameObject;
+            ui.Tilt = Kit.Add<AccelerometerInput>("Tilt", ui.controller);
+            ui.Tilt.enabled = false;
         }
 
         /// <summary>An AxisUpdate holder with its two touch buttons, the second one positive.</summary>

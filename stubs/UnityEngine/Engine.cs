@@ -31,7 +31,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<float, Object>> timedDestroy = new List<KeyValuePair<float, Object>>();
         static readonly List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
-        static int loading;
+        internal static int loading;
         static string pendingScene;
         internal static string activeScene = "";
         internal static int activeSceneIndex = -1;
@@ -175,6 +175,8 @@ namespace UnityEngine
             Resume(Wait.Frame);
             Resume(Wait.Time);
             Broadcast("LateUpdate");
+            Render();
+            GUI.labels.Clear();
             Broadcast("OnGUI");
             Resume(Wait.EndOfFrame);
             foreach (KeyValuePair<float, Object> d in timedDestroy.ToArray())
@@ -201,6 +203,24 @@ namespace UnityEngine
                         if (c is MonoBehaviour m)
                             list.Add(m);
             return list;
+        }
+
+        /// <summary>Each enabled camera renders, in depth order: its scripts get OnPostRender, then
+        /// OnRenderImage with the screen's picture as source and the camera's target (null: the screen).</summary>
+        static void Render()
+        {
+            foreach (Camera cam in Object.FindObjectsOfType<Camera>().OrderBy(c => c.depth))
+                foreach (Component c in cam.gameObject.components.ToArray())
+                    if (c is MonoBehaviour b && b.started && b.isActiveAndEnabled)
+                    {
+                        Call(b, "OnPostRender");
+                        if (Has(b, "OnRenderImage", 2))
+                        {
+                            RenderTexture source = new RenderTexture(Screen.width, Screen.height, 0, RenderTextureFormat.ARGB32);
+                            source.CopyFrom(null, 0, 0, Screen.width, Screen.height, 0, 0);
+                            Call(b, "OnRenderImage", source, cam.targetTexture);
+                        }
+                    }
         }
 
         static void Broadcast(string message)

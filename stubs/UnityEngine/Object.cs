@@ -11,7 +11,8 @@ namespace UnityEngine
     public class Object
     {
         static int nextId = 1;
-        readonly int instanceId = nextId++;
+        // Loaded with a scene or asset: a positive id; made while the game runs: a negative one.
+        readonly int instanceId = Engine.loading > 0 ? nextId++ : -nextId++;
         internal bool destroyed;
         string objectName;
 

@@ -607,11 +607,19 @@ namespace UnityEngine
         public GUIStyleState normal = new GUIStyleState();
     }
 
-    /// <summary>Immediate-mode drawing: nothing is drawn.</summary>
+    /// <summary>Immediate-mode drawing: nothing is drawn; the labels of the last frame are kept for the host.</summary>
     public static class GUI
     {
+        internal static readonly List<string> labels = new List<string>();
+
+        public static IEnumerable<string> Labels
+        {
+            get { return labels; }
+        }
+
         public static void Label(Rect position, string text, GUIStyle style)
         {
+            labels.Add(text);
         }
     }
 

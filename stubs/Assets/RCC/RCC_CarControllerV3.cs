@@ -1,8 +1,8 @@
 // Stand-in for Realistic Car Controller's car (RCC_CarControllerV3), with the game's additions
 // (flares, offroad switch, drift counter, AI delay): a plain controller. Nothing is simulated: the
-// engine, brake, steering and suspension values the game tunes are kept, speed and driftCounter
-// are plain values the host sets, and the player's inputs are read from the virtual axes while the
-// car can be controlled and no AI drives it.
+// engine, brake, steering and suspension values the game tunes are kept, driftCounter is a plain
+// value the host sets, speed plainly follows the pedals, and the player's inputs are read from the
+// virtual axes while the car can be controlled and no AI drives it.
 using UnityEngine;
 using UnityStandardAssets.CrossPlatformInput;
 
@@ -21,7 +21,8 @@ public class RCC_CarControllerV3 : MonoBehaviour
     public bool automaticGear = true;
 
     /// <summary>
-    /// Speed in km/h; the host sets it, nothing drives it.
+    /// Speed in km/h: the player's gas adds 10 a second up to maxspeed, the brake takes 30 away;
+    /// otherwise it keeps the value the host may set.
     /// </summary>
     public float speed;
 
@@ -186,5 +187,6 @@ public class RCC_CarControllerV3 : MonoBehaviour
         brakeInput = Mathf.Clamp01(-vertical);
         gasInput = autoGas && brakeInput <= 0f ? 1f : Mathf.Clamp01(vertical);
         steerInput = Mathf.Clamp(CrossPlatformInputManager.GetAxis("Horizontal") * steerSensitivity, -1f, 1f);
+        speed = Mathf.Clamp(speed + (gasInput * 10f - brakeInput * 30f) * Time.deltaTime, 0f, maxspeed);
     }
 }
