@@ -182,9 +182,18 @@ namespace Example
                 output.WriteLine("no active object " + (a == null ? objectName : otherName));
                 return;
             }
+            // Disabled colliders don't meet.
+            if (!Enabled(a) || !Enabled(b))
+                return;
             Deliver(a, b, enter);
             Deliver(b, a, enter);
             Guard(Engine.Flush);
+        }
+
+        static bool Enabled(GameObject go)
+        {
+            Collider collider = go.GetComponent<Collider>() ?? go.GetComponentInChildren<Collider>();
+            return collider == null || collider.enabled;
         }
 
         /// <summary>Sends the trigger message to the collider's object and to its rigidbody's.</summary>

@@ -319,62 +319,16 @@ namespace Example
         }
 
         /// <summary>Settings' toggles: "+" on in the saved scene, object, handler, Settings field.</summary>
-        static readonly string[] SettingToggles =
-        {
-            "-Antialiasing:useAntianalising:AntianalisingT", "+Smoke:useSmoke:SmokeT", "+Skidmarks:useSkidmarks:SkidmarksT",
-            "+Sounds:useSounds:SoundsT", "+Music:ChangeMusicState:MusicT", "-Stylize:UseStylizedGraphic:StylizeT",
-            "+ABS:ABS:ABST", "+TCS:TCS:TCST", "+ESP:ESP:ESPT", "+Slomo:useSlomo:SlomoT", "-CamY:DynamicCameraY:YCamT",
-            "-MotionBlur:useMotionBlur:MotionBlurT", "-SSAO:UseAO:SSAOT", "-Bloom:UseBloom:BloomT",
-            "+Flares:SwitchFlares:FlaresT", "+Shadows:UseShadows:ShadowsT", "-CamX:DynamicCameraX", "-CamZ:DynamicCameraZ",
-            "-AutoGas:UseAutoGas", "-Handbrake:UseHandbrake", "+Instructor:Instructor", "-Inverse:Inverse", "-Eco:useEcoBattary"
-        };
-
         static Settings SettingsScreen(Transform canvas, EasyTween sharePanel)
         {
-            EasyTween window = Kit.Tween("SettingsWindow", canvas);
-            Transform w = window.transform;
-            Settings s = window.gameObject.AddComponent<Settings>();
+            Settings s = Example.SettingsScreen.Build(canvas);
+            Transform w = s.transform;
             s.InGarage = true;
             // The garage's sun, whose shadows the Shadows option switches.
             Kit.Obj("Sun", null, true, "Light").AddComponent<Light>().shadows = LightShadows.Hard;
-            Toggle open = Kit.Toggle("SettingsToggle", canvas, window, "OpenCloseObjectAnimation");
-            Kit.Wire(open.onValueChanged, s, "ChangeSettingsState");
-            Localized("SettingsLabel", open.transform, "Settings");
-            Kit.Button("SettingsClose", w, open, "set_isOn", false);
-
-            s.effects = ScriptableObject.CreateInstance<PostProcessProfile>();
-            s.effects.AddSettings<Bloom>().active = false;
-            s.effects.AddSettings<AmbientOcclusion>().active = false;
-            s.effects.AddSettings<MotionBlur>().active = false;
-            s.effects.AddSettings<ColorGrading>().active = false;
-            foreach (string entry in SettingToggles)
-            {
-                string[] p = entry.Substring(1).Split(':');
-                Toggle t = Kit.Toggle(p[0], w, s, p[1], null, entry[0] == '+');
-                if (p.Length > 2)
-                    typeof(Settings).GetField(p[2]).SetValue(s, t);
-            }
-            ToggleGroup languages = Kit.Add<ToggleGroup>("Languages", w);
-            s.langGroup = new[]
-            {
-                Kit.Toggle("English", languages.transform, s, "UseEnglishLanguage", languages),
-                Kit.Toggle("Russian", languages.transform, s, "UseRussianLanguage", languages)
-            };
-            ToggleGroup controls = Kit.Add<ToggleGroup>("ControlTypes", w);
-            s.ControlTypes = new Toggle[3];
+            Localized("SettingsLabel", canvas.Find("SettingsToggle"), "Settings");
             for (int i = 0; i < 3; i++)
-            {
-                s.ControlTypes[i] = Kit.Toggle("Control" + i, controls.transform, null, null, controls, i == 0);
-                Kit.Wire(s.ControlTypes[i].onValueChanged, s, "SetControlType", i);
                 Kit.Button("Difficult" + i, w, s, "SetDifficult", i);
-            }
-            s.SteerSens = Kit.Slider("SteerSens", w, 0.5f, 2f, s, "ChangeControlSens");
-            s.TractionHelper = Kit.Slider("TractionHelper", w, 0f, 1f, s, "ChangeTractionHelperStrength");
-            Transform cam = Kit.Obj("CamTypeGroup", w).transform;
-            Kit.Label("CamTypeName", cam);
-            s.CamType = Steps("CamType", cam, 3, s, "ChangeCamType");
-            s.AntialiasingType = Steps("AntialiasingType", w, 3, s, "setAntialiasing");
-            s.DriftType = Steps("DriftType", w, 2, s, "SetDriftSize");
             s.GifQ = Kit.Slider("GifQuality", w);
             Kit.Slider("PhysicsAccuracy", w, 0f, 1f, s, "setPhysicsAccuracy");
             s.CustomizeControlBtn = Kit.Obj("CustomizeControls", w);
@@ -386,13 +340,6 @@ namespace Example
             s.vkShare = sharePanel.transform.Find("VKShare").gameObject;
             s.shareGroup = sharePanel.GetComponent<GridLayoutGroup>();
             Kit.Button("ResetAll", w, s, "ResetAll");
-            return s;
-        }
-
-        static Slider Steps(string name, Transform parent, int max, Object target, string method)
-        {
-            Slider s = Kit.Slider(name, parent, 0, max, target, method);
-            s.wholeNumbers = true;
             return s;
         }
 

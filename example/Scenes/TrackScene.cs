@@ -194,7 +194,7 @@ namespace Example
             Kit.Button("ReplayNext", ui.ReplayButtons.transform, ui, "ChangeReplayCam", 1);
             Kit.Button("ReplayStop", ui.ReplayButtons.transform, ui, "StopReplay");
 
-            ui.settings = SettingsScreen(t);
+            ui.settings = Example.SettingsScreen.Build(t);
             ui.Fade = Kit.Tween("Fade", t, true);
             ui.Fade.gameObject.AddComponent<Image>().color = Color.black;
             ui.SlomoFade = Kit.Tween("SlomoFade", t);
@@ -228,67 +228,6 @@ namespace Example
                 button.axisValue = b == plus ? 1 : -1;
             }
             return holder;
-        }
-
-        /// <summary>Toggles of the race's settings: object, handler and Settings field; "+" is on in the saved scene.</summary>
-        static readonly string[] Toggles =
-        {
-            "Smoke:useSmoke:SmokeT", "Skidmarks:useSkidmarks:SkidmarksT", "Sounds:useSounds:SoundsT", "Music:ChangeMusicState:MusicT",
-            "Stylize:UseStylizedGraphic:StylizeT", "ABS:ABS:ABST", "TCS:TCS:TCST", "ESP:ESP:ESPT", "Slomo:useSlomo:SlomoT",
-            "CamY:DynamicCameraY:YCamT", "MotionBlur:useMotionBlur:MotionBlurT", "SSAO:UseAO:SSAOT", "Bloom:UseBloom:BloomT",
-            "Flares:SwitchFlares:FlaresT", "Shadows:UseShadows:ShadowsT", "CamX:DynamicCameraX", "CamZ:DynamicCameraZ",
-            "+Instructor:Instructor", "Inverse:Inverse", "AutoGas:UseAutoGas"
-        };
-
-        /// <summary>The race's settings window (InGarage off), opened and closed by its toggle.</summary>
-        static Settings SettingsScreen(Transform ui)
-        {
-            EasyTween window = Kit.Tween("SettingsWindow", ui);
-            Transform w = window.transform;
-            Settings s = window.gameObject.AddComponent<Settings>();
-            Toggle open = Kit.Toggle("SettingsToggle", ui, window, "OpenCloseObjectAnimation");
-            Kit.Wire(open.onValueChanged, s, "ChangeSettingsState");
-            Kit.Button("SettingsClose", w, open, "set_isOn", false);
-            s.effects = ScriptableObject.CreateInstance<PostProcessProfile>();
-            s.effects.AddSettings<Bloom>().active = false;
-            s.effects.AddSettings<AmbientOcclusion>().active = false;
-            s.effects.AddSettings<MotionBlur>().active = false;
-            s.effects.AddSettings<ColorGrading>().active = false;
-            foreach (string entry in Toggles)
-            {
-                string[] p = entry.TrimStart('+').Split(':');
-                Toggle toggle = Kit.Toggle(p[0], w, s, p[1], null, entry[0] == '+');
-                if (p.Length > 2)
-                    typeof(Settings).GetField(p[2]).SetValue(s, toggle);
-            }
-            ToggleGroup languages = Kit.Add<ToggleGroup>("Languages", w);
-            s.langGroup = new[]
-            {
-                Kit.Toggle("English", languages.transform, s, "UseEnglishLanguage", languages),
-                Kit.Toggle("Russian", languages.transform, s, "UseRussianLanguage", languages)
-            };
-            ToggleGroup controls = Kit.Add<ToggleGroup>("ControlTypes", w);
-            s.ControlTypes = new Toggle[3];
-            for (int i = 0; i < s.ControlTypes.Length; i++)
-            {
-                s.ControlTypes[i] = Kit.Toggle("Control" + i, controls.transform, null, null, controls, i == 0);
-                Kit.Wire(s.ControlTypes[i].onValueChanged, s, "SetControlType", i);
-            }
-            s.SteerSens = Kit.Slider("SteerSens", w, 0.5f, 2f, s, "ChangeControlSens");
-            s.TractionHelper = Kit.Slider("TractionHelper", w, 0f, 1f, s, "ChangeTractionHelperStrength");
-            Transform view = Kit.Obj("CamTypeGroup", w).transform;
-            Kit.Label("CamTypeName", view);
-            s.CamType = Steps("CamType", view, 3, s, "ChangeCamType");
-            s.AntialiasingType = Steps("AntialiasingType", w, 3, s, "setAntialiasing");
-            s.DriftType = Steps("DriftType", w, 2, s, "SetDriftSize");
-            return s;
-        }
-
-        static Slider Steps(string name, Transform parent, int max, UnityEngine.Object target, string method)
-        {
-            Slider slider = Kit.Slider(name, parent, 0, max, target, method);
-            slider.wholeNumbers = true;
-            return slider;
         }
     }
 }
