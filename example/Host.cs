@@ -124,6 +124,13 @@ namespace Example
 
         void Tap(string objectName, string methodName, string arg)
         {
+            // A native popup is no scene object: "tap popup BUTTON" answers the newest one.
+            if (objectName == "popup" && MNPopup.Top != null)
+            {
+                MNPopup.Top.Press(arg == null ? methodName : methodName + " " + arg);
+                Guard(Engine.Flush);
+                return;
+            }
             GameObject go = FindActive(objectName);
             if (go == null)
             {
@@ -219,6 +226,11 @@ namespace Example
                 output.WriteLine("GUI: " + label);
             foreach (Slider s in Object.FindObjectsOfType<Slider>())
                 output.WriteLine(PathOf(s.transform) + ": " + s.value.ToString("0.#", CultureInfo.InvariantCulture) + " of " + s.maxValue.ToString(CultureInfo.InvariantCulture));
+            foreach (AudioSource a in Object.FindObjectsOfType<AudioSource>())
+                if (a.isPlaying && a.clip != null && !a.mute && a.volume > 0f)
+                    output.WriteLine("sound: " + a.clip.name + " at volume " + a.volume.ToString("0.##", CultureInfo.InvariantCulture));
+            foreach (MNPopup popup in MNPopup.Open)
+                output.WriteLine("popup: " + popup.Title + " | " + popup.Message + " [" + string.Join(", ", popup.Buttons) + "]");
         }
     }
 }
