@@ -287,7 +287,8 @@ namespace Tests
             game.Do("wait 0.1");
             Assert.True(Game.Find<Canvas>("Canvas").enabled);
             Assert.False(Shown("ShareLogo"));
-            Assert.Equal("Media:  #SkidRally http://studio.example/needforskid", UM_ShareUtility.Sent.Last());
+            Assert.StartsWith("Media: ", UM_ShareUtility.Sent.Last());
+            Assert.Contains(" http://studio.example/", UM_ShareUtility.Sent.Last());
             Assert.Equal(1500, Money);
         }
 

@@ -6,7 +6,7 @@ using UnityEngine;
 public static class UM_ShareUtility
 {
     /// <summary>
-    /// One line per share or mail, e.g. "Facebook: #SkidRally ...".
+    /// One line per share or mail, e.g. "Facebook: " and the text shared.
     /// </summary>
     public static readonly List<string> Sent = new List<string>();
 
