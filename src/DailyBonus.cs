@@ -56,9 +56,6 @@ public class DailyBonus : MonoBehaviour {
 
         DaysButtons[day].GetComponentInChildren<TweenAction>().StopLoop();
         DaysButtons[day].interactable = false;
-        // The day just claimed is stored before the increment below, so a restart reopens on the
-        // claimed slot with the timer running.
-        ObscuredPrefs.SetInt("DayRewards", day);
 
         // The next claim unlocks 24 hours after this one, on UnbiasedTime rather than the device
         // clock.
@@ -73,6 +70,8 @@ public class DailyBonus : MonoBehaviour {
         if (day > 4) {
             day = 4;
         }
+        // The next day is stored, so a restart goes on with the streak.
+        ObscuredPrefs.SetInt("DayRewards", day);
         
         // Paid amount uses the incremented index: claiming day 0 pays 350 and the 200 case is
         // unreachable here.

@@ -145,6 +145,9 @@ namespace Tests
             game.Restart();
             game.Start();
             Assert.True(Shown("BonusButton"));
+            // The streak goes on after the restart: the second day pays 500.
+            Press("BonusButton", "Day2");
+            Assert.Equal(1850, Money);
         }
 
         [Fact]
