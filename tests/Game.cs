@@ -58,4 +58,18 @@ namespace Tests
             return Host.FindActive(name).GetComponent<T>();
         }
     }
+
+    /// <summary>Tests that fail when the game logged an error or exception while they ran.</summary>
+    public abstract class ErrorFreeTests : IDisposable
+    {
+        protected ErrorFreeTests()
+        {
+            Debug.Errors.Clear();
+        }
+
+        public void Dispose()
+        {
+            Assert.Empty(Debug.Errors);
+        }
+    }
 }

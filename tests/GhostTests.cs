@@ -11,18 +11,8 @@ namespace Tests
     /// <summary>
     /// The own ghost and InputRecorder's file (job 24), the replay zones (job 25), and their rules.
     /// </summary>
-    public class GhostTests : IDisposable
+    public class GhostTests : ErrorFreeTests
     {
-        public GhostTests()
-        {
-            Debug.Errors.Clear();
-        }
-
-        public void Dispose()
-        {
-            Assert.Empty(Debug.Errors);
-        }
-
         static void Press(Game game, params string[] names)
         {
             foreach (string name in names)

@@ -15,18 +15,8 @@ namespace Tests
     /// The track's pieces, the controls and the small helpers, from a track scene with a session
     /// (on-screen buttons chosen) or from the garage, and the rules they rest on.
     /// </summary>
-    public class PiecesTests : IDisposable
+    public class PiecesTests : ErrorFreeTests
     {
-        public PiecesTests()
-        {
-            Debug.Errors.Clear();
-        }
-
-        public void Dispose()
-        {
-            Assert.Empty(Debug.Errors);
-        }
-
         static Game Drive(Modes mode = Modes.Time, int difficult = 0)
         {
             return Race.Start(mode, s =>

@@ -14,18 +14,8 @@ namespace Tests
     /// The race from a track scene with a session (target 30, prizes 1000 and 200): each mode set
     /// up and run through the race screen, and the rules of LevelManager's finish.
     /// </summary>
-    public class RaceTests : IDisposable
+    public class RaceTests : ErrorFreeTests
     {
-        public RaceTests()
-        {
-            Debug.Errors.Clear();
-        }
-
-        public void Dispose()
-        {
-            Assert.Empty(Debug.Errors);
-        }
-
         static int Money
         {
             get { return GameManager.Access.Player.GetMoney(); }
