@@ -122,15 +122,14 @@ public class LevelManager : MonoBehaviour
         }
 
         // If the scaled prize is a multiple of 5 it is kept as is; otherwise it is floored to
-        // whole hundreds. Example: prize 1000 at difficulty 1 gives 1150, kept; prize 1010 gives
-        // 1161.5, which becomes 1100. A prize under 100 that is not a multiple of 5 after scaling
-        // becomes 0.
+        // tens, as the track card shows it. Example: prize 1000 at difficulty 1 gives 1150, kept;
+        // prize 1010 gives 1161.5, which becomes 1160.
         var money = (int) ((settings.MoneyPrize * difMultiplier) % 5 == 0
             ? settings.MoneyPrize * difMultiplier
-            : Mathf.FloorToInt(settings.MoneyPrize * difMultiplier * 0.01f) * 100);
+            : Mathf.FloorToInt(settings.MoneyPrize * difMultiplier * 0.1f) * 10);
         var xp = (int) ((settings.XPPrize * difMultiplier) % 5 == 0
             ? settings.XPPrize * difMultiplier
-            : Mathf.FloorToInt(settings.XPPrize * difMultiplier * 0.01f) * 100);
+            : Mathf.FloorToInt(settings.XPPrize * difMultiplier * 0.1f) * 10);
         GameManager.Access.Player.totalRaces++;
 
         // Finish time rounded to two decimals, so 12.346 becomes 12.35. Opponent times are rounded

@@ -169,7 +169,7 @@ namespace Tests
         [Fact]
         public void PrizesScaleWithDifficultyAndALoserGetsAFifth()
         {
-            // 1010 * 1.15 is no multiple of 5: floored to hundreds; 200 * 1.15 = 230 is kept.
+            // 1010 * 1.15 is no multiple of 5: floored to tens, as the track card shows; 200 * 1.15 = 230 is kept.
             Game game = Race.Start(Modes.Time, s =>
             {
                 s.Difficult = 1;
@@ -177,14 +177,19 @@ namespace Tests
             });
             game.Do("tap StartButton OnPointerClick");
             Cross(game, "Racer1", 10);
-            Assert.Equal(new[] { "+1100", "+230" }, new[] { Shown("Money"), Shown("XP") });
-            Assert.Equal(2100, Money);
+            Assert.Equal(new[] { "+1160", "+230" }, new[] { Shown("Money"), Shown("XP") });
+            Assert.Equal(2160, Money);
 
-            Race.Start(Modes.Time, s => s.Difficult = 2, game);
+            // 210 * 1.25 = 262.5 is shown as +260; a loss pays its fifth.
+            Race.Start(Modes.Time, s =>
+            {
+                s.Difficult = 2;
+                s.MoneyPrize = 210;
+            }, game);
             game.Do("tap StartButton OnPointerClick");
             Cross(game, "Racer1", 31);
-            Assert.Equal(new[] { "+250", "+50" }, new[] { Shown("Money"), Shown("XP") });
-            Assert.Equal(2350, Money);
+            Assert.Equal(new[] { "+52", "+50" }, new[] { Shown("Money"), Shown("XP") });
+            Assert.Equal(2212, Money);
         }
 
         [Fact]
