@@ -209,7 +209,8 @@ public class LevelManager : MonoBehaviour
                 // Circle races show no ghost option; Drag and Duel do.
                 isGhost = settings.GameMode != GameSessionSettings.GameModes.Circle;
 
-                var isPlayerWinner = true;
+                var winnerRow = playerId;
+                var fastest = result;
                 for (var i = 0; i < Racers.Count; i++)
                 {
                     if (i == playerId)
@@ -218,23 +219,25 @@ public class LevelManager : MonoBehaviour
                     }
                     NameStr = Racers[i].RacerName;
                     tempFloat = Mathf.Round(Racers[i].time * 100) * 0.01f;
-                    if (tempFloat < result)
+                    if (tempFloat < fastest)
                     {
-                        isPlayerWinner = false;
+                        winnerRow = i;
+                        fastest = tempFloat;
                     }
                     // Panels are indexed by racer id, which relies on Racers holding no more
                     // entries than the array allocated for this mode (4 for Circle, 2 otherwise).
                     panels[i] = new GameUI.ResultInfoPanel(NameStr, tempFloat.ToString(),
-                        !isWinner, false, GameUI.ResultInfoPanel.ResultIconType.Time);
+                        false, false, GameUI.ResultInfoPanel.ResultIconType.Time);
                 }
                 // The player wins only if no opponent's rounded time is strictly lower, so a tie
                 // with an opponent still counts as a win.
-                isWinner = isPlayerWinner;
+                isWinner = winnerRow == playerId;
 
                 // Rating rises by 0.05 on a win and drops by 0.1 on a loss, so a loss costs twice
                 // what a win gains.
                 GameManager.Access.Player.ChangeRating(isWinner ? 0.05f : -0.1f);
                 panels[playerId] = new GameUI.ResultInfoPanel(LanguageManager.Instance.GetTextValue("You"), result.ToString(), isWinner, true, GameUI.ResultInfoPanel.ResultIconType.Time);
+                panels[winnerRow].isWinner = true;
                 break;
             case GameSessionSettings.GameModes.Bet:
                 panels = new GameUI.ResultInfoPanel[Racers.Count];

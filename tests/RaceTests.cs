@@ -31,6 +31,11 @@ namespace Tests
             return Shown("Row" + i + "/" + part);
         }
 
+        static bool WinnerMark(int row)
+        {
+            return Host.FindActive("GameUI/FinishPanel/Row" + row + "/Winner") != null;
+        }
+
         static bool Finished
         {
             get { return Host.FindActive("FinishPanel") != null; }
@@ -223,6 +228,7 @@ namespace Tests
             Assert.False(Finished);
             Cross(game, "Racer1", 10);
             Assert.StartsWith("You win", Shown("Title"));
+            Assert.Equal(new[] { true, false }, new[] { WinnerMark(0), WinnerMark(1) });
             Assert.Equal(1.05f, GameManager.Access.Player.GetRating(), 4);
 
             Race.Start(Modes.Duel, null, game);
@@ -231,6 +237,7 @@ namespace Tests
             Cross(game, "Racer1", 10);
             Assert.StartsWith("No luck", Shown("Title"));
             Assert.Equal("9.99", Row(1, "Result"));
+            Assert.Equal(new[] { false, true }, new[] { WinnerMark(0), WinnerMark(1) });
             Assert.Equal(0.95f, GameManager.Access.Player.GetRating(), 4);
         }
 
