@@ -173,8 +173,8 @@ public class GameUI : MonoBehaviour
 
     /// <summary>
     /// Shows the rows and prizes and pays the player: the money with the drift bonus, and the XP
-    /// (the profile applies the boost). The run is offered as ghost when its flag says so; the
-    /// replay is shown when asked and a zone was recorded.
+    /// (the profile applies the boost). The run is offered as ghost when its flag and the mode
+    /// (isGhost) say so; the replay is shown when asked and a zone was recorded.
     /// </summary>
     public void ShowFinishUI(ResultInfoPanel[] panels, bool boostActive, int money, int xp, int driftBonus, bool isWinner,
         bool offerGhost, bool showReplay, bool isGhost)
@@ -199,7 +199,7 @@ public class GameUI : MonoBehaviour
         DriftBonusText.text = "+" + driftBonus;
         DriftBonusText.gameObject.SetActive(driftBonus > 0);
         BoostBadge.SetActive(boostActive);
-        GhostButton.SetActive(offerGhost);
+        GhostButton.SetActive(offerGhost && isGhost);
         ReplayButtons.SetActive(showReplay && replayZones.Count > 0);
         GameManager.Access.Player.AddMoney(money + driftBonus);
         GameManager.Access.Player.PlusExperience(xp);

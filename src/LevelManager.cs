@@ -93,7 +93,8 @@ public class LevelManager : MonoBehaviour
 
     IEnumerator FinishProcess()
     {
-        var isGhost = false;
+        // Every mode but Circle shows the ghost option.
+        var isGhost = true;
 
         if (settings.GameMode == GameSessionSettings.GameModes.Gymkhana || settings.GameMode == GameSessionSettings.GameModes.Drift)
         {
@@ -404,10 +405,10 @@ public class LevelManager : MonoBehaviour
         }
 
         // Position 0 is the race winner, which already appears on the finish screen, so it is not
-        // sent again.
-        if (FinishCarPosition != 0 && PlayerFinished)
+        // sent again. Rows are by racer, but a bet's by place and Time's are You and target or best.
+        if (FinishCarPosition != 0 && PlayerFinished && settings.GameMode != GameSessionSettings.GameModes.Time)
         {
-            gameUI.UpdateOpponentTime(Mathf.Round(Racers[id].time * 100) * 0.01f, FinishCarPosition);
+            gameUI.UpdateOpponentTime(Mathf.Round(Racers[id].time * 100) * 0.01f, settings.GameMode == GameSessionSettings.GameModes.Bet ? FinishCarPosition : id);
         }
     }
 

@@ -310,9 +310,18 @@ namespace Tests
             // The bots still on the track hold the race's time: a tie, won.
             Assert.StartsWith("You win", Shown("Title"));
             Assert.Equal(new[] { "2", "2", "2", "2" }, Enumerable.Range(0, 4).Select(i => Row(i, "Result")));
-            // Later finishers' times go to the rows of their places; the player's car counts once.
-            game.Do("wait 1\ntrigger Finish Racer3\nwait 1\ntrigger Finish Racer1\ntrigger Finish Racer2");
-            Assert.Equal(new[] { "2", "3", "4", "2" }, Enumerable.Range(0, 4).Select(i => Row(i, "Result")));
+            // Circle shows no ghost option.
+            Assert.Null(Host.FindActive("KeepGhost"));
+            // Later finishers' times go to their own rows; the player's car counts once.
+            game.Do("wait 1\ntrigger Finish Racer4\nwait 1\ntrigger Finish Racer1\ntrigger Finish Racer2\nwait 1\ntrigger Finish Racer3");
+            Assert.Equal(new[] { "2", "4", "5", "3" }, Enumerable.Range(0, 4).Select(i => Row(i, "Result")));
+
+            // In Time the rows are You and the target: a ghost bot finishing later changes neither.
+            Race.Start(Modes.Time, s => s.TrainingMode = Training.withGhostBot, game);
+            game.Do("tap StartButton OnPointerClick");
+            Cross(game, "Racer2", 31);
+            Cross(game, "Racer1", 32);
+            Assert.Equal(new[] { "Target", "30", "You", "31" }, new[] { Row(0, "Name"), Row(0, "Result"), Row(1, "Name"), Row(1, "Result") });
         }
     }
 }
