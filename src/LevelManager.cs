@@ -753,12 +753,11 @@ public class LevelManager : MonoBehaviour
         {
             if (settings.GameMode == GameSessionSettings.GameModes.Gymkhana)
             {
-                // Gymkhana points drain by 10 per second and are floored each frame to stay whole
-                // numbers.
+                // Gymkhana points drain by 10 per second and are shown rounded to whole points, as
+                // they are scored.
                 time -= Time.deltaTime * 10;
-                time = Mathf.Floor(time);
                 if (Time.time - lastTimeUpdate > 0.05f && !PlayerFinished)
-                    gameUI.GameResultText.text = time.ToString();
+                    gameUI.GameResultText.text = Mathf.Round(time).ToString();
                 // Both countdown modes end once fewer than 1 unit remains, so the final second is
                 // never shown running.
                 if (time < 1)

@@ -280,10 +280,11 @@ namespace Tests
             cone.AddComponent<StreetCone>();
             LevelManager level = Race.Level;
             Assert.Equal(250f, level.time);
-            // Fouls count from 2 s of scene time on.
+            // Fouls count from 2 s of scene time on. Points drain 10 a second, shown whole.
             game.Do("tap StartButton OnPointerClick\nwait 1");
             float points = level.time;
-            Assert.InRange(points, 1f, 249f);
+            Assert.Equal(240f, points, 2);
+            Assert.Equal("240", Game.Find<Text>("ResultText").text);
             game.Do("trigger Racer1 Cone");
             Assert.Equal(points - 10, level.time);
             Assert.Equal("-10", Game.Find<Text>("Foul").text);
@@ -295,10 +296,11 @@ namespace Tests
             game.Do("trigger Racer1 Cone");
             Assert.Equal(points - 10, level.time);
 
+            // Under 1 point left ends the race; 0.83 scores 1.
             level.time = 3;
             game.Do("wait 1");
             Assert.True(Finished);
-            Assert.Equal(new[] { "You", "0" }, new[] { Row(1, "Name"), Row(1, "Result") });
+            Assert.Equal(new[] { "You", "1" }, new[] { Row(1, "Name"), Row(1, "Result") });
         }
 
         [Fact]
