@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Shows the car's speed truncated to a whole number in the Text tagged Speed.
+/// Shows the player's car's speed truncated to a whole number in the Text tagged Speed.
 /// </summary>
 public class speedometr : MonoBehaviour
 {
@@ -21,6 +21,7 @@ public class speedometr : MonoBehaviour
 	void Update ()
     {
         // Writes every frame, even when the value is unchanged.
-        speedText.text = ((int)car.speed) + "";
+        if (CompareTag("Player"))
+            speedText.text = ((int)car.speed) + "";
 	}
 }

@@ -240,6 +240,8 @@ namespace Tests
             Player.speed = 36;
             game.Do("trigger SlomoZone Racer1\nwait 1");
             Assert.Equal(0.3f, Time.timeScale);
+            // Only the player's car writes the speedometer.
+            Assert.Equal(((int)Player.speed).ToString(), Game.Find<Text>("Speed").text);
             Assert.NotNull(Host.FindActive("SlomoFade"));
             game.Do("trigger SlomoZone Racer1\nuntrigger SlomoZone Racer1");
             Assert.Equal(1f, Time.timeScale);
