@@ -181,7 +181,7 @@ namespace Example
                 Kit.Label("Name", ui.Rows[i]);
                 Kit.Label("Result", ui.Rows[i]);
                 Kit.Picture("Icon", ui.Rows[i]);
-                Kit.Obj("Winner", ui.Rows[i]);
+                Kit.Label("Winner", ui.Rows[i], "★");
             }
             ui.MoneyText = Kit.Label("Money", f);
             ui.XPText = Kit.Label("XP", f);
