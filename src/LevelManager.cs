@@ -93,8 +93,7 @@ public class LevelManager : MonoBehaviour
 
     IEnumerator FinishProcess()
     {
-        // Every mode but Circle shows the ghost option.
-        var isGhost = true;
+        var isGhost = false;
 
         if (settings.GameMode == GameSessionSettings.GameModes.Gymkhana || settings.GameMode == GameSessionSettings.GameModes.Drift)
         {
@@ -147,6 +146,7 @@ public class LevelManager : MonoBehaviour
         switch (settings.GameMode)
         {
             case GameSessionSettings.GameModes.Time:
+                isGhost = true;
                 // A BestResult of -1 means no saved result; 999 stands in so any finish can beat
                 // it. The shown figure is whichever of the saved best and the target is lower,
                 // because lower times win here.
