@@ -90,6 +90,7 @@ public class GameManager : MonoBehaviour
     public void StartGame()
     {
         Player = PlayerProfile.Load();
+        CheckAdsAndHash();
         Player.totalLaunches++;
         Player.SavePlayerData();
 
@@ -224,22 +225,6 @@ public class GameManager : MonoBehaviour
         });
     }
     #endregion
-
-    private void OnApplicationPause(bool pause)
-    {
-        if (pause && Access == this)
-        {
-            Player.SavePlayerData();
-        }
-    }
-
-    private void OnApplicationQuit()
-    {
-        if (Access == this)
-        {
-            Player.SavePlayerData();
-        }
-    }
 
     /// <summary>
     /// The player's progress. Each change is saved at once and raises its GameManager event.
