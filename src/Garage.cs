@@ -852,6 +852,7 @@ public class Garage : MonoBehaviour
         if (isOn)
         {
             currentFastTuningsStep = 0;
+            _fPrice = 0;
 
             // This tries levels 1 to 4 and stops at the first one that costs something, so the
             // toggle opens on the cheapest package not yet owned. If all of them are free, _iter
@@ -1028,9 +1029,9 @@ public class Garage : MonoBehaviour
             case CarTypes.L: plusPerc = 0.15f; break;
             case CarTypes.S: plusPerc = 0.2f; break;
         }
-        // This charges for every step from the installed step up to the chosen one. Using the same
-        // formula as the package price keeps a single step and a package priced alike.
-        for (int i = currentTunning.GetCurrentStep(); i < TuningStepID; i++)
+        // This charges for every step above the highest one bought up to the chosen one. Using the
+        // same formula as the package price keeps a single step and a package priced alike.
+        for (int i = currentTunning.GetMaxIteration(); i < TuningStepID; i++)
         {
             price += (int)currentTunning.PowerUpPrice + i * (int)currentTunning.PowerUpPrice * (((GameManager.Access.Player.GetMoney() > 30000) ? 0.35f : ((GameManager.Access.Player.GetMoney() > 10000) ? 0.3f : 0.25f)) + plusPerc);
         }

@@ -117,7 +117,7 @@ public class TunningProgress : MonoBehaviour
 		InfoTxt.text = currentTunning.Items[0].GetPreiewValue(installNew, (int)currentTunning.Iterations).ToString();
 		// Green marks a pending change from the installed step; dark means the step matches what
 		// is installed.
-		if (installNew != installed)
+		if (installNew != currentTunning.GetCurrentStep())
 		{
 			TuningInfoPanel.color = Green;
 		}

@@ -310,15 +310,23 @@ namespace Tests
             gti.CarType = Garage.CarTypes.M;
             game.Do("tap Fast2 OnPointerClick\ntap Fast1 OnPointerClick");
             Assert.Equal("2015", Read("FastInstall/Label/Price/Value"));
+            // Reopened above 30000 money, the package is priced afresh: 8 * 245 * 1.05 = 2058.
+            Player.AddMoney(20000);
+            game.Do("tap Fast OnPointerClick\ntap Fast OnPointerClick");
+            Assert.Equal("2060", Read("FastInstall/Label/Price/Value"));
         }
 
         [Fact]
-        public void AStepAtOrBelowTheHighestBoughtIsFreeAndHigherOnesCountFromTheCurrentStep()
+        public void AStepAtOrBelowTheHighestBoughtIsFreeAndHigherOnesCountFromTheHighestBought()
         {
             Vehicle gti = Car;
             gti.Engine.PowerUpPrice = 100;
             gti.Engine.LevelUp(3, true);
-            game.Do("tap Tuning OnPointerClick\ntap Minus OnPointerClick");
+            game.Do("tap Tuning OnPointerClick");
+            Image pending = Game.Find<Image>("TuningInfo");
+            Assert.Equal(Color.gray, pending.color);
+            game.Do("tap Minus OnPointerClick");
+            Assert.Equal(Color.green, pending.color);
             Assert.Equal("Install", Read("Install/Label"));
             Assert.False(Shown("Install/Label/Price"));
             game.Do("tap Install OnPointerClick");
@@ -329,8 +337,8 @@ namespace Tests
             game.Do("tap Plus OnPointerClick");
             Assert.Equal("Install", Read("Install/Label"));
             game.Do("tap Plus OnPointerClick");
-            // Steps 2 and 3: 100 + 2 * 25 + 100 + 3 * 25.
-            Assert.Equal("325", Read("Install/Label/Price/Value"));
+            // Step 3 only, above the highest bought: 100 + 3 * 25.
+            Assert.Equal("175", Read("Install/Label/Price/Value"));
         }
 
         [Fact]
