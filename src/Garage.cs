@@ -497,6 +497,8 @@ public class Garage : MonoBehaviour
         {
             PaintWheels(i);
         }
+        // The tapped swatch becomes the colour that is priced and bought.
+        ChangeColorSlider(i);
     }
 
     public void PaintWheels(int c)

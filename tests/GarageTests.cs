@@ -216,10 +216,11 @@ namespace Tests
             game.Do("tap ColorNext OnPointerClick");
             Assert.Equal(body.Colors[20].repaintPrice.ToString(), Read("Buy/Label/Price/Value"));
             Assert.Equal(paints[20].col, garage.CustomM.color);
-            game.Do("tap ColorSlider set_value 3");
-            Assert.Equal(body.Colors[3].repaintPrice.ToString(), Read("Buy/Label/Price/Value"));
-            Assert.Equal(paints[3].col, garage.StylingColor.color);
-            game.Do("tap Red2 OnPointerClick");
+            game.Do("tap ColorSlider set_value 13");
+            Assert.Equal(body.Colors[13].repaintPrice.ToString(), Read("Buy/Label/Price/Value"));
+            Assert.Equal(paints[13].col, garage.StylingColor.color);
+            // The arrows leave the slider at 13, so the swatch alone picks the colour.
+            game.Do("tap ColorNext OnPointerClick\ntap Red2 OnPointerClick");
             Assert.Equal(13f, garage.ColorSlider.value);
             Assert.Equal(paints[13].col, garage.CustomM.color);
             int price = body.Colors[13].repaintPrice;
