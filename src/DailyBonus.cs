@@ -65,7 +65,8 @@ public class DailyBonus : MonoBehaviour {
         // colour.
         Check();
         SocialManager.Access.LogEvent("Daily reward", 0, new Dictionary<string, object> {{"Day", day.ToString()}});
-        // The streak caps at index 4, so every claim past the fifth pays 1000.
+        int claimed = day;
+        // The streak caps at index 4, so every claim from the fifth on pays 1000.
         day++;
         if (day > 4) {
             day = 4;
@@ -73,9 +74,8 @@ public class DailyBonus : MonoBehaviour {
         // The next day is stored, so a restart goes on with the streak.
         ObscuredPrefs.SetInt("DayRewards", day);
         
-        // Paid amount uses the incremented index: claiming day 0 pays 350 and the 200 case is
-        // unreachable here.
-        switch (day) {
+        // The claimed day pays its own amount.
+        switch (claimed) {
             case 0:
                 reward = 200;
                 break;

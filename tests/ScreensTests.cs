@@ -127,7 +127,7 @@ namespace Tests
             Press("Day2");
             Assert.Equal(1000, Money);
             Press("Day1");
-            Assert.Equal(1350, Money);
+            Assert.Equal(1200, Money);
             game.Do("wait 1.1");
             Assert.StartsWith("23:59:5", Text("BonusTimer"));
             Assert.False(Shown("BonusButton"));
@@ -145,16 +145,16 @@ namespace Tests
             game.Restart();
             game.Start();
             Assert.True(Shown("BonusButton"));
-            // The streak goes on after the restart: the second day pays 500.
+            // The streak goes on after the restart: the second day pays 350.
             Press("BonusButton", "Day2");
-            Assert.Equal(1850, Money);
+            Assert.Equal(1550, Money);
         }
 
         [Fact]
         public void DailyRewardsFollowTheTableAndTheStreakResetsAfterAMissedDay()
         {
             Press("BonusButton");
-            int[] table = { 350, 500, 750, 1000, 1000, 1000 };
+            int[] table = { 200, 350, 500, 750, 1000, 1000 };
             for (int day = 0; day < table.Length; day++)
             {
                 int before = Money;
@@ -171,7 +171,7 @@ namespace Tests
             Press("Day5");
             Assert.Equal(money, Money);
             Press("Day1");
-            Assert.Equal(money + 350, Money);
+            Assert.Equal(money + 200, Money);
         }
 
         [Fact]

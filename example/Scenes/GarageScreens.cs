@@ -174,7 +174,7 @@ namespace Example
             Kit.Wire(open.onClick, bonus, "Show");
             Button close = Kit.Button("BonusClose", window.transform, bonus, "Hide");
             Kit.Wire(close.onClick, window, "OpenCloseObjectAnimation");
-            int[] rewards = { 350, 500, 750, 1000, 1000 };
+            int[] rewards = { 200, 350, 500, 750, 1000 };
             for (int i = 0; i < 5; i++)
             {
                 Button day = bonus.DaysButtons[i] = Kit.Button("Day" + (i + 1), window.transform, bonus, "GetReward", i);
