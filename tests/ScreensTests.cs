@@ -203,14 +203,21 @@ namespace Tests
         {
             Press("StoreToggler", "FortuneTab");
             EasyTween wheel = Game.Find<EasyTween>("Wheel");
+            UnityEngine.Random.InitState(1);
             string won = "";
+            int paid = 0;
             for (int spin = 1; spin <= 25; spin++)
             {
+                int before = Money;
                 Press("Spin");
                 game.Do("wait 7.6");
                 float angle = wheel.animationParts.RotationPropetiesAnim.EndRot.z % 360f;
                 won += "TAMXBNST"[Mathf.RoundToInt(angle / 51.5f)];
+                if (spin == 1 + won.IndexOf('M'))
+                    paid = Money - before;
             }
+            // List 0's money prize is Random.Range(600, 301); with this seed the first is below 600.
+            Assert.InRange(paid, 302, 599);
             // Spins 1-4 walk list 0 from one of its first 3 sectors, 5-19 list 1 from one of its
             // first 6, 20-24 list 2 from one of its first 3; spin 25 reads list 0 at list 2's place.
             Assert.Contains(won.Substring(0, 4), PrizeLists[0].Substring(0, 6));

@@ -756,13 +756,14 @@ namespace UnityEngine
             rng = new System.Random(seed);
         }
 
-        /// <summary>A whole number from min up to but not including max (min when max is not above it).</summary>
+        /// <summary>A whole number from min up to but not including max; with max below min, from min
+        /// down to but not including max, as the engine picks.</summary>
         public static int Range(int min, int max)
         {
-            return max <= min ? min : rng.Next(min, max);
+            return max < min ? min - rng.Next(min - max) : rng.Next(min, max);
         }
 
-        /// <summary>A number from min to max, both ends included.</summary>
+        /// <summary>A number from min to max, both ends included, in either order.</summary>
         public static float Range(float min, float max)
         {
             return min + (max - min) * value;
