@@ -12,8 +12,8 @@ using Object = UnityEngine.Object;
 namespace Example
 {
     /// <summary>
-    /// The player's verbs: tap, trigger, untrigger, key, touch, tilt, wait and look, each as the
-    /// engine would deliver it to the scene.
+    /// The player's verbs: tap, trigger, untrigger, key, touch, tilt, blackscreen, wait and
+    /// look, each as the engine would deliver it to the scene.
     /// </summary>
     public class Host
     {
@@ -65,6 +65,10 @@ namespace Example
                     break;
                 case "tilt":
                     Input.acceleration = new Vector3(words.Length > 1 ? Number(words[1]) : 0f, -1f, 0f);
+                    break;
+                case "blackscreen":
+                    // A device that can't draw the effects: every frame shows black.
+                    Screen.Fill(Color.black);
                     break;
                 case "wait":
                     float seconds = words.Length > 1 ? Number(words[1]) : Engine.FrameTime;

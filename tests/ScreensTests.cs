@@ -398,10 +398,10 @@ namespace Tests
         [Fact]
         public void MostlyBlackScreenTurnsTheEffectsOff()
         {
+            game.Do("blackscreen");
             Press("SettingsToggle", "Bloom", "SSAO", "SettingsClose");
             Settings settings = Manager.settings;
             Assert.True(settings.effects.GetSetting<Bloom>().active);
-            Screen.Fill(Color.black);
             game.Do("wait 1");
             Assert.False(settings.effects.GetSetting<Bloom>().active);
             Assert.False(settings.effects.GetSetting<AmbientOcclusion>().active);
