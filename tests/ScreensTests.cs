@@ -459,10 +459,13 @@ namespace Tests
             Assert.Equal("Store", Text("StoreLabel"));
             Press("SettingsToggle", "Russian", "SettingsClose");
             Assert.Equal("Магазин", Text("StoreLabel"));
+            // A new launch starts in the default language until the saved one is loaded.
+            LanguageManager.Instance.ChangeLanguage("en");
             game.Restart();
             game.Start();
             Assert.Equal("Настройки", Text("SettingsLabel"));
             Assert.Equal("Ежедневный бонус", Text("BonusLabel"));
+            Assert.Equal("Выбрать", Text("Choose/Label"));
         }
 
         [Fact]

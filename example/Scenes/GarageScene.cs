@@ -25,6 +25,8 @@ namespace Example
 
         public static void Build()
         {
+            // The canvas's ManagerGarageUI starts first: it loads the language the garage writes in.
+            GameObject ui = Kit.Obj("Canvas");
             GameObject go = Kit.Obj("Garage", null, true, "Garage");
             garage = go.AddComponent<Garage>();
             garage.painter = go.AddComponent<Painter>();
@@ -39,7 +41,6 @@ namespace Example
                 garage.cars[i] = Car(CarSpec.All[i], cars, BodyColors[i]);
             Random.InitState(Environment.TickCount);
 
-            GameObject ui = Kit.Obj("Canvas");
             ui.AddComponent<Canvas>();
             Transform canvas = ui.transform;
             ManagerGarageUI manager = garage.manager = ui.AddComponent<ManagerGarageUI>();
