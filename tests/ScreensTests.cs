@@ -127,7 +127,7 @@ namespace Tests
             Press("Day2");
             Assert.Equal(1000, Money);
             Press("Day1");
-            Assert.Equal(1350, Money);
+            Assert.Equal(1200, Money);
             game.Do("wait 1.1");
             Assert.StartsWith("23:59:5", Text("BonusTimer"));
             Assert.False(Shown("BonusButton"));
@@ -145,16 +145,16 @@ namespace Tests
             game.Restart();
             game.Start();
             Assert.True(Shown("BonusButton"));
-            // The streak goes on after the restart: the second day pays 500.
+            // The streak goes on after the restart: the second day pays 350.
             Press("BonusButton", "Day2");
-            Assert.Equal(1850, Money);
+            Assert.Equal(1550, Money);
         }
 
         [Fact]
         public void DailyRewardsFollowTheTableAndTheStreakResetsAfterAMissedDay()
         {
             Press("BonusButton");
-            int[] table = { 350, 500, 750, 1000, 1000, 1000 };
+            int[] table = { 200, 350, 500, 750, 1000, 1000 };
             for (int day = 0; day < table.Length; day++)
             {
                 int before = Money;
@@ -171,7 +171,7 @@ namespace Tests
             Press("Day5");
             Assert.Equal(money, Money);
             Press("Day1");
-            Assert.Equal(money + 350, Money);
+            Assert.Equal(money + 200, Money);
         }
 
         [Fact]
@@ -203,14 +203,21 @@ namespace Tests
         {
             Press("StoreToggler", "FortuneTab");
             EasyTween wheel = Game.Find<EasyTween>("Wheel");
+            UnityEngine.Random.InitState(1);
             string won = "";
+            int paid = 0;
             for (int spin = 1; spin <= 25; spin++)
             {
+                int before = Money;
                 Press("Spin");
                 game.Do("wait 7.6");
                 float angle = wheel.animationParts.RotationPropetiesAnim.EndRot.z % 360f;
                 won += "TAMXBNST"[Mathf.RoundToInt(angle / 51.5f)];
+                if (spin == 1 + won.IndexOf('M'))
+                    paid = Money - before;
             }
+            // List 0's money prize is Random.Range(600, 301); with this seed the first is below 600.
+            Assert.InRange(paid, 302, 599);
             // Spins 1-4 walk list 0 from one of its first 3 sectors, 5-19 list 1 from one of its
             // first 6, 20-24 list 2 from one of its first 3; spin 25 reads list 0 at list 2's place.
             Assert.Contains(won.Substring(0, 4), PrizeLists[0].Substring(0, 6));
@@ -391,10 +398,10 @@ namespace Tests
         [Fact]
         public void MostlyBlackScreenTurnsTheEffectsOff()
         {
+            game.Do("blackscreen");
             Press("SettingsToggle", "Bloom", "SSAO", "SettingsClose");
             Settings settings = Manager.settings;
             Assert.True(settings.effects.GetSetting<Bloom>().active);
-            Screen.Fill(Color.black);
             game.Do("wait 1");
             Assert.False(settings.effects.GetSetting<Bloom>().active);
             Assert.False(settings.effects.GetSetting<AmbientOcclusion>().active);
@@ -452,10 +459,13 @@ namespace Tests
             Assert.Equal("Store", Text("StoreLabel"));
             Press("SettingsToggle", "Russian", "SettingsClose");
             Assert.Equal("Магазин", Text("StoreLabel"));
+            // A new launch starts in the default language until the saved one is loaded.
+            LanguageManager.Instance.ChangeLanguage("en");
             game.Restart();
             game.Start();
             Assert.Equal("Настройки", Text("SettingsLabel"));
             Assert.Equal("Ежедневный бонус", Text("BonusLabel"));
+            Assert.Equal("Выбрать", Text("Choose/Label"));
         }
 
         [Fact]
