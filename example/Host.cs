@@ -226,6 +226,8 @@ namespace Example
                 output.WriteLine("GUI: " + label);
             foreach (Slider s in Object.FindObjectsOfType<Slider>())
                 output.WriteLine(PathOf(s.transform) + ": " + s.value.ToString("0.#", CultureInfo.InvariantCulture) + " of " + s.maxValue.ToString(CultureInfo.InvariantCulture));
+            foreach (CarGameManager car in Object.FindObjectsOfType<CarGameManager>())
+                output.WriteLine("car: " + car.name + " at " + string.Join(", ", new[] { car.transform.position.x, car.transform.position.y, car.transform.position.z }.Select(v => v.ToString("0.##", CultureInfo.InvariantCulture))));
             foreach (AudioSource a in Object.FindObjectsOfType<AudioSource>())
                 if (a.isPlaying && a.clip != null && !a.mute && a.volume > 0f)
                     output.WriteLine("sound: " + a.clip.name + " at volume " + a.volume.ToString("0.##", CultureInfo.InvariantCulture));

@@ -92,6 +92,7 @@ public class CarGameManager : MonoBehaviour
         isBot = false;
         gameObject.tag = "Player";
         ai.enabled = false;
+        GetComponent<InputRecorder>().record = true;
     }
 
     /// <summary>

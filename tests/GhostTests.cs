@@ -85,18 +85,28 @@ namespace Tests
         }
 
         [Fact]
-        public void InputRecorderFileHoldsTheSamplesAndALoadRunReplaysIt()
+        public void InputRecorderFileHoldsThePlayersRunAndTheTracksReplayCarFollowsIt()
         {
             string file = Path.Combine("Saves", Race.Track + ".ghost");
             File.Delete(file);
-            Game game = Race.Start(Modes.Time);
-            Transform car = Race.Level.Racers[0].transform;
+            Game game = Race.Start(Modes.Duel);
+            Assert.False(Shown("ReplayCar"));
+            CarGameManager player = Race.Level.Racers[0];
+            Transform car = player.transform;
+            // The car moves along its forward by its speed: 36 km/h is 5 m in half a second.
             car.position = new Vector3(1, 0, 10);
+            car.rotation = Quaternion.Euler(0, 90, 0);
+            player.carController.speed = 36;
             game.Do("wait 0.5");
+            Assert.True(Vector3.Distance(new Vector3(6, 0, 10), car.position) < 1e-3f);
+            player.carController.speed = 0;
             car.position = new Vector3(2, 0, 20);
             car.rotation = Quaternion.Euler(0, 30, 0);
             game.Do("wait 0.5\ntrigger Finish Racer1");
             Vector3 wheel = car.GetComponentInChildren<RCC_WheelCollider>().wheelModel.position;
+            // A bot over the line later records nothing.
+            Race.Level.Racers[1].transform.position = new Vector3(9, 0, 90);
+            game.Do("wait 0.5\ntrigger Finish Racer2");
 
             // CarPosition and count, then 30 floats a sample: position, rotation, four wheels' position and rotation.
             byte[] bytes = File.ReadAllBytes(file);
@@ -107,23 +117,20 @@ namespace Tests
             Assert.Equal(new Vector3(2, 0, 20), read(count - 1, 0));
             Assert.Equal(30f, read(count - 1, 12).y, 3);
             Assert.Equal(wheel, read(count - 1, 24));
-            Assert.Equal(new Vector3(1, 0, 10), read(count - 26, 0));
+            Assert.True(Vector3.Distance(new Vector3(6, 0, 10), read(count - 26, 0)) < 1e-3f);
 
-            // The developer's Load and play flags on the car: the next run replays the file.
-            Engine.RegisterScene(Race.Track.ToString(), () =>
-            {
-                TrackScene.Build();
-                InputRecorder recorder = UnityEngine.Object.FindObjectOfType<LevelManager>().AwalibleCars[0].GetComponent<InputRecorder>();
-                recorder.record = false;
-                recorder.Load = recorder.play = true;
-            });
+            // The next race on the track places a car that replays the file from the scene's start.
             Race.Start(Modes.Time, null, game);
-            car = Race.Level.Racers[0].transform;
+            car = Host.FindActive("ReplayCar").transform;
             Assert.True(car.GetComponent<Rigidbody>().isKinematic && car.CompareTag("Untagged"));
-            game.Do("wait " + (count / 50f - 1f));
+            game.Do("wait 0.25");
+            Assert.InRange(car.position.x, 1.5f, 5.5f);
+            Assert.Equal(10f, car.position.z);
+            game.Do("wait " + (count / 50f - 1.25f) + "\nlook");
             Assert.Equal(new Vector3(2, 0, 20), car.position);
             Assert.Equal(30f, car.eulerAngles.y, 3);
             Assert.True(Vector3.Distance(wheel, car.GetComponentInChildren<RCC_WheelCollider>().wheelModel.position) < 1e-4f);
+            Assert.Contains("car: ReplayCar at 2, 0, 20", game.Output.ToString());
         }
 
         [Fact]

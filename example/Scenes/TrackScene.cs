@@ -1,7 +1,9 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Rendering.PostProcessing;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityStandardAssets.CrossPlatformInput;
 
@@ -36,6 +38,13 @@ namespace Example
             level.AwalibleCars = CarSpec.All.Select(c => Car(c.Name + "Racing", c.Name)).ToArray();
             level.spawnPoints = spawns;
             level.pc = police;
+            // A track with a recorded run: one car replays it, its recorder's Load and play on as a scene sets them.
+            if (File.Exists("Saves/" + SceneManager.GetActiveScene().name + ".ghost"))
+            {
+                InputRecorder replay = UnityEngine.Object.Instantiate(level.AwalibleCars[0]).GetComponent<InputRecorder>();
+                replay.name = "ReplayCar";
+                replay.Load = replay.play = true;
+            }
 
             GameObject cam = Kit.Obj("CamFollow", null, true, "CamFollow");
             cam.AddComponent<CamFollow>();
@@ -125,7 +134,7 @@ namespace Example
             }
             racer.ObstacleCollider = Kit.Obj("ObstacleCollider", car.transform, false);
             racer.ObstacleCollider.AddComponent<BoxCollider>().isTrigger = true;
-            car.AddComponent<InputRecorder>().record = true;
+            car.AddComponent<InputRecorder>();
             Engine.MakePrefab(car);
             return racer;
         }

@@ -1,8 +1,9 @@
 // Stand-in for Realistic Car Controller's car (RCC_CarControllerV3), with the game's additions
 // (flares, offroad switch, drift counter, AI delay): a plain controller. Nothing is simulated: the
 // engine, brake, steering and suspension values the game tunes are kept, driftCounter is a plain
-// value the host sets, speed plainly follows the pedals, and the player's inputs are read from the
-// virtual axes while the car can be controlled and no AI drives it.
+// value the host sets, speed plainly follows the pedals and moves the car along its forward each
+// physics step, and the player's inputs are read from the virtual axes while the car can be
+// controlled and no AI drives it.
 using UnityEngine;
 using UnityStandardAssets.CrossPlatformInput;
 
@@ -71,11 +72,6 @@ public class RCC_CarControllerV3 : MonoBehaviour
     public float maxGearShiftingSoundVolume;
 
     /// <summary>
-    /// Seconds the AI waits before it reacts, set by SetDelay.
-    /// </summary>
-    public float delay;
-
-    /// <summary>
     /// The racer this car belongs to, set by Init.
     /// </summary>
     public CarGameManager racer;
@@ -132,12 +128,10 @@ public class RCC_CarControllerV3 : MonoBehaviour
     }
 
     /// <summary>
-    /// The AI's reaction delay by difficulty: 0.5 s for 0 (beginner), 0.25 s for 1, none for 2
-    /// and up.
+    /// The AI's reaction delay by difficulty: the AI stand-in drives nothing, so nothing is kept.
     /// </summary>
     public void SetDelay(int difficult)
     {
-        delay = Mathf.Clamp(2 - difficult, 0, 2) * 0.25f;
     }
 
     /// <summary>
@@ -188,5 +182,10 @@ public class RCC_CarControllerV3 : MonoBehaviour
         gasInput = autoGas && brakeInput <= 0f ? 1f : Mathf.Clamp01(vertical);
         steerInput = Mathf.Clamp(CrossPlatformInputManager.GetAxis("Horizontal") * steerSensitivity, -1f, 1f);
         speed = Mathf.Clamp(speed + (gasInput * 10f - brakeInput * 30f) * Time.deltaTime, 0f, maxspeed);
+    }
+
+    private void FixedUpdate()
+    {
+        transform.position += transform.forward * (speed / 3.6f * Time.fixedDeltaTime);
     }
 }
