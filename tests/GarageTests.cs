@@ -58,7 +58,7 @@ namespace Tests
             Assert.Equal(Color.red, Game.Find<Image>("CarInfo/MinLevel").color);
             Assert.False(Shown("CarPanel/Tuning"));
             Assert.InRange(Game.Find<Slider>("CarInfo/Acceleration").value, Car.AccelerationRating - 0.1f, Car.AccelerationRating + 0.1f);
-            Assert.Contains("CarInfo/Acceleration: ", seen);
+            Assert.Contains("CarInfo/Acceleration: 59.5 of 96", seen); // the Supra's own rating
             MainPanel bar = Game.Find<MainPanel>("PlayerBar");
             Assert.True(bar.BoostAnimator.GetBool("Booster"));
             Assert.Same(bar.BoosterSprites[0], bar.BoosterImage.sprite);

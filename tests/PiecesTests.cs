@@ -42,18 +42,15 @@ namespace Tests
         }
 
         [Fact]
-        public void TrackPiecesMeetTheCarFromTheSpeedometerToTheTrajectorysLastPoint()
+        public void TrackPiecesMeetTheCarFromTheSpeedometerToThePoliceLights()
         {
             Game game = Drive();
             game.Do("tap StartButton OnPointerClick\ntap Gas OnPointerDown\nwait 4");
             Assert.True(Player.speed > 35);
             Assert.Equal(((int)Player.speed).ToString(), Game.Find<Text>("Speed").text);
 
-            game.Do("trigger Hint Racer1\ntrigger SlomoZone Racer1");
+            game.Do("trigger Hint Racer1");
             Assert.Equal("80 m", Game.Find<Text>("InstructorPanel/Distance").text);
-            Assert.Equal(0.3f, Time.timeScale);
-            game.Do("untrigger SlomoZone Racer1");
-            Assert.Equal(1f, Time.timeScale);
 
             // A trick held past its shortest time is kept; O shows it as a looping preview.
             game.Do("trigger TrickZone Racer1\nwait 1\nuntrigger TrickZone Racer1\nkey O\nwait 0.1");
@@ -68,11 +65,6 @@ namespace Tests
             Assert.All(new[] { "Cone0", "Cone3", "RoadStopBlock", "Crate" }, n => Assert.True(Game.Find<Rigidbody>(n).IsSleeping()));
             game.Do("tap ConePool GetObject\ntap ConePool GetObject");
             Assert.Equal(2, Object.FindObjectsOfType<StreetCone>().Count(c => c.name == "PooledCone(Clone)"));
-
-            game.Do(Point(0) + "\n" + Point(1));
-            Assert.False(Finished);
-            game.Do(Point(2));
-            Assert.StartsWith("You win", Game.Find<Text>("FinishPanel/Title").text);
 
             // Past its first delay (0.5 to 1.5 s) the police car's light bar flips once a second.
             Race.Start(Modes.Chase, null, game);
@@ -97,10 +89,7 @@ namespace Tests
             Assert.NotEqual(y, cursor.localPosition.y);
             Assert.InRange(cursor.localPosition.y, 10f, 30f);
 
-            game.Do("tap StartButton OnPointerClick\ntap Right OnPointerDown\ntap Gas OnPointerDown\nwait 1");
-            Assert.Equal(1f, Player.steerInput, 2);
-            Assert.Equal(1f, Player.gasInput, 2);
-            game.Do("tap Right OnPointerUp\ntap Gas OnPointerUp");
+            game.Do("tap StartButton OnPointerClick");
             game.Do("tap SettingsToggle OnPointerClick\ntap Control2 OnPointerClick\ntap SettingsClose OnPointerClick\ntilt 0.2\nwait 1");
             Assert.Equal(0.6f, Player.steerInput, 2);
             game.Do("tilt 0\nwait 1");

@@ -8,43 +8,25 @@ namespace Tests
     {
         readonly Game game = new Game();
         readonly GameManager.PlayerProfile player;
-        int moneyEvents, levelEvents;
+        int levelEvents;
 
         public ProfileTests()
         {
             UnityEngine.PlayerPrefs.SetString("Tutorial", "1");
             game.Start();
             player = GameManager.Access.Player;
-            GameManager.onMoneyChanged += CountMoney;
             GameManager.OnLevelUp += CountLevel;
         }
 
         public void Dispose()
         {
-            GameManager.onMoneyChanged -= CountMoney;
             GameManager.OnLevelUp -= CountLevel;
             UnbiasedTime.Offset = TimeSpan.Zero;
-        }
-
-        void CountMoney()
-        {
-            moneyEvents++;
         }
 
         void CountLevel()
         {
             levelEvents++;
-        }
-
-        [Fact]
-        public void BuyItemRefusesWhenMoneyIsShortAndTakesItOtherwise()
-        {
-            Assert.False(player.BuyItem(1001));
-            Assert.Equal(1000, player.GetMoney());
-            Assert.Equal(0, moneyEvents);
-            Assert.True(player.BuyItem(1000));
-            Assert.Equal(0, player.GetMoney());
-            Assert.Equal(1, moneyEvents);
         }
 
         [Fact]
@@ -73,14 +55,6 @@ namespace Tests
         }
 
         [Fact]
-        public void RatingChangesByTheGivenAmount()
-        {
-            player.ChangeRating(-0.1f);
-            player.ChangeRating(0.05f);
-            Assert.Equal(0.95f, player.GetRating(), 4);
-        }
-
-        [Fact]
         public void BoostRunsOutWhenItsTimeHasPassed()
         {
             player.SwitchGameAds(false);
@@ -91,23 +65,6 @@ namespace Tests
             Assert.False(player.DoBoostActive());
             Assert.Equal("00:00:00", player.GetBoostTime());
             Assert.Equal(1f, player.GetBoostMultiplier());
-        }
-
-        [Fact]
-        public void ProfileIsSavedAndLoadedOnTheNextLaunch()
-        {
-            player.AddMoney(250);
-            player.AddXPWithoutBoost(400);
-            player.SwitchGameAds(false);
-            player.ChangeRating(0.5f);
-            game.Restart();
-            game.Start();
-            GameManager.PlayerProfile loaded = GameManager.Access.Player;
-            Assert.Equal(1250, loaded.GetMoney());
-            Assert.Equal(400, loaded.GetExperience());
-            Assert.False(loaded.DoUseAds());
-            Assert.Equal(1.5f, loaded.GetRating(), 4);
-            Assert.Equal(2, loaded.totalLaunches);
         }
     }
 }

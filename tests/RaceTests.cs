@@ -64,7 +64,7 @@ namespace Tests
             LevelManager level = Race.Level;
             Assert.Equal(racers, level.Racers.Count);
             Assert.Equal(mode == Modes.Bet ? 0 : 1, level.Racers.Count(r => r.CompareTag("Player") && !r.carController.externalController));
-            Assert.All(level.Racers.Where(r => r.isBot), bot => Assert.True(bot.CompareTag("Bot") && bot.carController.externalController));
+            Assert.Equal(racers - (mode == Modes.Bet ? 0 : 1), level.Racers.Count(r => r.isBot && r.CompareTag("Bot") && r.carController.externalController));
             // Rivals are MakeBot's: strength rating 1 + difficulty 0 gives 1.1 times the engine.
             if (mode == Modes.Duel || mode == Modes.Circle)
                 Assert.All(level.Racers.Skip(1), bot => Assert.Equal(2200.0, bot.carController.engineTorque, 2));
