@@ -13,19 +13,6 @@ namespace UnityEngine
         Unknown
     }
 
-    public enum RuntimePlatform
-    {
-        Android,
-        IPhonePlayer,
-        LinuxPlayer
-    }
-
-    public enum HideFlags
-    {
-        None = 0,
-        HideAndDontSave = 61
-    }
-
     public static class Application
     {
         /// <summary>Host and tests: every address the game asked to open.</summary>
@@ -33,10 +20,6 @@ namespace UnityEngine
 
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static int targetFrameRate { get; set; } = -1;
-        public static RuntimePlatform platform
-        {
-            get { return RuntimePlatform.LinuxPlayer; }
-        }
 
         public static void OpenURL(string url)
         {

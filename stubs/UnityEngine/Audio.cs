@@ -55,13 +55,6 @@ namespace UnityEngine
             startedAt = Time.unscaledTime;
         }
 
-        public void Stop()
-        {
-            playing = false;
-            paused = false;
-            offset = 0f;
-        }
-
         public void Pause()
         {
             if (!isPlaying)

@@ -31,15 +31,7 @@ namespace UnityEngine
             Console.Error.WriteLine(exception);
         }
 
-        public static void DrawRay(Vector3 start, Vector3 dir)
-        {
-        }
-
         public static void DrawRay(Vector3 start, Vector3 dir, Color color)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end)
         {
         }
     }

@@ -21,7 +21,6 @@ namespace UnityEngine
             public MonoBehaviour target;
             public string method;
             public float at;
-            public float repeat;
         }
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -322,18 +321,14 @@ namespace UnityEngine
                     invokes.Remove(i);
                     continue;
                 }
-                if (i.repeat > 0f)
-                    i.at += i.repeat;
-                else
-                    invokes.Remove(i);
-                if (i.target.isActiveAndEnabled || i.repeat <= 0f)
-                    Call(i.target, i.method);
+                invokes.Remove(i);
+                Call(i.target, i.method);
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour target, string method, float delay, float repeat)
+        internal static void AddInvoke(MonoBehaviour target, string method, float delay)
         {
-            invokes.Add(new Invocation { target = target, method = method, at = Time.time + delay, repeat = repeat });
+            invokes.Add(new Invocation { target = target, method = method, at = Time.time + delay });
         }
 
         internal enum Wait
@@ -533,9 +528,5 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; protected set; } = true;
-        public float progress
-        {
-            get { return isDone ? 1f : 0f; }
-        }
     }
 }

@@ -7,8 +7,6 @@ using System.Runtime.ExceptionServices;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     /// <summary>One call stored with the event as a scene file stores it: a target, a method name
     /// and an optional fixed argument. Without one, the event's own arguments are passed.</summary>
@@ -46,22 +44,10 @@ namespace UnityEngine.Events
             m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
         }
 
-        public void RemoveAllListeners()
-        {
-            runtimeCalls.Clear();
-        }
-
         protected void AddCall(Delegate call)
         {
             if (call != null)
                 runtimeCalls.Add(call);
-        }
-
-        protected void RemoveCall(Delegate call)
-        {
-            int i = runtimeCalls.FindIndex(d => d.Equals(call));
-            if (i >= 0)
-                runtimeCalls.RemoveAt(i);
         }
 
         /// <summary>Calls the persistent calls, then the run-time listeners, in the order added.</summary>
@@ -92,11 +78,6 @@ namespace UnityEngine.Events
             AddCall(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            RemoveCall(call);
-        }
-
         public void Invoke()
         {
             InvokeAll();
@@ -106,16 +87,6 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0> call)
-        {
-            AddCall(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            RemoveCall(call);
-        }
-
         public void Invoke(T0 arg0)
         {
             InvokeAll(arg0);

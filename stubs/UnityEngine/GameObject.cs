@@ -25,12 +25,6 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] types) : this(name, false, true)
-        {
-            foreach (Type t in types)
-                AddComponent(t);
-        }
-
         internal GameObject(string name, bool rect, bool register)
         {
             this.name = name;
@@ -42,11 +36,6 @@ namespace UnityEngine
         public Transform transform
         {
             get { return transformField; }
-        }
-
-        public GameObject gameObject
-        {
-            get { return this; }
         }
 
         public bool activeSelf
@@ -77,11 +66,6 @@ namespace UnityEngine
                 Engine.Activate(this);
             else if (was && !activeInHierarchy)
                 Engine.Deactivate(this);
-        }
-
-        public bool CompareTag(string t)
-        {
-            return tag == t;
         }
 
         public T AddComponent<T>() where T : Component
@@ -141,14 +125,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-                if (!c.destroyed && c.GetType().Name == type)
-                    return c;
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray();
@@ -162,11 +138,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentsInChildren<Component>(false).FirstOrDefault(type.IsInstanceOfType);
         }
 
         public T[] GetComponentsInChildren<T>()
@@ -207,21 +178,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T[] GetComponentsInParent<T>()
-        {
-            List<T> found = new List<T>();
-            for (Transform t = transformField; t != null; t = t.parent)
-                found.AddRange(t.gameObject.GetComponents<T>());
-            return found.ToArray();
-        }
-
-        public void SendMessage(string methodName)
-        {
-            foreach (Component c in components.ToArray())
-                if (c is MonoBehaviour)
-                    Engine.Call(c, methodName);
-        }
-
         public void SendMessage(string methodName, object value)
         {
             foreach (Component c in components.ToArray())
@@ -249,16 +205,6 @@ namespace UnityEngine
         public static GameObject FindGameObjectWithTag(string tag)
         {
             return Engine.objects.FirstOrDefault(g => !g.destroyed && g.activeInHierarchy && g.tag == tag);
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.objects.Where(g => !g.destroyed && g.activeInHierarchy && g.tag == tag).ToArray();
         }
 
         internal static IEnumerable<GameObject> Roots()

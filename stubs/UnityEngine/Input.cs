@@ -33,7 +33,6 @@ namespace UnityEngine
     {
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static readonly List<Touch> touches = new List<Touch>();
         static bool mouseDown;
 
@@ -65,10 +64,10 @@ namespace UnityEngine
             return button == 0 && mouseDown;
         }
 
+        /// <summary>No device here has a wheel or stick: every axis reads 0.</summary>
         public static float GetAxisRaw(string axisName)
         {
-            float v;
-            return axes.TryGetValue(axisName, out v) ? v : 0f;
+            return 0f;
         }
 
         public static float GetAxis(string axisName)
@@ -80,12 +79,6 @@ namespace UnityEngine
         public static void PressKey(KeyCode key)
         {
             down.Add(key);
-        }
-
-        /// <summary>Host: sets an axis value until it is set again.</summary>
-        public static void SetAxis(string axisName, float value)
-        {
-            axes[axisName] = value;
         }
 
         /// <summary>Host: the touches of the next frame (finger ids in order); none clears them.</summary>
@@ -133,7 +126,6 @@ namespace UnityEngine
         {
             down.Clear();
             up.Clear();
-            axes.Clear();
             touches.Clear();
             mouseDown = false;
             acceleration = Vector3.zero;

@@ -54,11 +54,6 @@ namespace UnityEngine
             return JsonConvert.SerializeObject(obj, settings);
         }
 
-        public static string ToJson(object obj, bool prettyPrint)
-        {
-            return JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings);
-        }
-
         public static T FromJson<T>(string json)
         {
             return JsonConvert.DeserializeObject<T>(json, settings);

@@ -30,21 +30,6 @@ namespace UnityEngine
         {
         }
 
-        public bool isDone
-        {
-            get { return true; }
-        }
-
-        public string error
-        {
-            get { return "Cannot connect to destination host: the stand-in engine has no network"; }
-        }
-
-        public string text
-        {
-            get { return ""; }
-        }
-
         public override bool keepWaiting
         {
             get { return false; }

@@ -22,8 +22,6 @@ namespace UnityEngine
             set { objectName = value; }
         }
 
-        public HideFlags hideFlags { get; set; }
-
         public int GetInstanceID()
         {
             return instanceId;
@@ -78,12 +76,6 @@ namespace UnityEngine
                 Engine.pendingDestroy.Add(obj);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (obj != null)
-                obj.DestroyNow();
-        }
-
         internal virtual void DestroyNow()
         {
             destroyed = true;
@@ -99,11 +91,6 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object
         {
             return FindObjectsOfType<T>().FirstOrDefault();
-        }
-
-        public static Object FindObjectOfType(Type type)
-        {
-            return FindObjectsOfType(type).FirstOrDefault();
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object
@@ -137,24 +124,9 @@ namespace UnityEngine
             return (T)Clone(original, parent, false, null);
         }
 
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
-        {
-            return (T)Clone(original, parent, instantiateInWorldSpace, null);
-        }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return (T)Clone(original, null, true, Tuple.Create(position, rotation));
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Clone(original, parent, true, Tuple.Create(position, rotation));
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            return Clone(original, null, false, null);
         }
 
         static Object Clone(Object original, Transform parent, bool worldSpace, Tuple<Vector3, Quaternion> pose)

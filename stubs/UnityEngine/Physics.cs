@@ -1,5 +1,4 @@
 // Stand-in for the engine's physics (Rigidbody, colliders, Physics): values kept, nothing simulated.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -61,25 +60,9 @@ namespace UnityEngine
 
     public static class Physics
     {
-        static readonly HashSet<long> ignoredLayers = new HashSet<long>();
-
-        static long Pair(int a, int b)
-        {
-            return a < b ? ((long)a << 32) | (uint)b : ((long)b << 32) | (uint)a;
-        }
-
-        /// <summary>Kept in a table the host may read when it decides which contacts to deliver.</summary>
+        /// <summary>Nothing is simulated, so no contacts are left out: the host delivers the ones it is told.</summary>
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
         {
-            if (ignore)
-                ignoredLayers.Add(Pair(layer1, layer2));
-            else
-                ignoredLayers.Remove(Pair(layer1, layer2));
-        }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
-        {
-            return ignoredLayers.Contains(Pair(layer1, layer2));
         }
     }
 }

@@ -72,11 +72,6 @@ namespace UnityEngine
             get { return targetTexture != null ? targetTexture.height : Screen.height; }
         }
 
-        /// <summary>Nothing is drawn: the target keeps its pixels.</summary>
-        public void Render()
-        {
-        }
-
         public void RemoveAllCommandBuffers()
         {
         }
@@ -93,7 +88,6 @@ namespace UnityEngine
     {
         public LightShadows shadows;
         public float intensity = 1f;
-        public Color color = Color.white;
     }
 
     public class Renderer : Component
@@ -101,13 +95,6 @@ namespace UnityEngine
         [SerializeField] Material[] m_Materials = new Material[0];
         // Whether m_Materials are this renderer's own copies; a clone makes its own again.
         [Engine.NotCopied] bool ownsMaterials;
-        bool enabledField = true;
-
-        public bool enabled
-        {
-            get { return enabledField; }
-            set { enabledField = value; }
-        }
 
         public Material sharedMaterial
         {
@@ -216,12 +203,6 @@ namespace UnityEngine
             set { SetColor("_Color", value); }
         }
 
-        public Texture mainTexture
-        {
-            get { return properties.Get<Texture>("_MainTex", null); }
-            set { properties.Set("_MainTex", value); }
-        }
-
         // A colour the material was never given reads white, a shader's usual default.
         public Color GetColor(string name)
         {
@@ -231,11 +212,6 @@ namespace UnityEngine
         public void SetColor(string name, Color value)
         {
             properties.Set(name, value);
-        }
-
-        public float GetFloat(string name)
-        {
-            return properties.Get(name, 0f);
         }
 
         public void SetFloat(string name, float value)
@@ -393,20 +369,6 @@ namespace UnityEngine
             return Pixel(((x % width) + width) % width, ((y % height) + height) % height);
         }
 
-        public Color[] GetPixels()
-        {
-            Color[] all = new Color[width * height];
-            for (int y = 0; y < height; y++)
-                for (int x = 0; x < width; x++)
-                    all[y * width + x] = Pixel(x, y);
-            return all;
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            Put(x, y, color);
-        }
-
         /// <summary>There is no graphics card to upload to: the pixels are already in place.</summary>
         public void Apply()
         {
@@ -422,11 +384,6 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        bool created;
-
-        public RenderTextureFormat format;
-        public int depth;
-
         /// <summary>The texture ReadPixels reads from; null means the screen.</summary>
         public static RenderTexture active { get; set; }
 
@@ -437,19 +394,6 @@ namespace UnityEngine
         // A render texture starts cleared to black.
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : base(width, height, Color.black)
         {
-            this.depth = depth;
-            this.format = format;
-        }
-
-        public bool Create()
-        {
-            created = true;
-            return true;
-        }
-
-        public void Release()
-        {
-            created = false;
         }
     }
 
@@ -516,13 +460,6 @@ namespace UnityEngine
         public static int height
         {
             get { return heightField; }
-        }
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            widthField = Math.Max(1, width);
-            heightField = Math.Max(1, height);
-            pixels = null;
         }
 
         internal static bool Uniform
@@ -654,16 +591,14 @@ namespace UnityEngine
     public struct Keyframe
     {
         public float time;
-        public float value;
 
         public Keyframe(float time, float value)
         {
             this.time = time;
-            this.value = value;
         }
     }
 
-    /// <summary>A curve through keys; between two keys it runs straight.</summary>
+    /// <summary>A curve's keys; the tweens end at once, so nothing reads between them.</summary>
     [Serializable]
     public class AnimationCurve
     {
@@ -679,26 +614,6 @@ namespace UnityEngine
         {
             get { return m_Keys.ToArray(); }
             set { m_Keys = value.OrderBy(k => k.time).ToList(); }
-        }
-
-        /// <summary>The value at time: before the first key the first value, after the last the
-        /// last value, in between on the straight line between the neighbouring keys.</summary>
-        public float Evaluate(float time)
-        {
-            if (m_Keys.Count == 0)
-                return 0f;
-            if (time <= m_Keys[0].time)
-                return m_Keys[0].value;
-            for (int i = 1; i < m_Keys.Count; i++)
-            {
-                Keyframe b = m_Keys[i];
-                if (time <= b.time)
-                {
-                    Keyframe a = m_Keys[i - 1];
-                    return Mathf.LerpUnclamped(a.value, b.value, (time - a.time) / (b.time - a.time));
-                }
-            }
-            return m_Keys[m_Keys.Count - 1].value;
         }
     }
 }

@@ -2,12 +2,6 @@
 // builder the host registered for the scene's name.
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode
-    {
-        Single,
-        Additive
-    }
-
     public struct Scene
     {
         public string name { get; internal set; }
@@ -29,11 +23,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(int sceneBuildIndex)
         {
             Engine.RequestScene(Engine.SceneName(sceneBuildIndex));
-        }
-
-        public static void LoadScene(string sceneName, LoadSceneMode mode)
-        {
-            Engine.RequestScene(sceneName);
         }
     }
 }

@@ -54,10 +54,9 @@ namespace UnityEngine.EventSystems
     {
     }
 
-    /// <summary>A press as the host reports it: where on the screen.</summary>
+    /// <summary>A press as the host reports it.</summary>
     public class PointerEventData : BaseEventData
     {
-        public Vector2 position { get; set; }
     }
 }
 
@@ -67,25 +66,11 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         [SerializeField] Color m_Color = Color.white;
-        [SerializeField] bool m_RaycastTarget = true;
-        [SerializeField] Material m_Material;
 
         public virtual Color color
         {
             get { return m_Color; }
             set { m_Color = value; }
-        }
-
-        public virtual bool raycastTarget
-        {
-            get { return m_RaycastTarget; }
-            set { m_RaycastTarget = value; }
-        }
-
-        public virtual Material material
-        {
-            get { return m_Material; }
-            set { m_Material = value; }
         }
 
         public RectTransform rectTransform
@@ -106,9 +91,6 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         [SerializeField] string m_Text = "";
-
-        public Font font;
-        public int fontSize = 14;
 
         public virtual string text
         {
@@ -191,7 +173,6 @@ namespace UnityEngine.UI
     {
         [SerializeField] bool m_Interactable = true;
         [SerializeField] ColorBlock m_Colors = ColorBlock.defaultColorBlock;
-        [SerializeField] Graphic m_TargetGraphic;
 
         public bool interactable
         {
@@ -203,12 +184,6 @@ namespace UnityEngine.UI
         {
             get { return m_Colors; }
             set { m_Colors = value; }
-        }
-
-        public Graphic targetGraphic
-        {
-            get { return m_TargetGraphic; }
-            set { m_TargetGraphic = value; }
         }
 
         public virtual bool IsInteractable()
@@ -394,8 +369,6 @@ namespace UnityEngine.UI
 
     public class ScrollRect : UIBehaviour
     {
-        public RectTransform content;
-        public Vector2 normalizedPosition;
     }
 
     public class AspectRatioFitter : UIBehaviour
@@ -409,6 +382,5 @@ namespace UnityEngine.UI
     public class GridLayoutGroup : LayoutGroup
     {
         public Vector2 cellSize = new Vector2(100f, 100f);
-        public Vector2 spacing;
     }
 }

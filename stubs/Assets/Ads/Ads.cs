@@ -23,7 +23,6 @@ public static class Ads
     public static int FullscreensShown;
 
     private static bool videoCached;
-    private static bool fullscreenCached;
 
     public static bool IsVideoReady()
     {
@@ -39,11 +38,10 @@ public static class Ads
     }
 
     /// <summary>
-    /// Loads a fullscreen ad; ShowFullscreen shows one whether or not it was loaded.
+    /// Loads a fullscreen ad: nothing to keep, as ShowFullscreen shows one whether or not it was loaded.
     /// </summary>
     public static void CacheFullscreen()
     {
-        fullscreenCached = true;
     }
 
     /// <summary>
@@ -75,7 +73,6 @@ public static class Ads
     /// </summary>
     public static void ShowFullscreen(Action shown)
     {
-        fullscreenCached = false;
         FullscreensShown++;
         Debug.Log("Ads: fullscreen ad shown");
         if (shown != null)

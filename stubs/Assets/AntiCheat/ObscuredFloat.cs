@@ -26,16 +26,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             return value.hiddenValue;
         }
 
-        public static ObscuredFloat operator ++(ObscuredFloat input)
-        {
-            return new ObscuredFloat(input.hiddenValue + 1f);
-        }
-
-        public static ObscuredFloat operator --(ObscuredFloat input)
-        {
-            return new ObscuredFloat(input.hiddenValue - 1f);
-        }
-
         public override bool Equals(object obj)
         {
             if (obj is ObscuredFloat other)

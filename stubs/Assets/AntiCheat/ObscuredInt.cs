@@ -31,11 +31,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             return new ObscuredInt(input.hiddenValue + 1);
         }
 
-        public static ObscuredInt operator --(ObscuredInt input)
-        {
-            return new ObscuredInt(input.hiddenValue - 1);
-        }
-
         public override bool Equals(object obj)
         {
             if (obj is ObscuredInt other)

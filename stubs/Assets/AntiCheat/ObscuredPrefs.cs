@@ -11,11 +11,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             PlayerPrefs.SetInt(key, value);
         }
 
-        public static int GetInt(string key)
-        {
-            return PlayerPrefs.GetInt(key, 0);
-        }
-
         public static int GetInt(string key, int defaultValue)
         {
             return PlayerPrefs.GetInt(key, defaultValue);
@@ -24,11 +19,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public static void SetFloat(string key, float value)
         {
             PlayerPrefs.SetFloat(key, value);
-        }
-
-        public static float GetFloat(string key)
-        {
-            return PlayerPrefs.GetFloat(key, 0f);
         }
 
         public static float GetFloat(string key, float defaultValue)
@@ -41,39 +31,14 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             PlayerPrefs.SetString(key, value);
         }
 
-        public static string GetString(string key)
-        {
-            return PlayerPrefs.GetString(key, string.Empty);
-        }
-
         public static string GetString(string key, string defaultValue)
         {
             return PlayerPrefs.GetString(key, defaultValue);
         }
 
-        public static void SetBool(string key, bool value)
-        {
-            PlayerPrefs.SetInt(key, value ? 1 : 0);
-        }
-
-        public static bool GetBool(string key)
-        {
-            return GetBool(key, false);
-        }
-
-        public static bool GetBool(string key, bool defaultValue)
-        {
-            return PlayerPrefs.GetInt(key, defaultValue ? 1 : 0) != 0;
-        }
-
         public static bool HasKey(string key)
         {
             return PlayerPrefs.HasKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            PlayerPrefs.DeleteKey(key);
         }
     }
 }

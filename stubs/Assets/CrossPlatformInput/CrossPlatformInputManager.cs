@@ -30,11 +30,6 @@ namespace UnityStandardAssets.CrossPlatformInput
             axes.Add(axis.name, axis);
         }
 
-        public static void UnRegisterVirtualAxis(string name)
-        {
-            axes.Remove(name);
-        }
-
         /// <summary>
         /// The registered axis of that name, or null.
         /// </summary>

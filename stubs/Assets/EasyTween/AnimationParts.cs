@@ -39,8 +39,6 @@ namespace UITween
         public bool RotationEnabled;
         public Vector3 StartRot;
         public Vector3 EndRot;
-        public AnimationCurve TweenCurveEnterRot = new AnimationCurve();
-        public AnimationCurve TweenCurveExitRot = new AnimationCurve();
     }
 
     [Serializable]

@@ -93,8 +93,6 @@ public class EasyTween : MonoBehaviour
         rotation.RotationEnabled = true;
         rotation.StartRot = startAngles;
         rotation.EndRot = endAngles;
-        rotation.TweenCurveEnterRot = entryTween;
-        rotation.TweenCurveExitRot = exitTween;
     }
 
     private void Open()

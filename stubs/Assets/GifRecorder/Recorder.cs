@@ -8,7 +8,6 @@ namespace SA.GIF
 {
     public class Recorder
     {
-        private readonly Camera camera;
         private readonly List<RenderTexture> frames = new List<RenderTexture>();
 
         private int width;
@@ -21,7 +20,6 @@ namespace SA.GIF
 
         public Recorder(Camera camera)
         {
-            this.camera = camera;
         }
 
         /// <summary>

@@ -51,11 +51,6 @@ public class RCC_Recorder : MonoBehaviour
 
     public Mode mode = Mode.Neutral;
 
-    /// <summary>
-    /// The zone that asked for the recording.
-    /// </summary>
-    public GifZone zone;
-
     public List<PlayerTransform> transforms = new List<PlayerTransform>();
     public List<PlayerRigidBody> rigidBodies = new List<PlayerRigidBody>();
 
@@ -71,7 +66,6 @@ public class RCC_Recorder : MonoBehaviour
     public void Record(GifZone zone)
     {
         StopPlaying();
-        this.zone = zone;
         transforms.Clear();
         rigidBodies.Clear();
         mode = Mode.Record;

@@ -33,20 +33,10 @@ public class CatmullRomSpline
     }
 
     /// <summary>
-    /// Gives each knot its distance from the first along the straight lines between knots; call
-    /// after the knots change.
+    /// Measures the knots after they change: nothing reads the distances, so none are kept.
     /// </summary>
     public void Parametrize()
     {
-        float distance = 0f;
-        for (int i = 0; i < knots.Count; i++)
-        {
-            if (i > 0)
-            {
-                distance += Vector3.Distance(knots[i - 1].position, knots[i].position);
-            }
-            knots[i].distanceFromStart = distance;
-        }
     }
 }
 
@@ -54,7 +44,6 @@ public class CatmullRomSpline
 public class Knot
 {
     public Vector3 position;
-    public float distanceFromStart;
 
     private Knot()
     {

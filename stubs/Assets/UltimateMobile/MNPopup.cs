@@ -1,6 +1,5 @@
 // Stand-in for Mobile Native Popups (MNPopup, MNDialogResult): a shown popup waits in
-// MNPopup.Open until the host chooses one of its buttons (Press) or closes it (Dismiss); nothing
-// is drawn.
+// MNPopup.Open until the host chooses one of its buttons (Press); nothing is drawn.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -22,7 +21,6 @@ public class MNPopup
     public readonly string Message;
 
     private readonly List<KeyValuePair<string, Action>> actions = new List<KeyValuePair<string, Action>>();
-    private readonly List<Action> dismissListeners = new List<Action>();
 
     public MNPopup(string title, string message)
     {
@@ -59,9 +57,11 @@ public class MNPopup
         actions.Add(new KeyValuePair<string, Action>(title, action));
     }
 
+    /// <summary>
+    /// Nothing dismisses a popup here: the host answers it with a button.
+    /// </summary>
     public void AddDismissListener(Action listener)
     {
-        dismissListeners.Add(listener);
     }
 
     public void Show()
@@ -102,23 +102,5 @@ public class MNPopup
             action();
         }
         return true;
-    }
-
-    /// <summary>
-    /// Closes the popup without a button, as tapping outside it does: the dismiss listeners run.
-    /// </summary>
-    public void Dismiss()
-    {
-        if (!Open.Remove(this))
-        {
-            return;
-        }
-        foreach (Action listener in dismissListeners)
-        {
-            if (listener != null)
-            {
-                listener();
-            }
-        }
     }
 }

@@ -14,8 +14,6 @@ public class UM_PurchaseResult
 
 public class UM_InAppProduct
 {
-    public readonly string id;
-
     /// <summary>
     /// No store gives prices here: every product is listed at 0.99 USD.
     /// </summary>
@@ -24,6 +22,5 @@ public class UM_InAppProduct
 
     public UM_InAppProduct(string id)
     {
-        this.id = id;
     }
 }
