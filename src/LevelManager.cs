@@ -575,7 +575,6 @@ public class LevelManager : MonoBehaviour
                     LoadCar(newCarSettings.CarName, positionId).MakeCarDrag(newCarSettings, false, null);
 
                     print("Enemy: " + newCarSettings.accelerationRating + " Player: " + settings.carSettings.accelerationRating);
-                    gameUI.rpmPanel.vehicle = Racers[Racers.Count - 1].carController;
                     gameUI.rpmPanel.transform.parent.gameObject.SetActive(true);
                     break;
                 case GameSessionSettings.GameModes.Bet:

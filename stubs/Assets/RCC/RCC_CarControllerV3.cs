@@ -1,8 +1,10 @@
 // Stand-in for Realistic Car Controller's car (RCC_CarControllerV3), with the game's additions
 // (flares, offroad switch, drift counter, AI delay): a plain controller. Nothing is simulated: the
-// engine, brake, steering and suspension values the game tunes are kept, driftCounter is a plain
-// value the host sets, speed plainly follows the pedals, and the player's inputs are read from the
-// virtual axes while the car can be controlled and no AI drives it.
+// engine, brake, steering and suspension values the game tunes are kept, speed plainly follows the
+// pedals, and the player's inputs are read from the virtual axes while the car can be controlled
+// and no AI drives it. The gears split the top speed evenly: currentGear follows the speed and
+// engineRPM runs from minEngineRPM to maxEngineRPM within each gear. driftCounter grows by the
+// steering (0..1) times speed / 100 a second while the car goes over 30 km/h.
 using UnityEngine;
 using UnityStandardAssets.CrossPlatformInput;
 
@@ -27,7 +29,7 @@ public class RCC_CarControllerV3 : MonoBehaviour
     public float speed;
 
     /// <summary>
-    /// Drift points gathered in the race; the host sets it, nothing drives it.
+    /// Drift points gathered in the race: they grow while the car steers at speed (see the top).
     /// </summary>
     public float driftCounter;
 
@@ -188,5 +190,16 @@ public class RCC_CarControllerV3 : MonoBehaviour
         gasInput = autoGas && brakeInput <= 0f ? 1f : Mathf.Clamp01(vertical);
         steerInput = Mathf.Clamp(CrossPlatformInputManager.GetAxis("Horizontal") * steerSensitivity, -1f, 1f);
         speed = Mathf.Clamp(speed + (gasInput * 10f - brakeInput * 30f) * Time.deltaTime, 0f, maxspeed);
+    }
+
+    private void LateUpdate()
+    {
+        float gearSpeed = maxspeed / totalGears;
+        currentGear = Mathf.Min((int)(speed / gearSpeed), totalGears - 1);
+        engineRPM = Mathf.Lerp(minEngineRPM, maxEngineRPM, speed / gearSpeed - currentGear);
+        if (speed > 30f)
+        {
+            driftCounter += Mathf.Abs(steerInput) * speed / 100f * Time.deltaTime;
+        }
     }
 }
