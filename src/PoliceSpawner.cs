@@ -41,10 +41,11 @@ public class PoliceSpawner : MonoBehaviour
     }
 
     /// <summary>
-    /// Cars stop driving but stay in policeCars and lm.Racers.
+    /// No more cars spawn; those there stop driving but stay in policeCars and lm.Racers.
     /// </summary>
     public void FinishChase()
     {
+        StopAllCoroutines();
         for(int i = 0; i < policeCars.Count; i++)
         {
             policeCars[i].carController.canControl = false;

@@ -157,12 +157,10 @@ public class Settings : MonoBehaviour
     }
 
 
-    /// <summary>
-    /// Sets no changed flag, so closing the screen does not rerun SetupCarSystems for this alone.
-    /// </summary>
     public void UseHandbrake(bool use)
     {
         settings.GameSettings.HandbrakeAsBrake = use;
+        ControlSettingsWasChanged = true;
     }
 
     /// <summary>
@@ -580,8 +578,9 @@ public class Settings : MonoBehaviour
                     lm.gameUI.CheckEffectsIsWorking(0.55f);
                 }
 
-                // Drag mode is excluded, so control changes are not applied to the car there.
-                if (ControlSettingsWasChanged && GameManager.Access.GetSessionSettings().GameMode != GameSessionSettings.GameModes.Drag)
+                // Drag and Bet are excluded: both their cars are bots, so there is no Player-tagged car.
+                if (ControlSettingsWasChanged && GameManager.Access.GetSessionSettings().GameMode != GameSessionSettings.GameModes.Drag
+                    && GameManager.Access.GetSessionSettings().GameMode != GameSessionSettings.GameModes.Bet)
                 {
                     // The Player-tagged object must sit under an RCC_CarControllerV3.
                     GameObject.FindGameObjectWithTag("Player").GetComponentInParent<RCC_CarControllerV3>().SetupCarSystems();
