@@ -747,6 +747,7 @@ public class Settings : MonoBehaviour
         CamType.value = settings.GameSettings.CamType;
         AntialiasingType.value = settings.GameSettings.AntianalisingType;
         DriftType.value = settings.GameSettings.DriftSize;
+        ControlTypes[settings.GameSettings.ControlType].isOn = true;
         SSAOT.isOn = settings.GameSettings.AO;
         BloomT.isOn = settings.GameSettings.Bloom;
         FlaresT.isOn = settings.GameSettings.Flares;

@@ -44,7 +44,7 @@ namespace Example
             Transform controls = (checkpoint.Controls = Panel("Controls", t, "Settings")).transform;
             ToggleGroup types = Kit.Add<ToggleGroup>("ControlTypes", controls);
             for (int i = 0; i < 3; i++)
-                Kit.Wire(Kit.Toggle("Control" + i, types.transform, null, null, types, i == 0).onValueChanged, main, "SetControlType", i);
+                Kit.Wire(Kit.Toggle("Control" + i, types.transform, null, null, types, i == RCC_Settings.Instance.GameSettings.ControlType).onValueChanged, main, "SetControlType", i);
             Kit.Toggle("AutoGas", controls, main, "UseAutoGas");
             Kit.Toggle("Handbrake", controls, main, "UseHandbrake");
             Kit.Toggle("Inverse", controls, main, "Inverse");

@@ -17,7 +17,7 @@ public class RCC_Settings
     public class Options
     {
         // Controls
-        public int ControlType = 0;
+        public int ControlType = 1; // on-screen buttons, as the game's settings asset holds
         public bool AutoGas = false;
         public bool HandbrakeAsBrake = false;
         public bool InverseControl = false;
