@@ -55,11 +55,11 @@ namespace Tests
         [InlineData(Modes.Chase, Training.Basic, 2)]
         public void EachModeSpawnsItsCarsWithControlsCameraAndTimeOfDay(Modes mode, Training training, int racers)
         {
-            Race.Start(mode, s =>
+            // A fresh profile races with the on-screen buttons.
+            Game game = Race.Start(mode, s =>
             {
                 s.TrainingMode = training;
                 s.TimeOfDay = 2;
-                RCC_Settings.Instance.GameSettings.ControlType = 1;
             });
             LevelManager level = Race.Level;
             Assert.Equal(racers, level.Racers.Count);
@@ -79,6 +79,20 @@ namespace Tests
             CarGameManager watched = mode == Modes.Bet ? level.Racers[1] : level.Racers.Single(r => r.CompareTag("Player"));
             Vector3 camera = Camera.main.transform.position;
             Assert.Same(watched, level.Racers.OrderBy(r => Vector3.Distance(r.transform.position, camera)).First());
+            if (mode == Modes.Drag)
+            {
+                // The RPM panel shows the player's engine: the gear and the needle follow its speed.
+                RCC_CarControllerV3 car = watched.carController;
+                RpmPanel rpm = ui.rpmPanel;
+                Assert.Same(car, rpm.vehicle);
+                car.speed = 20;
+                game.Do("wait 0.1");
+                float needle = rpm.Needle.fillAmount;
+                Assert.Equal("1", rpm.Gear.text);
+                car.speed = 100;
+                game.Do("wait 0.1");
+                Assert.True(int.Parse(rpm.Gear.text) > 1 && rpm.Needle.fillAmount != needle);
+            }
         }
 
         [Fact]
@@ -127,9 +141,9 @@ namespace Tests
         {
             Game game = Race.Start(Modes.Chase);
             CarGameManager player = Race.Level.Racers[0];
-            game.Do("tap StartButton OnPointerClick\nwait 35");
+            game.Do("tap StartButton OnPointerClick\nwait 16");
             CarGameManager[] police = Race.Level.Racers.Skip(1).ToArray();
-            Assert.Equal(4, police.Length);
+            Assert.Equal(2, police.Length);
             Assert.All(police, p => Assert.True(Vector3.Distance(p.transform.position, player.transform.position) > 50 && p.carController.canControl && p.carController.externalController));
 
             game.Do("trigger Racer1 PoliceCar(Clone)\ntrigger Racer1 PoliceCar(Clone)\ntrigger Racer1 PoliceCar(Clone)\nwait 0.1");
@@ -138,15 +152,22 @@ namespace Tests
             game.Do("trigger Racer1 PoliceCar(Clone)");
             Assert.True(Finished);
             Assert.All(police, p => Assert.False(p.carController.canControl));
-            Assert.Equal(new[] { "You", "35.1" }, new[] { Row(0, "Name"), Row(0, "Result") });
+            Assert.Equal(new[] { "You", "16.1" }, new[] { Row(1, "Name"), Row(1, "Result") });
+            // No police come after the end.
+            game.Do("wait 30");
+            Assert.Equal(3, Race.Level.Racers.Count);
         }
 
         [Fact]
         public void SettingsChangedInARaceReachTheRace()
         {
-            Game game = Race.Start(Modes.Duel, s => RCC_Settings.Instance.GameSettings.ControlType = 1);
+            Game game = Race.Start(Modes.Duel);
             LevelManager level = Race.Level;
             game.Do("tap StartButton OnPointerClick\ntap SettingsToggle OnPointerClick");
+            // The window shows the control type in force.
+            Assert.True(Game.Find<Toggle>("Control1").isOn);
+            game.Do("tap Handbrake OnPointerClick\ntap SettingsClose OnPointerClick\ntap SettingsToggle OnPointerClick");
+            Assert.True(level.Racers[0].carController.handbrakeAsBrake);
             game.Do("tap Flares OnPointerClick\ntap Shadows OnPointerClick\ntap Sounds OnPointerClick");
             Assert.All(level.Racers, r => Assert.False(r.carController.ls.gameObject.activeSelf));
             Assert.Equal(LightShadows.None, GameObject.FindGameObjectWithTag("Light").GetComponent<Light>().shadows);
@@ -164,6 +185,11 @@ namespace Tests
             Assert.False(UnityEngine.Object.FindObjectOfType<SlomoZone>().useSlomo);
             Assert.All(level.Racers, r => Assert.False(r.carController.ls.Flares[0].activeSelf));
             Assert.Null(Host.FindActive("SettingsWindow"));
+
+            // A Bet race has no player's car: changed controls apply no car there, and the rest runs.
+            Race.Start(Modes.Bet, null, game);
+            game.Do("tap SettingsToggle OnPointerClick\ntap Control1 OnPointerClick\ntap Slomo OnPointerClick\ntap SettingsClose OnPointerClick");
+            Assert.True(UnityEngine.Object.FindObjectOfType<SlomoZone>().useSlomo);
         }
 
         [Fact]
@@ -245,6 +271,12 @@ namespace Tests
             game.Do("trigger Finish Racer1");
             Assert.Equal(new[] { "Your best", "1500", "780", "+78" }, new[] { Row(0, "Name"), Row(0, "Result"), Row(1, "Result"), Shown("DriftBonus") });
             Assert.Equal(2378, Money);
+
+            // Points come from steering at speed: a minute of it beats a target of 5000.
+            Race.Start(Modes.Drift, s => s.targetResult = 5000, game);
+            game.Do("tap StartButton OnPointerClick\ntap Gas OnPointerDown\ntap Right OnPointerDown\nwait 60");
+            Assert.StartsWith("You win", Shown("Title"));
+            Assert.Equal("You", Row(0, "Name"));
         }
 
         [Fact]

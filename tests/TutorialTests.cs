@@ -31,6 +31,8 @@ namespace Tests
             game.Do("trigger ControlCheckpoint TutorialCar\nwait 1.6");
             Assert.False(car.canControl);
             Assert.True(Open("Controls") && Open("FastSettings"));
+            // The control toggles open on the type in force: a fresh profile's buttons.
+            Assert.True(Game.Find<UnityEngine.UI.Toggle>("Control1").isOn);
             game.Do("tap Control1 OnPointerClick\ntap SteerSens set_value 1.5\ntap Inverse OnPointerClick\ntap Done OnPointerClick");
             RCC_Settings.Options options = RCC_Settings.Instance.GameSettings;
             Assert.Equal(new object[] { 1, true, 1.5f }, new object[] { options.ControlType, options.InverseControl, options.ControlSens });
