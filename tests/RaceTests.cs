@@ -272,7 +272,7 @@ namespace Tests
             Assert.Equal(new[] { "Your best", "1500", "780", "+78" }, new[] { Row(0, "Name"), Row(0, "Result"), Row(1, "Result"), Shown("DriftBonus") });
             Assert.Equal(2378, Money);
 
-            // Points come from steering at speed: a minute of it beats a target of 5000.
+            // Points come from steering at speed: a race of it beats a target of 5000.
             Race.Start(Modes.Drift, s => s.targetResult = 5000, game);
             game.Do("tap StartButton OnPointerClick\ntap Gas OnPointerDown\ntap Right OnPointerDown\nwait 60");
             Assert.StartsWith("You win", Shown("Title"));

@@ -4,7 +4,7 @@
 // pedals, and the player's inputs are read from the virtual axes while the car can be controlled
 // and no AI drives it. The gears split the top speed evenly: currentGear follows the speed and
 // engineRPM runs from minEngineRPM to maxEngineRPM within each gear. driftCounter grows by the
-// steering (0..1) times speed / 100 a second while the car goes over 30 km/h.
+// steering (0..1) times speed / 50 a second while the car goes over 30 km/h.
 using UnityEngine;
 using UnityStandardAssets.CrossPlatformInput;
 
@@ -199,7 +199,7 @@ public class RCC_CarControllerV3 : MonoBehaviour
         engineRPM = Mathf.Lerp(minEngineRPM, maxEngineRPM, speed / gearSpeed - currentGear);
         if (speed > 30f)
         {
-            driftCounter += Mathf.Abs(steerInput) * speed / 100f * Time.deltaTime;
+            driftCounter += Mathf.Abs(steerInput) * speed / 50f * Time.deltaTime;
         }
     }
 }
