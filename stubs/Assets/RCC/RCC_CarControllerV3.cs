@@ -1,9 +1,11 @@
 // Stand-in for Realistic Car Controller's car (RCC_CarControllerV3), with the game's additions
 // (flares, offroad switch, drift counter, AI delay): a plain controller. Nothing is simulated: the
-// engine, brake, steering and suspension values the game tunes are kept, driftCounter is a plain
-// value the host sets, speed plainly follows the pedals and moves the car along its forward each
-// physics step, and the player's inputs are read from the virtual axes while the car can be
-// controlled and no AI drives it.
+// engine, brake, steering and suspension values the game tunes are kept, speed plainly follows the
+// pedals and moves the car along its forward each physics step, and the player's inputs are read
+// from the virtual axes while the car can be controlled and no AI drives it. The gears split the
+// top speed evenly: currentGear follows the speed and engineRPM runs from minEngineRPM to
+// maxEngineRPM within each gear. driftCounter grows by the steering (0..1) times speed / 50 a
+// second while the car goes over 30 km/h.
 using UnityEngine;
 using UnityStandardAssets.CrossPlatformInput;
 
@@ -28,7 +30,7 @@ public class RCC_CarControllerV3 : MonoBehaviour
     public float speed;
 
     /// <summary>
-    /// Drift points gathered in the race; the host sets it, nothing drives it.
+    /// Drift points gathered in the race: they grow while the car steers at speed (see the top).
     /// </summary>
     public float driftCounter;
 
@@ -187,5 +189,16 @@ public class RCC_CarControllerV3 : MonoBehaviour
     private void FixedUpdate()
     {
         transform.position += transform.forward * (speed / 3.6f * Time.fixedDeltaTime);
+    }
+
+    private void LateUpdate()
+    {
+        float gearSpeed = maxspeed / totalGears;
+        currentGear = Mathf.Min((int)(speed / gearSpeed), totalGears - 1);
+        engineRPM = Mathf.Lerp(minEngineRPM, maxEngineRPM, speed / gearSpeed - currentGear);
+        if (speed > 30f)
+        {
+            driftCounter += Mathf.Abs(steerInput) * speed / 50f * Time.deltaTime;
+        }
     }
 }
