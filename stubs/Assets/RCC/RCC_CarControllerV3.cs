@@ -181,7 +181,8 @@ public class RCC_CarControllerV3 : MonoBehaviour
         }
         float vertical = CrossPlatformInputManager.GetAxis("Vertical");
         brakeInput = Mathf.Clamp01(-vertical);
-        gasInput = autoGas && brakeInput <= 0f ? 1f : Mathf.Clamp01(vertical);
+        // A released brake's smoothed axis settles near 0, never quite on it.
+        gasInput = autoGas && brakeInput < 0.01f ? 1f : Mathf.Clamp01(vertical);
         steerInput = Mathf.Clamp(CrossPlatformInputManager.GetAxis("Horizontal") * steerSensitivity, -1f, 1f);
         speed = Mathf.Clamp(speed + (gasInput * 10f - brakeInput * 30f) * Time.deltaTime, 0f, maxspeed);
     }
