@@ -447,53 +447,42 @@ namespace UnityEngine
     /// and a screenshot reads. It shows mid grey until the host says otherwise.</summary>
     public static class Screen
     {
-        static int widthField = 1280;
-        static int heightField = 720;
-        static Color[] pixels;
-        static Color fill = new Color(0.5f, 0.5f, 0.5f, 1f);
+        // The screen's pixels: a picture like any texture, grey until the host writes to it.
+        static readonly Texture shown = new Texture(1280, 720, new Color(0.5f, 0.5f, 0.5f, 1f));
 
         public static int width
         {
-            get { return widthField; }
+            get { return shown.width; }
         }
 
         public static int height
         {
-            get { return heightField; }
+            get { return shown.height; }
         }
 
         internal static bool Uniform
         {
-            get { return pixels == null; }
+            get { return shown.Uniform; }
         }
 
         /// <summary>Host hook: the whole screen shows one colour.</summary>
         public static void Fill(Color color)
         {
-            fill = color;
-            pixels = null;
+            shown.FillAll(color);
         }
 
         /// <summary>Host hook: one pixel of the screen, (0, 0) at the bottom left.</summary>
         public static void SetPixel(int x, int y, Color color)
         {
-            if (x < 0 || y < 0 || x >= widthField || y >= heightField)
-                return;
-            if (pixels == null)
-            {
-                pixels = new Color[widthField * heightField];
-                for (int i = 0; i < pixels.Length; i++)
-                    pixels[i] = fill;
-            }
-            pixels[y * widthField + x] = color;
+            shown.Put(x, y, color);
         }
 
         /// <summary>What the screen shows at a pixel; off the screen it reads black.</summary>
         public static Color GetPixel(int x, int y)
         {
-            if (x < 0 || y < 0 || x >= widthField || y >= heightField)
+            if (x < 0 || y < 0 || x >= width || y >= height)
                 return Color.black;
-            return pixels == null ? fill : pixels[y * widthField + x];
+            return shown.Pixel(x, y);
         }
     }
 
