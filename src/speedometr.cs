@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Shows the player's car's speed truncated to a whole number in the Text tagged Speed.
+/// Shows the player's car's (or, in a Bet race, the watched car's) speed truncated to a whole number in the Text tagged Speed.
 /// </summary>
 public class speedometr : MonoBehaviour
 {
@@ -21,7 +21,7 @@ public class speedometr : MonoBehaviour
 	void Update ()
     {
         // Writes every frame, even when the value is unchanged.
-        if (CompareTag("Player"))
+        if (CompareTag("Player") || CompareTag("BetPlayer"))
             speedText.text = ((int)car.speed) + "";
 	}
 }

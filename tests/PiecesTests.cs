@@ -229,13 +229,20 @@ namespace Tests
             Player.speed = 36;
             game.Do("trigger SlomoZone Racer1\nwait 1");
             Assert.Equal(0.3f, Time.timeScale);
-            // Only the player's car writes the speedometer.
+            // Only the player's car writes the speedometer; in a Bet race, the watched car does.
             Assert.Equal(((int)Player.speed).ToString(), Game.Find<Text>("Speed").text);
             Assert.NotNull(Host.FindActive("SlomoFade"));
             game.Do("trigger SlomoZone Racer1\nuntrigger SlomoZone Racer1");
             Assert.Equal(1f, Time.timeScale);
             Assert.Null(Host.FindActive("SlomoFade"));
             Assert.Null(Host.FindActive("SlomoZone"));
+
+            Race.Start(Modes.Bet, null, game);
+            game.Do("tap Bet500 OnPointerClick");
+            Race.Level.Racers[0].carController.speed = 70;
+            Race.Level.Racers[1].carController.speed = 42;
+            game.Do("wait 0.1");
+            Assert.Equal("42", Game.Find<Text>("Speed").text);
         }
 
         [Fact]
