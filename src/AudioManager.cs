@@ -36,7 +36,8 @@ public class AudioManager : MonoBehaviour
         play = true;
         while (play)
         {
-            if (!player.isPlaying)
+            // While the music is off (faded out and paused) the paused track is kept.
+            if (!player.isPlaying && toVol > 0f)
             {
                 // Checked once per second, so up to a second of silence can follow a track.
                 playNextTrack(); // playNextTrack()  function selects the tracks in the playing list circularly.

@@ -135,9 +135,9 @@ public class DailyBonus : MonoBehaviour {
             NextBonusT.SetActive(true);
             GetYourBonusT.SetActive(false);
             OpenButton.SetActive(false);
-            // ShowTimer can start here and again from UpdateInfo when TimerWasSet is false; both
-            // loops re-check the same timer.
-            StartCoroutine(ShowTimer());
+            // One timer loop at a time: a loop already running re-checks the same timer.
+            if (!TimerWasSet)
+                StartCoroutine(ShowTimer());
             FreePresents.SetActive(true);
             FortuneWheel.SetActive(true);
         }

@@ -292,6 +292,7 @@ public class GameUI : MonoBehaviour
                 }
             }
         }
+        Destroy(shot);
         if (black > 256)
         {
             settings.DisableEffectTogglers();

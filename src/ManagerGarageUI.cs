@@ -208,6 +208,7 @@ public class ManagerGarageUI : MonoBehaviour
         tempTexture.ReadPixels(r, 0, 0);
 
         bool IsEffectsOk = isEffectsWorking(tempTexture);
+        Destroy(tempTexture);
         if (!IsEffectsOk)
         {
             settings.DisableEffectTogglers();

@@ -85,8 +85,9 @@ public class OrbitCam : MonoBehaviour
             deltaMagnitudeDiff += Input.GetAxisRaw("Scroll") * 10f * Time.unscaledDeltaTime;
         }
 
-        // Blocks moving closer within 5 units and farther beyond 20; && binds tighter than ||.
-        if(deltaMagnitudeDiff > 0 && Vector3.Distance(camTransform.position, target.position) < 5 || deltaMagnitudeDiff < 0 && Vector3.Distance(camTransform.position, target.position) > 20)
+        // Blocks moving closer within minMaxZ.x units and farther beyond minMaxZ.y; && binds
+        // tighter than ||.
+        if(deltaMagnitudeDiff > 0 && Vector3.Distance(camTransform.position, target.position) < minMaxZ.x || deltaMagnitudeDiff < 0 && Vector3.Distance(camTransform.position, target.position) > minMaxZ.y)
         {
             deltaMagnitudeDiff = 0;
         }

@@ -33,7 +33,7 @@ public class RCC_HoodCamera : MonoBehaviour
     IEnumerator FixShakeDelayed()
     {
 
-        if (!GetComponent<Rigidbody>()) yield return null;
+        if (!GetComponent<Rigidbody>()) yield break;
 
         yield return new WaitForFixedUpdate();
         GetComponent<Rigidbody>().interpolation = RigidbodyInterpolation.None;

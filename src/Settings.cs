@@ -495,7 +495,7 @@ public class Settings : MonoBehaviour
         UnityEngine.Rendering.PostProcessing.ColorGrading colorGrading;
         effects.TryGetSettings(out colorGrading);
 
-        bool s = RCC_Settings.instance.GameSettings.Smoke;
+        bool s = !RCC_Settings.instance.dontUseAnyParticleEffects;
 
         bool k2 = ao.active;
         bool k3 = motionBlur.active;
@@ -570,7 +570,7 @@ public class Settings : MonoBehaviour
             CheckEffects();
             if (!InGarage)
             {
-                lm.smm.enabled = settings.GameSettings.Skidmarks;
+                lm.smm.enabled = !settings.dontUseSkidmarks;
 
                 if (GraphicsSettingsWasChanged)
                 {

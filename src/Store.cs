@@ -515,6 +515,7 @@ public class Store : MonoBehaviour
                 {
                     Prize = FortuneWheelPrizes.Nothing;
                     GetPrize();
+                    return;
                 }
                 break;
 
@@ -542,6 +543,7 @@ public class Store : MonoBehaviour
                 {
                     Prize = FortuneWheelPrizes.Nothing;
                     GetPrize();
+                    return;
                 }
                 break;
 
@@ -570,6 +572,7 @@ public class Store : MonoBehaviour
                 {
                     Prize = FortuneWheelPrizes.Nothing;
                     GetPrize();
+                    return;
                 }
                 break;
 

@@ -112,7 +112,7 @@ public class TaskManager : MonoBehaviour {
                     TargetRaceWinsCount = Mathf.CeilToInt(iteration * playerLevel / 4f);
                     // Unlike the mode pick, every Levels value can be chosen.
                     TargetLevel = (LevelSelect.Levels)Random.Range(0, System.Enum.GetNames(typeof(LevelSelect.Levels)).Length);
-                    TaskText = "Win " + TargetRaceWinsCount + " races on LevelName map";
+                    TaskText = "Win " + TargetRaceWinsCount + " races on " + TargetLevel.ToString() + " map";
                     break;
                 case Type.Get_X_DriftPoints:
                     // The product is already an int, so CeilToInt changes nothing: 3 * 3 * 500 =

@@ -78,7 +78,7 @@ public class TrajectorySpline : MonoBehaviour
     float GetLength(List<Vector3> array)
     {
         float length = 0;
-        for (int i = 0; i < array.Count - 2; i++)
+        for (int i = 0; i < array.Count - 1; i++)
         {
             length += Vector3.Distance(array[i], array[i + 1]);
         }

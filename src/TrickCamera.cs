@@ -55,10 +55,11 @@ public class TrickCamera : MonoBehaviour
         {
             timeInZone += Time.deltaTime;
         }
-        // Pressing O builds the preview only once. It needs a recorder with at least one frame.
+        // Pressing O builds the preview only once, after a recording has started. It needs at
+        // least one frame.
         if (Input.GetKeyDown(KeyCode.O))
         {
-            if (!playGIF)
+            if (!playGIF && recorder != null)
             {
                 GameObject canGO = new GameObject("Temp_GIF_Preview_Canvas");
                 Canvas can = canGO.AddComponent<Canvas>();

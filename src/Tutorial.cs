@@ -98,7 +98,7 @@ public class Tutorial : MonoBehaviour
             {
                 SmartLocalization.LanguageManager.Instance.ChangeLanguage("en");
             }
-            Finish.PlayAnimationWithDelay(0.5f);
+            Intro.PlayAnimationWithDelay(0.5f);
         }
     }
     public void LoadLevel()

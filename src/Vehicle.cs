@@ -142,13 +142,12 @@ public class Vehicle : MonoBehaviour
 		}
 		UpdateCarRating();
 		float[] result = new float[3] { AccelerationRating, ControlRating, StabilityRating };
-		// The level-ups above can leave wheel and suspension visuals at the preview state, so they
-		// are reset to the current steps.
-		ResetToCurrentWheels();
 		for (int j = 0; j < tunings.Length; j++)
 		{
 			tunings[j].LevelUp(tuningSteps[j], false);
 		}
+		// The wheel and suspension visuals are reset to the restored steps.
+		ResetToCurrentWheels();
 		UpdateCarRating();
 		return result;
 	}
@@ -235,6 +234,7 @@ public class Vehicle : MonoBehaviour
 	{
 		// State 0 sets every tuning to step 0, 2 to full Iterations and 1 keeps the current steps;
 		// values are read at that state.
+		int[] steps = GetTunningData();
 		ResetTuningTo(TuningState);
 		UpdateCarRating();
 		CarSettings carSettings = new CarSettings(new int[5]
@@ -265,11 +265,10 @@ public class Vehicle : MonoBehaviour
 		carSettings.accelerationRating = AccelerationRating;
 		carSettings.stabilityRating = StabilityRating;
 		carSettings.controlRating = ControlRating;
-		// After a 0 or 2 snapshot the tunings are reset with state 1; the current step is expected
-		// to be kept by that call.
+		// After a 0 or 2 snapshot the tunings go back to the steps they had before it.
 		if (TuningState == 0 || TuningState == 2)
 		{
-			ResetTuningTo();
+			SetTunningData(GetMaxIterationsTunningData(), steps);
 		}
 		UpdateCarRating();
 		return carSettings;

@@ -12,6 +12,11 @@ public class temp2 : MonoBehaviour
         temp1.OnRaceFinished += temper;
     }
 
+    void OnDestroy()
+    {
+        temp1.OnRaceFinished -= temper;
+    }
+
     // Update is called once per frame
     void Update()
     {

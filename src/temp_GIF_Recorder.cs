@@ -77,4 +77,15 @@ public class temp_GIF_Recorder : MonoBehaviour
         Graphics.Blit(source, destination);
     }
 
+    // The buffered frames are released with the recorder.
+    private void OnDestroy()
+    {
+        if (m_Frames == null)
+            return;
+        foreach (RenderTexture frame in m_Frames)
+        {
+            Destroy(frame);
+        }
+    }
+
 }

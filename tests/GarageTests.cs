@@ -409,6 +409,9 @@ namespace Tests
             Assert.Equal(x, loaded.Wheels.AwalibleDetails[2].DetailsMesh.transform.GetChild(1).localPosition.x, 4);
             Assert.Equal(0.45f - 0.15f / (int)loaded.SuspensionLength.Iterations, loaded.mb.transform.localPosition.y, 4);
             Assert.Equal(loaded.WheelsBase.rating + loaded.SuspensionLength.rating + loaded.SuspensionStrength.rating, loaded.StabilityRating, 4);
+            // A snapshot at full tuning leaves the car on its own steps.
+            loaded.GetCarConfiguration(2);
+            Assert.Equal(new[] { 2, 4 }, new[] { loaded.WheelsBase.GetCurrentStep(), loaded.WheelsBase.GetMaxIteration() });
         }
 
         [Fact]

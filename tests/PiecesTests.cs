@@ -172,7 +172,8 @@ namespace Tests
             game.Do("wait 1");
             Assert.Equal(30, gif.GetGIF().Length);
             game.Do("wait 4");
-            Assert.Equal(120, gif.GetGIF().Length);
+            RenderTexture[] frames = gif.GetGIF();
+            Assert.Equal(120, frames.Length);
 
             Rigidbody hood = Race.Level.Racers[0].GetComponentInChildren<RCC_HoodCamera>().GetComponent<Rigidbody>();
             Assert.Equal(RigidbodyInterpolation.Interpolate, hood.interpolation);
@@ -188,6 +189,8 @@ namespace Tests
             LevelManager level = Race.Level;
             game.Do("key R\nwait 0.1");
             Assert.True(level == null);
+            // The reload releases the recorder's frames.
+            Assert.All(frames, f => Assert.True(f == null));
             Assert.Equal(Race.Track.ToString(), game.Scene);
             Assert.Single(Race.Level.Racers);
         }

@@ -146,6 +146,15 @@ namespace Tests
             // The streak goes on after the restart: the second day pays 350.
             Press("BonusButton", "Day2");
             Assert.Equal(1550, Money);
+            // Reopened during the countdown, the window runs one timer: its end toggles the button's pulse once.
+            EasyTween pulse = Game.Find<DailyBonus>("DailyBonus").OpenButton.GetComponent<EasyTween>();
+            game.Do("tap DailyBonus Show");
+            Press("BonusClose");
+            bool pulsing = pulse.IsObjectOpened();
+            UnbiasedTime.Offset = TimeSpan.FromHours(48);
+            game.Do("wait 2.1");
+            Assert.True(Shown("BonusButton"));
+            Assert.NotEqual(pulsing, pulse.IsObjectOpened());
         }
 
         [Fact]

@@ -22,9 +22,11 @@ namespace Tests
             Assert.Equal("1", PlayerPrefs.GetString("Tutorial"));
             RCC_CarControllerV3 car = Game.Find<RCC_CarControllerV3>("TutorialCar");
             Assert.True(car.CompareTag("Player"));
+            Assert.False(Open("Intro"));
             game.Do("wait 0.5");
-            Assert.False(Open("Fade"));
+            // The intro opens half a second in; the finish panel waits for the finish.
             Assert.True(Open("Intro"));
+            Assert.False(Open("FinishPanel"));
             game.Do("tap Gas OnPointerDown\nwait 0.2\ntap Gas OnPointerUp");
             Assert.False(Open("Intro"));
 

@@ -35,9 +35,7 @@ namespace Example
 
             Tutorial main = Part("Tutorial", car, ui, 0);
             main.start = true;
-            main.Intro = Panel("Intro", t, "TutorialIntro", true);
-            main.Finish = Kit.Tween("Fade", t, true);
-            main.Finish.gameObject.AddComponent<Image>().color = Color.black;
+            main.Intro = Panel("Intro", t, "TutorialIntro");
 
             Tutorial checkpoint = Part("ControlCheckpoint", car, ui, 100);
             checkpoint.control = true;
@@ -61,7 +59,7 @@ namespace Example
 
             Tutorial finish = Part("TutorialFinish", car, ui, 250);
             finish.finish = true;
-            finish.Finish = Panel("FinishPanel", t, "TutorialFinish");
+            main.Finish = finish.Finish = Panel("FinishPanel", t, "TutorialFinish");
             Kit.Button("GarageButton", finish.Finish.transform, finish, "LoadLevel");
         }
 
@@ -87,9 +85,9 @@ namespace Example
             return slider;
         }
 
-        static EasyTween Panel(string name, Transform parent, string key, bool open = false)
+        static EasyTween Panel(string name, Transform parent, string key)
         {
-            EasyTween panel = Kit.Tween(name, parent, open);
+            EasyTween panel = Kit.Tween(name, parent);
             Kit.Label("Text", panel.transform).gameObject.AddComponent<LocalizedText>().localizedKey = key;
             return panel;
         }
