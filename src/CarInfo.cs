@@ -101,7 +101,7 @@ public class CarInfo : MonoBehaviour
         {
             // The preview is taken before the reset, so it holds the ratings as they stood at that
             // moment.
-            ShowGreenPreview(new float[3]
+            ShowGreenPreview(new float[]
             {
                 veh.AccelerationRating, veh.ControlRating, veh.StabilityRating
             });
@@ -118,7 +118,7 @@ public class CarInfo : MonoBehaviour
         }
         else
         {
-            ShowGreenPreview(new float[3]
+            ShowGreenPreview(new float[]
             {
                 veh.AccelerationRating, veh.ControlRating, veh.StabilityRating
             });
@@ -135,7 +135,7 @@ public class CarInfo : MonoBehaviour
         }
         else
         {
-            ShowGreenPreview(new float[3]
+            ShowGreenPreview(new float[]
             {
                 veh.AccelerationRating, veh.ControlRating, veh.StabilityRating
             });
@@ -167,7 +167,7 @@ public class CarInfo : MonoBehaviour
         veh = CurrentVehicle;
         UpdateSliders(CurrentVehicle);
         CarName.text = CurrentVehicle.fullName;
-        CarClass.text = (CurrentVehicle.CarType).ToString();
+        CarClass.text = CurrentVehicle.CarType.ToString();
         // An owned car hides price and level and offers tuning and styling; an unowned car shows
         // the opposite.
         if (CurrentVehicle.DoHave())

@@ -1013,7 +1013,7 @@ public class Garage : MonoBehaviour
             levels[i] = Mathf.RoundToInt((int)all[i].Iterations / (5f - (int)_iter));
             // Only a level above the highest already owned is passed as a purchase. Levels at or
             // below it are just selected.
-            all[i].LevelUp(levels[i],levels[i] > all[i].GetMaxIteration() ? true : false);
+            all[i].LevelUp(levels[i],levels[i] > all[i].GetMaxIteration());
         }
         CurrentVehicle.UpdateCarRating();
     }

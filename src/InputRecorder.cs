@@ -133,12 +133,12 @@ public class InputRecorder : MonoBehaviour
 	/// </summary>
 	private SavedDataToGame[] GetData(float[][] p, float[][] r, float[][][] wp, float[][][] wr)
 	{
-		SavedDataToGame[] array = new SavedDataToGame[p.Length];
+		SavedDataToGame[] samples = new SavedDataToGame[p.Length];
 		for (int i = 0; i < p.Length; i++)
 		{
-			array[i] = new SavedDataToGame(p[i], r[i], wp[i], wr[i]);
+			samples[i] = new SavedDataToGame(p[i], r[i], wp[i], wr[i]);
 		}
-		return array;
+		return samples;
 	}
 
 	/// <summary>
@@ -275,14 +275,14 @@ public class InputRecorder : MonoBehaviour
 	/// </summary>
 	private void SaveData(PlayerPositions[] p)
 	{
-		Ghost obj = SaveNewGhost(p);
+		Ghost ghost = SaveNewGhost(p);
 		if (!Directory.Exists("Saves"))
 		{
 			Directory.CreateDirectory("Saves");
 		}
 		FileStream fileStream = File.Create("Saves/" + SceneManager.GetActiveScene().name + ".ghost");
 		BinaryWriter binaryWriter = new BinaryWriter(fileStream);
-		WriteGhost(binaryWriter, obj);
+		WriteGhost(binaryWriter, ghost);
 		binaryWriter.Close();
 	}
 
@@ -305,8 +305,8 @@ public class InputRecorder : MonoBehaviour
 	{
 		carController = GetComponent<RCC_CarControllerV3>();
 		car = carController.chassis.transform;
-		startPos = base.transform.position;
-		startRot = base.transform.rotation;
+		startPos = transform.position;
+		startRot = transform.rotation;
 		if (Load)
 		{
 			Ghost ghost = LoadData();
@@ -314,7 +314,7 @@ public class InputRecorder : MonoBehaviour
 			// A loaded ghost becomes a kinematic, untagged, controller-less car so physics and
 			// tag-based lookups ignore it.
 			carController.GetComponent<Rigidbody>().isKinematic = true;
-			base.gameObject.tag = "Untagged";
+			gameObject.tag = "Untagged";
 			carController.enabled = false;
 			if (play)
 			{
@@ -326,9 +326,9 @@ public class InputRecorder : MonoBehaviour
 	/// <summary>
 	/// Crossing a trigger tagged "Finish" stops adding samples and saves them as the scene's ghost.
 	/// </summary>
-	private void OnTriggerEnter(Collider obj)
+	private void OnTriggerEnter(Collider other)
 	{
-		if (obj.tag == "Finish" && record)
+		if (other.tag == "Finish" && record)
 		{
 			record = false;
 			SaveData(Inputs2.ToArray());
@@ -356,8 +356,7 @@ public class InputRecorder : MonoBehaviour
 				carController.allWheelColliders[j].wheelModel.transform.rotation = Inputs3[i].wheelsRot[j];
 			}
 			yield return new WaitForFixedUpdate();
-			int num = i + 1;
-			i = num;
+			i++;
 		}
 		play = false;
 	}
@@ -380,8 +379,7 @@ public class InputRecorder : MonoBehaviour
 			{
 				yield return new WaitForFixedUpdate();
 			}
-			int num = i + 1;
-			i = num;
+			i++;
 		}
 		play = false;
 	}
@@ -399,8 +397,7 @@ public class InputRecorder : MonoBehaviour
 			carController.steerInput = Inputs[i].steerInput;
 			carController.handbrakeInput = Inputs[i].handbrakeInput;
 			yield return new WaitForFixedUpdate();
-			int num = i + 1;
-			i = num;
+			i++;
 		}
 		play = false;
 	}

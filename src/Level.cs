@@ -57,8 +57,8 @@ public class Level : MonoBehaviour
 	/// </summary>
 	public void SetLastSibling()
 	{
-		base.transform.SetParent(ls.LevelsContent.transform, false);
-		base.transform.SetSiblingIndex(tempSiblingIndex);
+		transform.SetParent(ls.LevelsContent.transform, false);
+		transform.SetSiblingIndex(tempSiblingIndex);
 	}
 
 	public int GetMoneyPrize(GameSessionSettings.GameModes mode)
@@ -82,7 +82,7 @@ public class Level : MonoBehaviour
 	public void Choose()
 	{
 		tempPos = tween.rectTransform.offsetMin;
-		tempSiblingIndex = base.transform.GetSiblingIndex();
+		tempSiblingIndex = transform.GetSiblingIndex();
 		ls.SelectLevel(tempSiblingIndex);
 	}
 
@@ -94,16 +94,16 @@ public class Level : MonoBehaviour
 	{
 		if (PlayerLevel < MinLevel)
 		{
-			MinimumLevel.SetActive(value: true);
-			PriceToUnlock.SetActive(value: true);
+			MinimumLevel.SetActive(true);
+			PriceToUnlock.SetActive(true);
 			MinimumLevel.GetComponentInChildren<Text>().text = MinLevel.ToString();
 			PriceToUnlock.GetComponentInChildren<Text>().text = price.ToString();
 			isAwalible = false;
 		}
 		else
 		{
-			MinimumLevel.SetActive(value: false);
-			PriceToUnlock.SetActive(value: false);
+			MinimumLevel.SetActive(false);
+			PriceToUnlock.SetActive(false);
 			isAwalible = true;
 		}
 	}

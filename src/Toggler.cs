@@ -16,6 +16,6 @@ public class Toggler : MonoBehaviour
 		// The tween is toggled on every call whatever isOn is, so the animation and the track
 		// colour stay in step only if calls alternate.
 		tween.OpenCloseObjectAnimation();
-		Track.color = ((!isOn) ? disabled : enabledC);
+		Track.color = isOn ? enabledC : disabled;
 	}
 }

@@ -34,17 +34,17 @@ public class TweenAction : MonoBehaviour
 			yield return new WaitForSeconds(delay);
 		}
 		// One WaitForSeconds is reused for every pass of the loop.
-		WaitForSeconds t = new WaitForSeconds(time);
+		WaitForSeconds wait = new WaitForSeconds(time);
 		while (Looping)
 		{
 			Tween.OpenCloseObjectAnimation();
-			yield return t;
+			yield return wait;
 		}
 	}
 
 	private void StartAnimation()
 	{
-		if (base.gameObject.activeInHierarchy)
+		if (gameObject.activeInHierarchy)
 		{
 			Tween.OpenCloseObjectAnimation();
 		}

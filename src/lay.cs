@@ -8,13 +8,13 @@ public class lay : MonoBehaviour
 
 	private void Update()
 	{
-		Vector3 to = target.position - base.transform.position;
+		Vector3 to = target.position - transform.position;
 		// speed is in radians per second; RotateTowards caps the turn per frame.
 		float maxRadiansDelta = speed * Time.deltaTime;
-		Vector3 vector = Vector3.RotateTowards(base.transform.forward, to, maxRadiansDelta, 0f);
-		Debug.DrawRay(base.transform.position, vector, Color.red);
+		Vector3 direction = Vector3.RotateTowards(transform.forward, to, maxRadiansDelta, 0f);
+		Debug.DrawRay(transform.position, direction, Color.red);
 		// LookRotation on a zero vector, when the target sits on this position, logs a warning and
 		// leaves identity.
-		base.transform.rotation = Quaternion.LookRotation(vector);
+		transform.rotation = Quaternion.LookRotation(direction);
 	}
 }
