@@ -109,20 +109,20 @@ public class Vehicle : MonoBehaviour
 	/// </summary>
 	public float GetMaxAccelerationRating()
 	{
-		int currentStep = Engine.GetCurrentStep();
-		int currentStep2 = Mass.GetCurrentStep();
-		int currentStep3 = Transmission.GetCurrentStep();
-		int currentStep4 = Supercharger.GetCurrentStep();
-		Engine.LevelUp((int)Engine.Iterations, false);
-		Mass.LevelUp((int)Mass.Iterations, false);
-		Transmission.LevelUp((int)Transmission.Iterations, false);
-		Supercharger.LevelUp((int)Supercharger.Iterations, false);
+		int engineStep = Engine.GetCurrentStep();
+		int massStep = Mass.GetCurrentStep();
+		int transmissionStep = Transmission.GetCurrentStep();
+		int superchargerStep = Supercharger.GetCurrentStep();
+		Engine.LevelUp(Engine.Iterations, false);
+		Mass.LevelUp(Mass.Iterations, false);
+		Transmission.LevelUp(Transmission.Iterations, false);
+		Supercharger.LevelUp(Supercharger.Iterations, false);
 		UpdateCarRating();
 		float accelerationRating = AccelerationRating;
-		Engine.LevelUp(currentStep, false);
-		Mass.LevelUp(currentStep2, false);
-		Transmission.LevelUp(currentStep3, false);
-		Supercharger.LevelUp(currentStep4, false);
+		Engine.LevelUp(engineStep, false);
+		Mass.LevelUp(massStep, false);
+		Transmission.LevelUp(transmissionStep, false);
+		Supercharger.LevelUp(superchargerStep, false);
 		UpdateCarRating();
 		return accelerationRating;
 	}
@@ -133,7 +133,7 @@ public class Vehicle : MonoBehaviour
 	/// </summary>
 	public float[] GetPreviewForTuning(int iteration)
 	{
-		Tuning[] tunings = new Tuning[9] { Mass, Brakes, Engine, SuspensionLength, SuspensionStrength, Transmission, WheelsBase, WheelsAngle, Supercharger };
+		Tuning[] tunings = new Tuning[] { Mass, Brakes, Engine, SuspensionLength, SuspensionStrength, Transmission, WheelsBase, WheelsAngle, Supercharger };
 		int[] tuningSteps = new int[tunings.Length];
 		for (int i = 0; i < tunings.Length; i++)
 		{
@@ -141,7 +141,7 @@ public class Vehicle : MonoBehaviour
 			tunings[i].LevelUp(Mathf.RoundToInt((int)tunings[i].Iterations / (4f - iteration)), false);
 		}
 		UpdateCarRating();
-		float[] result = new float[3] { AccelerationRating, ControlRating, StabilityRating };
+		float[] result = new float[] { AccelerationRating, ControlRating, StabilityRating };
 		for (int j = 0; j < tunings.Length; j++)
 		{
 			tunings[j].LevelUp(tuningSteps[j], false);
@@ -161,12 +161,12 @@ public class Vehicle : MonoBehaviour
 		int currentStep = t.GetCurrentStep();
 		t.LevelUp(iteration, false);
 		UpdateCarRating();
-		float[] result = new float[3] { AccelerationRating, ControlRating, StabilityRating };
+		float[] result = new float[] { AccelerationRating, ControlRating, StabilityRating };
 		t.LevelUp(currentStep, false);
 		UpdateCarRating();
 		if (t == SuspensionLength)
 		{
-			mb.ChangeSuspensionLevel(iteration, (int)t.Iterations);
+			mb.ChangeSuspensionLevel(iteration, t.Iterations);
 		}
 		if (t == WheelsBase)
 		{
@@ -182,7 +182,7 @@ public class Vehicle : MonoBehaviour
 	public CarSettings GetRandomBot(int colorId = -1)
 	{
 		// Upper bounds for the random part picks, in the order body, hood, roof, spoiler, wheels.
-		int[] DetailOffset = new int[5]
+		int[] DetailOffset = new int[]
 		{
 			Bodies.AwalibleDetails.Length,
 			Hoods.AwalibleDetails.Length,
@@ -191,7 +191,7 @@ public class Vehicle : MonoBehaviour
 			Wheels.AwalibleDetails.Length
 		};
 		int[] BodySettings = new int[5];
-		CarSettings result = new CarSettings(BodySettings, new float[12]
+		CarSettings result = new CarSettings(BodySettings, new float[]
 		{
 			Mass.GetItem(Specification.Mass).GetValue(),
 			Engine.GetItem(Specification.EnginePower).GetValue(),
@@ -213,7 +213,7 @@ public class Vehicle : MonoBehaviour
 		result.CarName = CarName;
 		// BodySettings is filled after being passed to CarSettings, so this relies on the
 		// constructor keeping the array reference.
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < BodySettings.Length; i++)
 		{
 			BodySettings[i] = Random.Range(0, DetailOffset[i]);
 		}
@@ -237,14 +237,14 @@ public class Vehicle : MonoBehaviour
 		int[] steps = GetTunningData();
 		ResetTuningTo(TuningState);
 		UpdateCarRating();
-		CarSettings carSettings = new CarSettings(new int[5]
+		CarSettings carSettings = new CarSettings(new int[]
 		{
 			Bodies.currentId,
 			Hoods.currentId,
 			Roofs.currentId,
 			Spoilers.currentId,
 			Wheels.currentId
-		}, new float[12]
+		}, new float[]
 		{
 			Mass.GetItem(Specification.Mass).GetValue(),
 			Engine.GetItem(Specification.EnginePower).GetValue(),
@@ -276,26 +276,26 @@ public class Vehicle : MonoBehaviour
 
 	public void ResetTuningTo(int State = 1)
 	{
-		Tuning[] tunings = new Tuning[9] { Mass, Brakes, Engine, SuspensionLength, SuspensionStrength, Transmission, WheelsBase, WheelsAngle, Supercharger };
+		Tuning[] tunings = new Tuning[] { Mass, Brakes, Engine, SuspensionLength, SuspensionStrength, Transmission, WheelsBase, WheelsAngle, Supercharger };
 		for (int i = 0; i < tunings.Length; i++)
 		{
-			int num = 0;
+			int step = 0;
 			switch (State)
 			{
 			case 0:
-				num = 0;
+				step = 0;
 				break;
 			case 1:
-				num = tunings[i].GetCurrentStep();
+				step = tunings[i].GetCurrentStep();
 				break;
 			case 2:
-				num = (int)tunings[i].Iterations;
+				step = tunings[i].Iterations;
 				break;
 			default:
-				num = tunings[i].GetCurrentStep();
+				step = tunings[i].GetCurrentStep();
 				break;
 			}
-			tunings[i].LevelUp(num, false);
+			tunings[i].LevelUp(step, false);
 		}
 	}
 
@@ -316,7 +316,7 @@ public class Vehicle : MonoBehaviour
 	/// </summary>
 	public void SetTunningData(int[] maxIterations, int[] data)
 	{
-		Tuning[] tunings = new Tuning[9] { Mass, Brakes, Engine, SuspensionLength, SuspensionStrength, Transmission, WheelsBase, WheelsAngle, Supercharger };
+		Tuning[] tunings = new Tuning[] { Mass, Brakes, Engine, SuspensionLength, SuspensionStrength, Transmission, WheelsBase, WheelsAngle, Supercharger };
 		for (int i = 0; i < tunings.Length; i++)
 		{
 			tunings[i].LevelUp(maxIterations[i], true);
@@ -329,30 +329,30 @@ public class Vehicle : MonoBehaviour
 	/// </summary>
 	public int[] GetMaxIterationsTunningData()
 	{
-		Tuning[] tunings = new Tuning[9] { Mass, Brakes, Engine, SuspensionLength, SuspensionStrength, Transmission, WheelsBase, WheelsAngle, Supercharger };
-		int[] array = new int[tunings.Length];
+		Tuning[] tunings = new Tuning[] { Mass, Brakes, Engine, SuspensionLength, SuspensionStrength, Transmission, WheelsBase, WheelsAngle, Supercharger };
+		int[] maxSteps = new int[tunings.Length];
 		for (int i = 0; i < tunings.Length; i++)
 		{
-			array[i] = tunings[i].GetMaxIteration();
+			maxSteps[i] = tunings[i].GetMaxIteration();
 		}
-		return array;
+		return maxSteps;
 	}
 
 	public int[] GetTunningData()
 	{
-		Tuning[] tunings = new Tuning[9] { Mass, Brakes, Engine, SuspensionLength, SuspensionStrength, Transmission, WheelsBase, WheelsAngle, Supercharger };
-		int[] array = new int[tunings.Length];
+		Tuning[] tunings = new Tuning[] { Mass, Brakes, Engine, SuspensionLength, SuspensionStrength, Transmission, WheelsBase, WheelsAngle, Supercharger };
+		int[] steps = new int[tunings.Length];
 		for (int i = 0; i < tunings.Length; i++)
 		{
-			array[i] = tunings[i].GetCurrentStep();
+			steps[i] = tunings[i].GetCurrentStep();
 		}
-		return array;
+		return steps;
 	}
 
 	public void ResetToCurrentWheels()
 	{
 		UpdateWheelsBase(Wheels.currentId, WheelsBase.GetCurrentStep());
-		mb.ChangeSuspensionLevel(SuspensionLength.GetCurrentStep(), (int)SuspensionLength.Iterations);
+		mb.ChangeSuspensionLevel(SuspensionLength.GetCurrentStep(), SuspensionLength.Iterations);
 	}
 
 	public void Config()
@@ -360,10 +360,10 @@ public class Vehicle : MonoBehaviour
 		GetComponentInChildren<LightSystem>(true).SetupFlares(4);
 		// Car data is keyed by the CarName enum text; renaming an enum member loses that car's
 		// saved progress.
-		string @string = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString(CarName.ToString(), string.Empty);
-		if (@string != string.Empty)
+		string savedJson = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString(CarName.ToString(), string.Empty);
+		if (savedJson != string.Empty)
 		{
-			ThisCarSettingsToSave = JsonUtility.FromJson<CarSetup>(@string);
+			ThisCarSettingsToSave = JsonUtility.FromJson<CarSetup>(savedJson);
 			ThisCarSettingsToSave.Configurate(this);
 		}
 		else
@@ -371,7 +371,7 @@ public class Vehicle : MonoBehaviour
 			// With no saved data every tuning starts at step 0, and the ratings are computed here
 			// because no saved setup is applied.
 			ThisCarSettingsToSave = new CarSetup(this);
-			Tuning[] tunings = new Tuning[9] { Mass, Brakes, Engine, SuspensionLength, SuspensionStrength, Transmission, WheelsBase, WheelsAngle, Supercharger };
+			Tuning[] tunings = new Tuning[] { Mass, Brakes, Engine, SuspensionLength, SuspensionStrength, Transmission, WheelsBase, WheelsAngle, Supercharger };
 			for (int i = 0; i < tunings.Length; i++)
 			{
 				tunings[i].LevelUp(0, true);
@@ -380,10 +380,10 @@ public class Vehicle : MonoBehaviour
 		}
 		ResetToCurrentWheels();
 		// Saved body parts are only applied to cars the player owns.
-		if ((bool)doHave)
+		if (doHave)
 		{
-			Details[] array = new Details[5] { Bodies, Hoods, Roofs, Spoilers, Wheels };
-			foreach (Details details in array)
+			Details[] allDetails = new Details[] { Bodies, Hoods, Roofs, Spoilers, Wheels };
+			foreach (Details details in allDetails)
 			{
 				details.SetCurrentDetail();
 			}
@@ -425,19 +425,19 @@ public class Vehicle : MonoBehaviour
 	{
 		// Child 0 is the wheels root; children 1 to 4 are taken as the four wheels, so the mesh
 		// needs at least five transforms.
-		Transform[] componentsInChildren = Wheels.AwalibleDetails[WheelsNumber].DetailsMesh.GetComponentsInChildren<Transform>(true);
+		Transform[] wheelTransforms = Wheels.AwalibleDetails[WheelsNumber].DetailsMesh.GetComponentsInChildren<Transform>(true);
 		int currentStep = WheelsBase.GetCurrentStep();
 		WheelsBase.LevelUp(iteration, false);
-		float num = WheelsBase.GetItem(Specification.XOffset).GetValue();
+		float xOffset = WheelsBase.GetItem(Specification.XOffset).GetValue();
 		// The offset is read at the previewed step, scaled down by 1.1, then the previous step is
 		// restored so only the visuals change.
-		num /= 1.1f;
+		xOffset /= 1.1f;
 		WheelsBase.LevelUp(currentStep, false);
 		for (int i = 1; i < 5; i++)
 		{
 			// Each wheel keeps its side: x > 0 stays positive and x <= 0 goes negative.
-			int num2 = ((!(componentsInChildren[i].localPosition.x > 0f)) ? (-1) : 1);
-			componentsInChildren[i].transform.localPosition = new Vector3((float)num2 * num, componentsInChildren[i].transform.localPosition.y, componentsInChildren[i].transform.localPosition.z);
+			int side = (wheelTransforms[i].localPosition.x > 0f) ? 1 : -1;
+			wheelTransforms[i].transform.localPosition = new Vector3(side * xOffset, wheelTransforms[i].transform.localPosition.y, wheelTransforms[i].transform.localPosition.z);
 		}
 	}
 

@@ -225,7 +225,7 @@ public class VehicleUtility
 
             // This order must match the one in Configurate, since ownership flags are saved by
             // index.
-            Details[] details = new Details[5] { v.Bodies, v.Hoods, v.Roofs, v.Spoilers, v.Wheels };
+            Details[] details = new Details[] { v.Bodies, v.Hoods, v.Roofs, v.Spoilers, v.Wheels };
             AllCarDetails = new detailsHave[details.Length];
             for (int i = 0; i < details.Length; i++)
             {
@@ -252,7 +252,7 @@ public class VehicleUtility
 
             v.WheelsColor.currentColor = currentItems[6];
 
-            Details[] details = new Details[5] { v.Bodies, v.Hoods, v.Roofs, v.Spoilers, v.Wheels };
+            Details[] details = new Details[] { v.Bodies, v.Hoods, v.Roofs, v.Spoilers, v.Wheels };
             for (int i = 0; i < details.Length; i++)
             {
                 for (int j = 0; j < details[i].AwalibleDetails.Length; j++)
@@ -395,9 +395,9 @@ public class VehicleUtility
     /// <summary>
     /// Rounds both values down to a multiple of 100; e.g. 1250 becomes 1200.
     /// </summary>
-    static Vector2 GetPrice(float val1, float val2)
+    static Vector2 GetPrice(float min, float max)
     {
-        return new Vector2(val1 % 100 == 0 ? val1 : Mathf.Floor(val1 / 100) * 100, val2 % 100 == 0 ? val2 : Mathf.Floor(val2 / 100) * 100);
+        return new Vector2(min % 100 == 0 ? min : Mathf.Floor(min / 100) * 100, max % 100 == 0 ? max : Mathf.Floor(max / 100) * 100);
     }
 
     public static void SetupPrices(Vehicle v)
@@ -425,8 +425,8 @@ public class VehicleUtility
         // Wheel repaints cost half the body range.
         v.WheelsColor.PriceRange = colorsPrice / 2;
 
-        Tuning[] allData = new Tuning[9] { v.Engine, v.Transmission, v.Supercharger, v.Mass, v.Brakes, v.SuspensionLength, v.SuspensionStrength, v.WheelsAngle, v.WheelsBase };
-        int[] UprgadePrice = new int[9] { 100, 200, 300, 400, 500, 750, 1000, 1500, 2500 };
+        Tuning[] allData = new Tuning[] { v.Engine, v.Transmission, v.Supercharger, v.Mass, v.Brakes, v.SuspensionLength, v.SuspensionStrength, v.WheelsAngle, v.WheelsBase };
+        int[] UprgadePrice = new int[] { 100, 200, 300, 400, 500, 750, 1000, 1500, 2500 };
         for (int i = 0; i < allData.Length; i++)
         {
             int filter = 0;
