@@ -166,21 +166,21 @@ public class CarGameManager : MonoBehaviour
     private void Apply(CarSettings settings)
     {
         carSettings = settings;
-        float[] t = settings.GetTunning();
-        carController.engineTorque = t[1];
-        carController.maxspeed = t[2];
-        carController.brakeTorque = t[3];
-        carController.gearShiftingDelay = t[4];
-        carController.steerAngle = t[5];
-        carController.highspeedsteerAngle = t[6];
-        carController.highspeedsteerAngleAtspeed = t[7];
+        float[] tuning = settings.GetTunning();
+        carController.engineTorque = tuning[1];
+        carController.maxspeed = tuning[2];
+        carController.brakeTorque = tuning[3];
+        carController.gearShiftingDelay = tuning[4];
+        carController.steerAngle = tuning[5];
+        carController.highspeedsteerAngle = tuning[6];
+        carController.highspeedsteerAngleAtspeed = tuning[7];
         foreach (RCC_WheelCollider w in carController.allWheelColliders)
         {
             Vector3 p = w.transform.localPosition;
-            w.transform.localPosition = new Vector3(Mathf.Sign(p.x) * t[8], p.y, p.z);
-            w.suspensionSpring = t[9];
-            w.suspensionDamper = t[10];
-            w.suspensionDistance = t[11];
+            w.transform.localPosition = new Vector3(Mathf.Sign(p.x) * tuning[8], p.y, p.z);
+            w.suspensionSpring = tuning[9];
+            w.suspensionDamper = tuning[10];
+            w.suspensionDistance = tuning[11];
         }
         int[] items = settings.GetStylingItems();
         for (int i = 0; i < Parts.Length; i++)

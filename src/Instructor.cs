@@ -37,10 +37,10 @@ public class Instructor : MonoBehaviour
 	private void OnTriggerEnter(Collider c)
 	{
 		// GetComponentInParent lets any child collider of the car trigger the hint.
-		CarGameManager componentInParent = c.GetComponentInParent<CarGameManager>();
-		if (componentInParent != null && componentInParent.CompareTag(PlayerString))
+		CarGameManager car = c.GetComponentInParent<CarGameManager>();
+		if (car != null && car.CompareTag(PlayerString))
 		{
-			componentInParent.lm.gameUI.SetNewWarning(Warning, angle, xAxis, distance);
+			car.lm.gameUI.SetNewWarning(Warning, angle, xAxis, distance);
 		}
 	}
 }

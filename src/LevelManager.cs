@@ -137,7 +137,7 @@ public class LevelManager : MonoBehaviour
         var result = Mathf.Round(Racers[playerId].time * 100) * 0.01f;
 
 
-        float tempFloat = 999;
+        float otherResult = 999;
         GameUI.ResultInfoPanel[] panels = new GameUI.ResultInfoPanel[settings.GameMode == GameSessionSettings.GameModes.Circle ? 4 : 2];
         var isWinner = false;
         string NameStr = String.Empty;
@@ -150,10 +150,10 @@ public class LevelManager : MonoBehaviour
                 // A BestResult of -1 means no saved result; 999 stands in so any finish can beat
                 // it. The shown figure is whichever of the saved best and the target is lower,
                 // because lower times win here.
-                tempFloat = settings.BestResult == -1 ? 999 : settings.BestResult;
-                if (tempFloat > settings.targetResult)
+                otherResult = settings.BestResult == -1 ? 999 : settings.BestResult;
+                if (otherResult > settings.targetResult)
                 {
-                    tempFloat = settings.targetResult;
+                    otherResult = settings.targetResult;
                     NameStr = LanguageManager.Instance.GetTextValue("target");
                 }
                 else
@@ -163,7 +163,7 @@ public class LevelManager : MonoBehaviour
 
                 // Winning means beating the shown figure strictly; a tie counts as a loss and
                 // nothing is saved.
-                isWinner = tempFloat > result;
+                isWinner = otherResult > result;
                 if (isWinner)
                 {
                     settings.BestResult = result;
@@ -175,16 +175,16 @@ public class LevelManager : MonoBehaviour
 
                 // The winner's panel always goes in slot 0 and the other in slot 1.
                 panels[isWinner ? 0 : 1] = new GameUI.ResultInfoPanel(LanguageManager.Instance.GetTextValue("You"), result.ToString(), isWinner, true, GameUI.ResultInfoPanel.ResultIconType.Time);
-                panels[isWinner ? 1 : 0] = new GameUI.ResultInfoPanel(NameStr, tempFloat.ToString(),
+                panels[isWinner ? 1 : 0] = new GameUI.ResultInfoPanel(NameStr, otherResult.ToString(),
                     !isWinner, false, GameUI.ResultInfoPanel.ResultIconType.Time);
                 break;
             case GameSessionSettings.GameModes.Chase:
                 // Chase and the point modes rank higher as better, so an unset best becomes 0 and
                 // the higher of best and target is shown.
-                tempFloat = settings.BestResult == -1 ? 0 : settings.BestResult;
-                if (tempFloat < settings.targetResult)
+                otherResult = settings.BestResult == -1 ? 0 : settings.BestResult;
+                if (otherResult < settings.targetResult)
                 {
-                    tempFloat = settings.targetResult;
+                    otherResult = settings.targetResult;
                     NameStr = LanguageManager.Instance.GetTextValue("target");
                 }
                 else
@@ -192,7 +192,7 @@ public class LevelManager : MonoBehaviour
                     NameStr = LanguageManager.Instance.GetTextValue("Your best");
                 }
 
-                isWinner = tempFloat < result;
+                isWinner = otherResult < result;
                 if (isWinner)
                 {
                     settings.BestResult = result;
@@ -201,7 +201,7 @@ public class LevelManager : MonoBehaviour
                 }
 
                 panels[isWinner ? 0 : 1] = new GameUI.ResultInfoPanel(LanguageManager.Instance.GetTextValue("You"), result.ToString(), isWinner, true, GameUI.ResultInfoPanel.ResultIconType.Time);
-                panels[isWinner ? 1 : 0] = new GameUI.ResultInfoPanel(NameStr, tempFloat.ToString(),
+                panels[isWinner ? 1 : 0] = new GameUI.ResultInfoPanel(NameStr, otherResult.ToString(),
                     !isWinner, false, GameUI.ResultInfoPanel.ResultIconType.Time);
                 break;
             case GameSessionSettings.GameModes.Drag:
@@ -219,15 +219,15 @@ public class LevelManager : MonoBehaviour
                         continue;
                     }
                     NameStr = Racers[i].RacerName;
-                    tempFloat = Mathf.Round(Racers[i].time * 100) * 0.01f;
-                    if (tempFloat < fastest)
+                    otherResult = Mathf.Round(Racers[i].time * 100) * 0.01f;
+                    if (otherResult < fastest)
                     {
                         winnerRow = i;
-                        fastest = tempFloat;
+                        fastest = otherResult;
                     }
                     // Panels are indexed by racer id, which relies on Racers holding no more
                     // entries than the array allocated for this mode (4 for Circle, 2 otherwise).
-                    panels[i] = new GameUI.ResultInfoPanel(NameStr, tempFloat.ToString(),
+                    panels[i] = new GameUI.ResultInfoPanel(NameStr, otherResult.ToString(),
                         false, false, GameUI.ResultInfoPanel.ResultIconType.Time);
                 }
                 // The player wins only if no opponent's rounded time is strictly lower, so a tie
@@ -271,10 +271,10 @@ public class LevelManager : MonoBehaviour
                 break;
             case GameSessionSettings.GameModes.Gymkhana:
                 isGhost = true;
-                tempFloat = settings.BestResult == -1 ? 0 : settings.BestResult;
-                if (tempFloat < settings.targetResult)
+                otherResult = settings.BestResult == -1 ? 0 : settings.BestResult;
+                if (otherResult < settings.targetResult)
                 {
-                    tempFloat = settings.targetResult;
+                    otherResult = settings.targetResult;
                     NameStr = LanguageManager.Instance.GetTextValue("target");
                 }
                 else
@@ -286,24 +286,24 @@ public class LevelManager : MonoBehaviour
                 // In Gymkhana the running value in time is the point score, counted down and
                 // reduced by fouls, so the result is that score rather than the car's clock.
                 result = Mathf.Round(time);
-                isWinner = result > tempFloat;
+                isWinner = result > otherResult;
                 if (isWinner)
                 {
                     settings.BestResult = result;
                     ObscuredPrefs.SetFloat(settings.saveName, result);
                 }
                 panels[isWinner ? 0 : 1] = new GameUI.ResultInfoPanel(LanguageManager.Instance.GetTextValue("You"), result.ToString(), isWinner, true, GameUI.ResultInfoPanel.ResultIconType.GymkhanaPoints);
-                panels[isWinner ? 1 : 0] = new GameUI.ResultInfoPanel(NameStr, tempFloat.ToString(),
+                panels[isWinner ? 1 : 0] = new GameUI.ResultInfoPanel(NameStr, otherResult.ToString(),
                     !isWinner, false, GameUI.ResultInfoPanel.ResultIconType.GymkhanaPoints);
                 break;
             case GameSessionSettings.GameModes.Drift:
                 // Drift points are the drift counter times 100, rounded; a counter of 12.345 gives
                 // 1235.
                 result = Mathf.Round(Racers[playerId].carController.driftCounter * 100);
-                tempFloat = settings.BestResult == -1 ? 0 : settings.BestResult;
-                if (tempFloat < settings.targetResult)
+                otherResult = settings.BestResult == -1 ? 0 : settings.BestResult;
+                if (otherResult < settings.targetResult)
                 {
-                    tempFloat = settings.targetResult;
+                    otherResult = settings.targetResult;
                     NameStr = LanguageManager.Instance.GetTextValue("target");
                 }
                 else
@@ -313,7 +313,7 @@ public class LevelManager : MonoBehaviour
 
                 panels = new GameUI.ResultInfoPanel[2];
 
-                isWinner = result > tempFloat;
+                isWinner = result > otherResult;
                 if (isWinner)
                 {
                     settings.BestResult = result;
@@ -321,7 +321,7 @@ public class LevelManager : MonoBehaviour
                 }
 
                 panels[isWinner ? 0 : 1] = new GameUI.ResultInfoPanel(LanguageManager.Instance.GetTextValue("You"), result.ToString(), isWinner, true, GameUI.ResultInfoPanel.ResultIconType.DriftPoints);
-                panels[isWinner ? 1 : 0] = new GameUI.ResultInfoPanel(NameStr, tempFloat.ToString(),
+                panels[isWinner ? 1 : 0] = new GameUI.ResultInfoPanel(NameStr, otherResult.ToString(),
                     !isWinner, false, GameUI.ResultInfoPanel.ResultIconType.DriftPoints);
                 break;
         }
@@ -332,7 +332,7 @@ public class LevelManager : MonoBehaviour
             multiplier = 0.2f;
         }
 
-        GameManager.Access.lastGameResult = (isWinner ? 1 : -1);
+        GameManager.Access.lastGameResult = isWinner ? 1 : -1;
 
         money = (int) (money * multiplier);
         xp = (int) (xp * multiplier);
@@ -381,7 +381,7 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     private string formatToView(float _time)
     {
-        return ((Mathf.Round(_time * 100)) / 100).ToString();
+        return (Mathf.Round(_time * 100) / 100).ToString();
     }
 
     /// <summary>
@@ -394,7 +394,7 @@ public class LevelManager : MonoBehaviour
         // Starts at -1, so the first finisher gets position 0.
         FinishCarPosition++;
         Racers[id].time = time;
-        if ((settings.GameMode == GameSessionSettings.GameModes.Bet || id == playerId))
+        if (settings.GameMode == GameSessionSettings.GameModes.Bet || id == playerId)
         {
             if (!PlayerFinished)
             {
@@ -426,10 +426,10 @@ public class LevelManager : MonoBehaviour
 
     private CarGameManager LoadCar(Garage.AwalibleVehicles car, int spawnPos)
     {
-        var playerCar = (GameObject) Instantiate(AwalibleCars[GetCarId(car)].gameObject,
+        var carObject = (GameObject) Instantiate(AwalibleCars[GetCarId(car)].gameObject,
             spawnPoints[spawnPos].position, Quaternion.identity);
 
-        var racer = playerCar.GetComponent<CarGameManager>();
+        var racer = carObject.GetComponent<CarGameManager>();
         racer.GameMode = settings.GameMode;
 
         Racers.Add(racer);
@@ -556,8 +556,8 @@ public class LevelManager : MonoBehaviour
                     break;
                 case GameSessionSettings.GameModes.Duel:
                     LoadCar(settings.carSettings.CarName, positionId).MakeCarPlayer(settings.carSettings, settings.Difficult);
-                    var accelerationArr = GameManager.Access.Player.GetRating() + settings.Difficult;
-                    CarSettings newCarSettings = GameManager.Access.MakeBot(settings.carSettings, accelerationArr);
+                    var botStrength = GameManager.Access.Player.GetRating() + settings.Difficult;
+                    CarSettings newCarSettings = GameManager.Access.MakeBot(settings.carSettings, botStrength);
 
                     positionId = maximumSpawnPoints - 1 - positionId;
                     LoadCar(newCarSettings.CarName, positionId).MakeCarBot(newCarSettings, settings.Difficult, false);
@@ -793,9 +793,9 @@ public class LevelManager : MonoBehaviour
         CarGameManager.Ghost ghost = GameManager.Access.GetGhost();
 
         // The ghost spawns on its recorded slot so the replay lines up with its stored path.
-        var playerCar = (GameObject) Instantiate(AwalibleCars[GetCarId(ghost.Vehicle)].gameObject,
+        var carObject = (GameObject) Instantiate(AwalibleCars[GetCarId(ghost.Vehicle)].gameObject,
             spawnPoints[ghost.CarPosition].position, Quaternion.identity);
-        var racer = playerCar.GetComponent<CarGameManager>();
+        var racer = carObject.GetComponent<CarGameManager>();
         racer.lm = this;
         racer.MakeCarGhost(ghost);
 

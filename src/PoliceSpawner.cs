@@ -75,41 +75,41 @@ public class PoliceSpawner : MonoBehaviour
             if (Vector3.Distance(Player.position, spawPos[i].position) > 50)
             {
                 countPlus(i);
-                CarGameManager g = Instantiate(PoliceCar, spawPos[i].position, Quaternion.identity).GetComponent<CarGameManager>();
-                g.GameMode = lm.getSessionSettings().GameMode;
-                g.Setup(false);
-                lm.Racers.Add(g);
+                CarGameManager police = Instantiate(PoliceCar, spawPos[i].position, Quaternion.identity).GetComponent<CarGameManager>();
+                police.GameMode = lm.getSessionSettings().GameMode;
+                police.Setup(false);
+                lm.Racers.Add(police);
 
                 // lm is assigned before its obstacle and offroad flags are read and before Init.
-                g.lm = lm;
-                g.ai.waypointsContainer = wc;
-                if(g.lm.doLevelHaveLightObstacles)
-                    g.UseObstacleCollider();
-                g.carController.AllowOffroad = g.lm.allowOffroad;
-                g.carController.Init(g);
+                police.lm = lm;
+                police.ai.waypointsContainer = wc;
+                if(police.lm.doLevelHaveLightObstacles)
+                    police.UseObstacleCollider();
+                police.carController.AllowOffroad = police.lm.allowOffroad;
+                police.carController.Init(police);
 
-                g.carController.SetDelay(difficult);
+                police.carController.SetDelay(difficult);
                 // Values other than 0–2 keep the prefab's racer type.
                 switch (difficult)
                 {
                     case 0:
-                        g.ai.Racer = RCC_AICarController.RacerType.Beginner;
+                        police.ai.Racer = RCC_AICarController.RacerType.Beginner;
                         break;
                     case 1:
-                        g.ai.Racer = RCC_AICarController.RacerType.Basic;
+                        police.ai.Racer = RCC_AICarController.RacerType.Basic;
                         break;
                     case 2:
-                        g.ai.Racer = RCC_AICarController.RacerType.Pro;
+                        police.ai.Racer = RCC_AICarController.RacerType.Pro;
                         break;
                 }
 
-                g.ai.EnableMe();
-                g.carController.canControl = true;
-                g.carController.automaticGear = true;
+                police.ai.EnableMe();
+                police.carController.canControl = true;
+                police.carController.automaticGear = true;
 
-                g.gameObject.tag = "Bot";
-                g.isBot = true;
-                policeCars.Add(g);
+                police.gameObject.tag = "Bot";
+                police.isBot = true;
+                policeCars.Add(police);
                 // Runs after the car is in lm.Racers.
                 lm.CheckFlares();
                 break;
