@@ -8,7 +8,7 @@ public class AccelerometerInput : MonoBehaviour
     public float sensitivity = 3f;
     public bool smooth = true;
 
-    float toValue, t;
+    float toValue, smoothVelocity;
 
     void OnEnable()
     {
@@ -36,7 +36,8 @@ public class AccelerometerInput : MonoBehaviour
     {
         toValue = Input.acceleration.x * sensitivity;
 
-        // t carries the damping velocity between frames, so it must persist across calls.
-        axis.Update(Mathf.SmoothDamp(axis.GetValue, toValue, ref t, .25f));
+        // smoothVelocity carries the damping velocity between frames, so it must persist across
+        // calls.
+        axis.Update(Mathf.SmoothDamp(axis.GetValue, toValue, ref smoothVelocity, .25f));
     }
 }

@@ -10,7 +10,7 @@ public class OrbitCam : MonoBehaviour
     private Vector3 startPos;
     private Quaternion startRot;
 
-    private float x, y, zo2, zo3;
+    private float x, y, yVelocity, xVelocity;
 
     private Vector2 minMaxZ;
 
@@ -105,8 +105,8 @@ public class OrbitCam : MonoBehaviour
         }
         // Unscaled time keeps orbiting smooth while timeScale is 0; SmoothDampAngle handles wrap
         // at 360.
-        y = Mathf.SmoothDampAngle(y, dif.y, ref zo2, .3f, float.PositiveInfinity, Time.unscaledDeltaTime);
-        x = Mathf.SmoothDampAngle(x, dif.x, ref zo3, .3f, float.PositiveInfinity, Time.unscaledDeltaTime);
+        y = Mathf.SmoothDampAngle(y, dif.y, ref yVelocity, .3f, float.PositiveInfinity, Time.unscaledDeltaTime);
+        x = Mathf.SmoothDampAngle(x, dif.x, ref xVelocity, .3f, float.PositiveInfinity, Time.unscaledDeltaTime);
         pivotTransform.rotation = Quaternion.Euler(y, x, 0);
     }
 }

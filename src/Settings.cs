@@ -302,14 +302,14 @@ public class Settings : MonoBehaviour
     /// </summary>
     public void useSmoke(bool use)
     {
-        settings.dontUseAnyParticleEffects = use ? false : true;
+        settings.dontUseAnyParticleEffects = !use;
        
 
     }
 
     public void useSkidmarks(bool use)
     {
-        settings.dontUseSkidmarks = use ? false : true;
+        settings.dontUseSkidmarks = !use;
        
 
     }
@@ -447,9 +447,9 @@ public class Settings : MonoBehaviour
 
         if (!InGarage)
         {
-            var A = FindObjectsOfType<RCC_CarControllerV3>();
-            foreach (RCC_CarControllerV3 a in A)
-                a.SetupSoundsVol();
+            var cars = FindObjectsOfType<RCC_CarControllerV3>();
+            foreach (RCC_CarControllerV3 car in cars)
+                car.SetupSoundsVol();
         }
 
 
@@ -495,12 +495,12 @@ public class Settings : MonoBehaviour
         UnityEngine.Rendering.PostProcessing.ColorGrading colorGrading;
         effects.TryGetSettings(out colorGrading);
 
-        bool s = !RCC_Settings.instance.dontUseAnyParticleEffects;
+        bool smokeOn = !RCC_Settings.instance.dontUseAnyParticleEffects;
 
-        bool k2 = ao.active;
-        bool k3 = motionBlur.active;
-        bool k4 = colorGrading.active;
-        bool k1 = bloom.active;
+        bool aoOn = ao.active;
+        bool motionBlurOn = motionBlur.active;
+        bool gradingOn = colorGrading.active;
+        bool bloomOn = bloom.active;
 
         foreach (Camera c in cams)
         {
@@ -509,31 +509,31 @@ public class Settings : MonoBehaviour
             layer.enabled = true;
             // With smoke on and AO and blur off, depth is still needed, yet the layer is disabled
             // when bloom and grading are off too.
-            if (s && !k2 && !k3)
+            if (smokeOn && !aoOn && !motionBlurOn)
             {
                 c.depthTextureMode = DepthTextureMode.Depth;
-                if (!k4 && !k1)
+                if (!gradingOn && !bloomOn)
                 {
                     layer.enabled = false;
                     c.RemoveAllCommandBuffers();
                 }
             }
-            else if (k2 && !k3)
+            else if (aoOn && !motionBlurOn)
             {
                 c.depthTextureMode = DepthTextureMode.Depth | DepthTextureMode.DepthNormals;
             }
-            else if (!k2 && k3)
+            else if (!aoOn && motionBlurOn)
             {
                 c.depthTextureMode = DepthTextureMode.Depth | DepthTextureMode.MotionVectors;
             }
-            else if (k2 && k3)
+            else if (aoOn && motionBlurOn)
             {
                 c.depthTextureMode = DepthTextureMode.Depth | DepthTextureMode.DepthNormals | DepthTextureMode.MotionVectors;
             }
-            else if (!s && !k2 && !k3)
+            else if (!smokeOn && !aoOn && !motionBlurOn)
             {
                 c.depthTextureMode = DepthTextureMode.None;
-                if (!k4 && !k1)
+                if (!gradingOn && !bloomOn)
                 {
                     layer.enabled = false;
                     c.RemoveAllCommandBuffers();
@@ -592,10 +592,10 @@ public class Settings : MonoBehaviour
                 if (GameplaySettingsWasChanged)
                 {
                     lm.cam.ChangeView((CamFollow.CameraType)settings.GameSettings.CamType, false);
-                    Instructor[] I = FindObjectsOfType<Instructor>();
-                    for(int i = 0; i < I.Length; i++)
+                    Instructor[] instructors = FindObjectsOfType<Instructor>();
+                    for(int i = 0; i < instructors.Length; i++)
                     {
-                        I[i]._collider.enabled = settings.GameSettings.Instructor;
+                        instructors[i]._collider.enabled = settings.GameSettings.Instructor;
                     }
                     SlomoZone[] Zones = FindObjectsOfType<SlomoZone>();
                     for(int i = 0; i < Zones.Length; i++)
@@ -606,12 +606,12 @@ public class Settings : MonoBehaviour
             }
             else
             {
-                var g = GameObject.FindGameObjectWithTag("Garage").GetComponent<Garage>();
-                g.CheckFlares();
+                var garage = GameObject.FindGameObjectWithTag("Garage").GetComponent<Garage>();
+                garage.CheckFlares();
 
                 if (GraphicsSettingsWasChanged)
                 {
-                    g.manager.CheckEffectsIsWorking(0.55f);
+                    garage.manager.CheckEffectsIsWorking(0.55f);
 
                 }
             }
@@ -731,8 +731,8 @@ public class Settings : MonoBehaviour
         // Must come before the toggle assignments below, which read settings.
         settings = RCC_Settings.Instance;
 
-        SmokeT.isOn = settings.dontUseAnyParticleEffects ? false : true;
-        SkidmarksT.isOn = settings.dontUseSkidmarks ? false : true;
+        SmokeT.isOn = !settings.dontUseAnyParticleEffects;
+        SkidmarksT.isOn = !settings.dontUseSkidmarks;
         SoundsT.isOn = settings.GameSettings.Sounds;
         MusicT.isOn = settings.GameSettings.Music;
         StylizeT.isOn = settings.GameSettings.Cinematic;

@@ -78,14 +78,14 @@ public class Store : MonoBehaviour
 
     private FortuneWheelPrizes[][] prizes = new FortuneWheelPrizes[][]
     {
-        new FortuneWheelPrizes[14]{ FortuneWheelPrizes.Money, FortuneWheelPrizes.XP, FortuneWheelPrizes.StylingDetail, FortuneWheelPrizes.Money, FortuneWheelPrizes.XP, FortuneWheelPrizes.TuningIterations, FortuneWheelPrizes.Nothing,FortuneWheelPrizes.Money,
+        new FortuneWheelPrizes[]{ FortuneWheelPrizes.Money, FortuneWheelPrizes.XP, FortuneWheelPrizes.StylingDetail, FortuneWheelPrizes.Money, FortuneWheelPrizes.XP, FortuneWheelPrizes.TuningIterations, FortuneWheelPrizes.Nothing,FortuneWheelPrizes.Money,
         FortuneWheelPrizes.StylingDetail, FortuneWheelPrizes.XPBooster, FortuneWheelPrizes.XP, FortuneWheelPrizes.Money, FortuneWheelPrizes.StylingDetail, FortuneWheelPrizes.TuningIterations},
 
-        new FortuneWheelPrizes[21]{ FortuneWheelPrizes.TuningIterations, FortuneWheelPrizes.XP, FortuneWheelPrizes.StylingDetail, FortuneWheelPrizes.Money, FortuneWheelPrizes.TuningIterations, FortuneWheelPrizes.Money, FortuneWheelPrizes.Nothing, FortuneWheelPrizes.XP,
+        new FortuneWheelPrizes[]{ FortuneWheelPrizes.TuningIterations, FortuneWheelPrizes.XP, FortuneWheelPrizes.StylingDetail, FortuneWheelPrizes.Money, FortuneWheelPrizes.TuningIterations, FortuneWheelPrizes.Money, FortuneWheelPrizes.Nothing, FortuneWheelPrizes.XP,
         FortuneWheelPrizes.XP, FortuneWheelPrizes.Money, FortuneWheelPrizes.StylingDetail, FortuneWheelPrizes.XPBooster, FortuneWheelPrizes.Nothing, FortuneWheelPrizes.TuningIterations, FortuneWheelPrizes.Money, FortuneWheelPrizes.Money,
         FortuneWheelPrizes.StylingDetail, FortuneWheelPrizes.XP, FortuneWheelPrizes.Nothing, FortuneWheelPrizes.Money, FortuneWheelPrizes.XP},
 
-        new FortuneWheelPrizes[8]{ FortuneWheelPrizes.Money, FortuneWheelPrizes.XP, FortuneWheelPrizes.TuningIterations, FortuneWheelPrizes.XPBooster, FortuneWheelPrizes.StylingDetail, FortuneWheelPrizes.Money, FortuneWheelPrizes.Auto,
+        new FortuneWheelPrizes[]{ FortuneWheelPrizes.Money, FortuneWheelPrizes.XP, FortuneWheelPrizes.TuningIterations, FortuneWheelPrizes.XPBooster, FortuneWheelPrizes.StylingDetail, FortuneWheelPrizes.Money, FortuneWheelPrizes.Auto,
         FortuneWheelPrizes.XP}
 
     };
@@ -433,7 +433,7 @@ public class Store : MonoBehaviour
     {
         Sprite icon = Sprite.Create(new Texture2D(1, 1), new Rect(), Vector2.zero);
         string fullText = LanguageManager.Instance.GetTextValue("YouWin") + " " + iterations + LanguageManager.Instance.GetTextValue("Upgrades") + LanguageManager.Instance.GetTextValue("for") + " [";
-        string shortTextText = "+" + iterations + " [" + currentVeh.fullName + "]";
+        string shortText = "+" + iterations + " [" + currentVeh.fullName + "]";
 
         if (tun == currentVeh.Mass) { icon = Mass; fullText += LanguageManager.Instance.GetTextValue("Mass"); }
         else if (tun == currentVeh.Engine) { icon = Engine; fullText += LanguageManager.Instance.GetTextValue("Engine"); }
@@ -447,14 +447,14 @@ public class Store : MonoBehaviour
 
         fullText += "]";
 
-        return new PrizeInfo(fullText, shortTextText, icon);
+        return new PrizeInfo(fullText, shortText, icon);
     }
 
     private PrizeInfo GetInfoForStyling(VehicleUtility.Detail detail, string carname)
     {
         Sprite icon = Sprite.Create(new Texture2D(1, 1), new Rect(), Vector2.zero);
         string fullText = LanguageManager.Instance.GetTextValue("YouWin");
-        string shortTextText = "#" + (detail.id + 1) + " " + LanguageManager.Instance.GetTextValue("for") + " [" + carname + "]";
+        string shortText = "#" + (detail.id + 1) + " " + LanguageManager.Instance.GetTextValue("for") + " [" + carname + "]";
 
         if (detail.StylingClass == VehicleUtility.StylingVariation.Body) { icon = Body; fullText += LanguageManager.Instance.GetTextValue("Bodies"); }
         else if (detail.StylingClass == VehicleUtility.StylingVariation.Hood) { icon = Hood; fullText += LanguageManager.Instance.GetTextValue("Hoods"); }
@@ -464,7 +464,7 @@ public class Store : MonoBehaviour
 
         fullText = fullText + " #" + (detail.id + 1) + " " + LanguageManager.Instance.GetTextValue("for") + " [" + carname + "]";
 
-        return new PrizeInfo(fullText, shortTextText, icon);
+        return new PrizeInfo(fullText, shortText, icon);
     }
 
     void GetPrize()
@@ -522,14 +522,14 @@ public class Store : MonoBehaviour
             case FortuneWheelPrizes.StylingDetail:
                 Garage garage1 = GameObject.FindGameObjectWithTag("Garage").GetComponent<Garage>();
                 List<VehicleUtility.Detail> details = new List<VehicleUtility.Detail>();
-                VehicleUtility.Details[] tmp = new VehicleUtility.Details[5]
+                VehicleUtility.Details[] detailSets = new VehicleUtility.Details[]
                 {garage1.CurrentVehicle.Bodies, garage1.CurrentVehicle.Hoods, garage1.CurrentVehicle.Roofs, garage1.CurrentVehicle.Wheels, garage1.CurrentVehicle.Spoilers};
 
-                for (int i = 0; i < tmp.Length; i++)
-                    for (int j = 0; j < tmp[i].AwalibleDetails.Length; j++)
+                for (int i = 0; i < detailSets.Length; i++)
+                    for (int j = 0; j < detailSets[i].AwalibleDetails.Length; j++)
                     {
-                        if (!tmp[i].AwalibleDetails[j].doHave)
-                            details.Add(tmp[i].AwalibleDetails[j]);
+                        if (!detailSets[i].AwalibleDetails[j].doHave)
+                            details.Add(detailSets[i].AwalibleDetails[j]);
                     }
 
                 if (details.Count > 0)
@@ -550,13 +550,13 @@ public class Store : MonoBehaviour
             case FortuneWheelPrizes.TuningIterations:
                 Garage garage2 = GameObject.FindGameObjectWithTag("Garage").GetComponent<Garage>();
                 List<VehicleUtility.Tuning> tunings = new List<VehicleUtility.Tuning>();
-                VehicleUtility.Tuning[] tmp2 = new VehicleUtility.Tuning[8]
+                VehicleUtility.Tuning[] allTunings = new VehicleUtility.Tuning[]
                 {garage2.CurrentVehicle.Brakes, garage2.CurrentVehicle.Mass, garage2.CurrentVehicle.Engine, garage2.CurrentVehicle.Transmission, garage2.CurrentVehicle.SuspensionLength, garage2.CurrentVehicle.SuspensionStrength, garage2.CurrentVehicle.WheelsBase, garage2.CurrentVehicle.WheelsAngle};
 
-                for (int i = 0; i < tmp2.Length; i++)
-                    if (tmp2[i].GetMaxIteration() < tmp2[i].Iterations)
+                for (int i = 0; i < allTunings.Length; i++)
+                    if (allTunings[i].GetMaxIteration() < allTunings[i].Iterations)
                     {
-                        tunings.Add(tmp2[i]);
+                        tunings.Add(allTunings[i]);
                     }
 
                 if (tunings.Count > 0)

@@ -16,25 +16,25 @@ public class TaskManager : MonoBehaviour {
             XPPrize = iteration * 500;
             int level = GameManager.Access.Player.GetLevel();
             tasks = new TaskTemplate[3];
-            var l = new List<int>(new int[] { (int)TaskTemplate.Tag.Money, (int)TaskTemplate.Tag.XP, (int)TaskTemplate.Tag.Other });
-            // The loop index picks the task kind and l[r] picks its slot. Removing r afterwards
-            // stops two kinds from landing in the same slot.
+            var freeSlots = new List<int>(new int[] { (int)TaskTemplate.Tag.Money, (int)TaskTemplate.Tag.XP, (int)TaskTemplate.Tag.Other });
+            // The loop index picks the task kind and freeSlots[pick] picks its slot. Removing pick
+            // afterwards stops two kinds from landing in the same slot.
             for (int i = 0; i < tasks.Length; i++) {
-                var r = Random.Range(0, l.Count);
+                var pick = Random.Range(0, freeSlots.Count);
                 switch (i) {
                     case (int)TaskTemplate.Tag.Money:
-                        tasks[l[r]] = new MoneyTask(iteration, playerLevel);
+                        tasks[freeSlots[pick]] = new MoneyTask(iteration, playerLevel);
                         break;
                     case (int)TaskTemplate.Tag.XP:
-                        tasks[l[r]] = new XPTask(iteration, playerLevel);
+                        tasks[freeSlots[pick]] = new XPTask(iteration, playerLevel);
 
                         break;
                     case (int)TaskTemplate.Tag.Other:
-                        tasks[l[r]] = new OtherTask(iteration, playerLevel);
+                        tasks[freeSlots[pick]] = new OtherTask(iteration, playerLevel);
 
                         break;
                 }
-                l.RemoveAt(r);
+                freeSlots.RemoveAt(pick);
 
             }
 
@@ -93,8 +93,7 @@ public class TaskManager : MonoBehaviour {
         public OtherTask(int iteration, int playerLevel) {
             // Random.Range with ints excludes the upper bound, so every Type value can be chosen
             // and no out-of-range cast occurs.
-            int t = Random.Range(0, System.Enum.GetNames(typeof(Type)).Length);
-            TaskType = (Type)t;
+            TaskType = (Type)Random.Range(0, System.Enum.GetNames(typeof(Type)).Length);
             switch (TaskType) {
                 case Type.Win_X_Races:
                     TargetRaceWinsCount = iteration * playerLevel;
@@ -165,8 +164,7 @@ public class TaskManager : MonoBehaviour {
         /// in-mode 5 * 250 = 1250, on-map 9 * 100 = 900.
         /// </summary>
         public MoneyTask(int iteration, int playerLevel) {
-            int t = Random.Range(0, System.Enum.GetNames(typeof(Type)).Length);
-            TaskType = (Type)t;
+            TaskType = (Type)Random.Range(0, System.Enum.GetNames(typeof(Type)).Length);
             switch (TaskType) {
                 case Type.Get_X_MoneyCount:
                     TargetMoneyCount = Mathf.CeilToInt(iteration * playerLevel / 2f) * 500;
@@ -202,8 +200,7 @@ public class TaskManager : MonoBehaviour {
         /// above the level passed in.
         /// </summary>
         public XPTask(int iteration, int playerLevel) {
-            int t = Random.Range(0, System.Enum.GetNames(typeof(Type)).Length);
-            TaskType = (Type)t;
+            TaskType = (Type)Random.Range(0, System.Enum.GetNames(typeof(Type)).Length);
             switch (TaskType) {
                 case Type.Get_X_XPCount:
                     TargetXPCount = Mathf.CeilToInt(iteration * playerLevel / 2f) * 500;

@@ -39,7 +39,7 @@ public class TrajectorySpline : MonoBehaviour
     }
     public List<Vector3> GetSmoothPositions(float smooth = 0.25f)
     {
-        List<Vector3> array = new List<Vector3>();
+        List<Vector3> smoothPoints = new List<Vector3>();
         Vector3 prevCP = spline.GetControlPoint(0);
         // After the first control point, every group of three forms a cubic segment with the
         // previous end point.
@@ -59,28 +59,28 @@ public class TrajectorySpline : MonoBehaviour
             for (int j = 0; j < step; j++)
             {
                 float p = (float)j / step;
-                Vector3 point2 = CurveUtils.GetPoint(prevCP, a, b, c, p);
+                Vector3 point = CurveUtils.GetPoint(prevCP, a, b, c, p);
 
                 
 
                 // Only t = 1/step .. 1 is added, so each segment's start point is skipped and
                 // shared joints are not duplicated.
                 p = (j + 1.0f) / step;
-                point2 = CurveUtils.GetPoint(prevCP, a, b, c, p);
-                array.Add(point2);
+                point = CurveUtils.GetPoint(prevCP, a, b, c, p);
+                smoothPoints.Add(point);
 
             }
             prevCP = c;
         }
         
-        return array;
+        return smoothPoints;
     }
-    float GetLength(List<Vector3> array)
+    float GetLength(List<Vector3> path)
     {
         float length = 0;
-        for (int i = 0; i < array.Count - 1; i++)
+        for (int i = 0; i < path.Count - 1; i++)
         {
-            length += Vector3.Distance(array[i], array[i + 1]);
+            length += Vector3.Distance(path[i], path[i + 1]);
         }
 
         return length;

@@ -220,16 +220,16 @@ public class Tutorial : MonoBehaviour
         Camera.main.GetComponentInParent<CamFollow>().ChangeView((CamFollow.CameraType)c, false);
         switch (c)
         {
-            case 0:
+            case (int)CamFollow.CameraType.Classic:
                 CamTypeText.text = SmartLocalization.LanguageManager.Instance.GetTextValue("NFSCam");
                 break;
-            case 1:
+            case (int)CamFollow.CameraType.Hood:
                 CamTypeText.text = SmartLocalization.LanguageManager.Instance.GetTextValue("HoodCam");
                 break;
-            case 2:
+            case (int)CamFollow.CameraType.High:
                 CamTypeText.text = SmartLocalization.LanguageManager.Instance.GetTextValue("HighCam");
                 break;
-            case 3:
+            case (int)CamFollow.CameraType.Retro:
                 CamTypeText.text = SmartLocalization.LanguageManager.Instance.GetTextValue("RetroCam");
                 break;
             default:
